@@ -153,8 +153,8 @@ public class GameControllerScript : Photon.MonoBehaviour {
 		//считаем штраф за быстрое убийство монстров
 		float pointsKoeff = ps.kills/Time.timeSinceLevelLoad;
 		if(pointsKoeff>=0.5f){
-			ps.kills/=(2*(int)pointsKoeff);
-			ps.points/=(2*(int)pointsKoeff);
+			ps.kills/=(int)(2*pointsKoeff);
+			ps.points/=(int)(2*pointsKoeff);
 		}
 		
 		if(OH.gameType=="IC" || OH.gameType=="SC" || OH.gameType=="BG"){

@@ -478,10 +478,10 @@ public partial class MainMenuScript : MonoBehaviour {
 				if(Convert.ToInt32(upgrades[6]) >= OH.clanUpgradesPrice[6]){
 					maxClanMembers = 10;
 				}
-				if(Convert.ToInt32(upgrades[7]) >= OH.clanUpgradesPrice[6]){
+				if(Convert.ToInt32(upgrades[7]) >= OH.clanUpgradesPrice[7]){
 					maxClanMembers = 25;
 				}
-				if(Convert.ToInt32(upgrades[8]) >= OH.clanUpgradesPrice[7]){
+				if(Convert.ToInt32(upgrades[8]) >= OH.clanUpgradesPrice[8]){
 					maxClanMembers = 50;
 				}
 				for(int q=0; q<upgrades.Length; q++){

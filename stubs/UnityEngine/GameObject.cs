@@ -1,0 +1,141 @@
+// Stand-in for Unity's GameObject: components, tags, activity, finds, SendMessage.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool activeSelf0 = true, keep, isPrefab;
+		Transform tr;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, false) { }
+		public GameObject(string name, params Type[] components) : this(name, false)
+		{
+			foreach (var t in components) AddComponent(t);
+		}
+		internal GameObject(string name, bool prefab)
+		{
+			this.name = name;
+			isPrefab = prefab;
+			tr = new Transform();
+			tr.gameObject0 = this;
+			components.Add(tr);
+			if (!prefab) Engine.objects.Add(this);
+		}
+
+		public string tag { get; set; } = "Untagged";
+		public int layer { get; set; }
+		public Transform transform => tr;
+		public GameObject gameObject => this;
+		internal bool InScene => !destroyed && !tr.root.gameObject.isPrefab;
+
+		public bool activeSelf => activeSelf0;
+		public bool activeInHierarchy => activeSelf0 && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
+		public bool active { get => activeInHierarchy; set => SetActive(value); }
+		public void SetActive(bool value)
+		{
+			if (activeSelf0 == value) return;
+			activeSelf0 = value;
+			Engine.RefreshTree(this);
+		}
+		public bool CompareTag(string t) => tag == t;
+
+		public Component AddComponent(Type type)
+		{
+			var c = (Component)Activator.CreateInstance(type, true);
+			c.gameObject0 = this;
+			components.Add(c);
+			c.OnAttached();
+			if (c is Behaviour b) Engine.Refresh(b);
+			return c;
+		}
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+		public Component GetComponent(Type type)
+		{
+			foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
+		public Component GetComponent(string type)
+		{
+			foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
+			return null;
+		}
+		public Component[] GetComponents(Type type) => components.FindAll(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+		public T[] GetComponents<T>() where T : Component => Array.ConvertAll(GetComponents(typeof(T)), c => (T)c);
+
+		public Component GetComponentInChildren(Type type)
+		{
+			var all = GetComponentsInChildren(type, false);
+			return all.Length > 0 ? all[0] : null;
+		}
+		public T GetComponentInChildren<T>() where T : Component => (T)GetComponentInChildren(typeof(T));
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			var res = new List<Component>();
+			Collect(this, type, includeInactive, res);
+			return res.ToArray();
+		}
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component => Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)c);
+		static void Collect(GameObject go, Type type, bool inactive, List<Component> res)
+		{
+			if (!inactive && !go.activeInHierarchy) return;
+			foreach (var c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) res.Add(c);
+			foreach (Transform ch in go.tr) Collect(ch.gameObject, type, inactive, res);
+		}
+
+		public Renderer renderer => GetComponent<Renderer>();
+		public Animation animation => GetComponent<Animation>();
+		public AudioSource audio => GetComponent<AudioSource>();
+		public Rigidbody rigidbody => GetComponent<Rigidbody>();
+		public Collider collider => GetComponent<Collider>();
+		public Camera camera => GetComponent<Camera>();
+
+		public static GameObject Find(string name)
+		{
+			if (name.Contains('/'))
+			{
+				string[] p = name.TrimStart('/').Split('/', 2);
+				foreach (var go in Engine.SceneObjects())
+					if (go.tr.parent == null && go.name == p[0] && go.activeInHierarchy)
+					{
+						var t = go.tr.Find(p[1]);
+						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+					}
+				return null;
+			}
+			foreach (var go in Engine.SceneObjects()) if (go.name == name && go.activeInHierarchy) return go;
+			return null;
+		}
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			foreach (var go in Engine.SceneObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
+			return null;
+		}
+		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			var res = new List<GameObject>();
+			foreach (var go in Engine.SceneObjects()) if (go.tag == tag && go.activeInHierarchy) res.Add(go);
+			return res.ToArray();
+		}
+
+		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool answered = false;
+			if (!destroyed && activeInHierarchy)
+				foreach (var c in components.ToArray())
+					if (c is MonoBehaviour mb && !c.destroyed && Engine.CallMessage(mb, methodName, value)) answered = true;
+			if (!answered && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+	}
+}

@@ -1,0 +1,145 @@
+using System.Linq;
+using System.Net.Http;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class GameServerTests
+{
+	static readonly HttpClient http = new HttpClient();
+
+	static string Md5(string s) => System.Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
+
+	// A signed request to the game server, as the game sends it: sig = MD5 of the parameters and phpSecret.
+	static string Call(int port, int id, int code, params string[] pars)
+	{
+		string sig = "id=" + id + "requestCode=" + code + string.Concat(pars) + Md5("PHP_SECRET_PLACEHOLDER");
+		string url = "http://127.0.0.1:" + port + "/server.php?id=" + id + "&requestCode=" + code + string.Concat(pars.Select(p => "&" + p)) + "&sig=" + Md5(sig);
+		return Get(url);
+	}
+
+	static string Get(string url) => http.GetStringAsync(url).Result;
+
+	static Game Boot(int id, GameServer server)
+	{
+		var g = Game.PC(id, server);
+		g.Wait(3);
+		return g;
+	}
+
+	[Fact]
+	public void PcStartNewPlayerTrainsKnownPlayerGoesToMenuSpoiledRowStops()
+	{
+		var server = new GameServer();
+		try
+		{
+			using (var g = Boot(700001, server))
+			{
+				Assert.Equal("InitCharacter", Engine.LoadedLevel);
+				Assert.Contains(Engine.Log, l => l.Contains("My name is 700001 Player"));
+				Assert.Equal("Player 700001", g.OH.heroName);
+				Assert.Equal(100, g.OH.money);
+				Assert.Equal(50, g.OH.maxEnergy);
+			}
+			using (var g = Boot(700001, server))
+			{
+				Assert.Equal("MainMenu", Engine.LoadedLevel);
+				Assert.Equal(-1, g.OH.clanId);
+			}
+			server.SpoilProfileSignature = true;
+			using (var g = Boot(700001, server))
+			{
+				Assert.Contains("chiter?", Engine.Log);
+				Assert.Equal(Game.FirstScene, Engine.LoadedLevel);
+			}
+		}
+		finally { server.Stop(); }
+	}
+
+	[Fact]
+	public void WhatTheMenuBuysComesBackAfterARestart()
+	{
+		var server = new GameServer();
+		try
+		{
+			Boot(700002, server).Dispose();
+			using (var g = Boot(700002, server))
+			{
+				Assert.Equal("MainMenu", Engine.LoadedLevel);
+				Assert.True(g.Click("Магазин"));
+				Assert.True(g.Click("Мой герой"));
+				g.Wait(1.5f);
+				string buy = g.Screen().First(l => l.Contains(" Button '+10 ( ")).Split(' ')[0];
+				g.Click(int.Parse(buy));
+				g.Wait(0.5f);
+				Assert.Equal(110, g.OH.maxHealth);
+				g.OH.StartVIPWeapon(1);
+				g.OH.shop[7] = 2;
+				g.OH.SaveCharParams();
+				g.Wait(0.5f);
+			}
+			using (var g = Boot(700002, server))
+			{
+				Assert.Equal("MainMenu", Engine.LoadedLevel);
+				Assert.Equal(110, g.OH.maxHealth);
+				Assert.True(g.OH.money < 100);
+				Assert.Equal(2, g.OH.shop[7]);
+				Assert.Equal(1, g.OH.weaponVIPtype);
+				Assert.InRange(g.OH.weaponVIPEndTime - Time.time, 604700, 604810);
+			}
+		}
+		finally { server.Stop(); }
+	}
+
+	[Fact]
+	public void UnsignedOrWronglySignedSaveChangesNothing()
+	{
+		var server = new GameServer();
+		int port = server.Start();
+		try
+		{
+			Call(port, 700004, 1);
+			string bad = "http://127.0.0.1:" + port + "/server.php?id=700004&requestCode=2&f13=99999";
+			Assert.StartsWith("1^", Get(bad));
+			Assert.StartsWith("1^", Get(bad + "&sig=" + Md5("x")));
+			Assert.Equal("0", Call(port, 700004, 2, "f13=123"));
+			Assert.Equal("123", Call(port, 700004, 1).Split('^')[13]);
+		}
+		finally { server.Stop(); }
+	}
+
+	[Fact]
+	public void FriendsBarOrdersByLevelScrollsShowsInfoAndInvites()
+	{
+		var server = new GameServer();
+		int port = server.Start();
+		try
+		{
+			for (int k = 0; k < 16; k++)
+			{
+				Call(port, 710000 + k, 1);
+				Call(port, 710000 + k, 9, "level=" + (k * 7 % 16));
+			}
+			Boot(700003, server).Dispose();
+			using (var g = Boot(700003, server))
+			{
+				Assert.Equal(16, g.OH.friendsList.Length);
+				// The levels under the 14 friend slots, highest first.
+				var levels = GUI.Records.Where(r => r.Kind == "Label" && r.Rect.y == 768 - 92 + 66).Select(r => int.Parse(r.Text)).ToList();
+				Assert.Equal(Enumerable.Range(2, 14).Reverse(), levels);
+				var right = GUI.Records.FindIndex(r => r.Kind == "Button" && r.Rect.x > 980 && r.Rect.y == 768 - 92);
+				g.Click(right);
+				levels = GUI.Records.Where(r => r.Kind == "Label" && r.Rect.y == 768 - 92 + 66).Select(r => int.Parse(r.Text)).ToList();
+				Assert.Equal(Enumerable.Range(1, 14).Reverse(), levels);
+				// The first friend slot after the invite button: the friend's card from the server.
+				var slots = GUI.Records.Select((r, i) => (r, i)).Where(x => x.r.Kind == "Button" && x.r.Rect.y == 768 - 92 + 2).Select(x => x.i).ToList();
+				g.Click(slots[1]);
+				g.Wait(0.5f);
+				Assert.Contains(GUI.Records, r => r.Text != null && r.Text.Contains("Уровень: 14") && r.Text.Contains("Имя: Player 71"));
+				g.Click(slots[0]);
+				Assert.Contains("InviteFrends()", g.PageCalls);
+			}
+		}
+		finally { server.Stop(); }
+	}
+}
