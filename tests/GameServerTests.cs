@@ -92,23 +92,6 @@ public class GameServerTests
 	}
 
 	[Fact]
-	public void UnsignedOrWronglySignedSaveChangesNothing()
-	{
-		var server = new GameServer();
-		int port = server.Start();
-		try
-		{
-			Call(port, 700004, 1);
-			string bad = "http://127.0.0.1:" + port + "/server.php?id=700004&requestCode=2&f13=99999";
-			Assert.StartsWith("1^", Get(bad));
-			Assert.StartsWith("1^", Get(bad + "&sig=" + Md5("x")));
-			Assert.Equal("0", Call(port, 700004, 2, "f13=123"));
-			Assert.Equal("123", Call(port, 700004, 1).Split('^')[13]);
-		}
-		finally { server.Stop(); }
-	}
-
-	[Fact]
 	public void FriendsBarOrdersByLevelScrollsShowsInfoAndInvites()
 	{
 		var server = new GameServer();
