@@ -120,47 +120,4 @@ public class NetworkObjectsScript : Photon.MonoBehaviour {
 			}
 		}
 	}
-	
-	// The master's copy sends the monsters' state; the others show it.
-	void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info){
-		if(stream.isWriting){
-			List<MonsterScript> list = new List<MonsterScript>();
-			if(PhotonNetwork.isMasterClient){
-				for(int i=0; i<monsters.Length; i++) if(monsters[i]!=null) list.Add(monsters[i]);
-			}
-			stream.SendNext(list.Count);
-			foreach(MonsterScript ms in list){
-				MonsterScript.publicInfo mi = ms.monsterInfo;
-				stream.SendNext(ms.id);
-				stream.SendNext(mi.health);
-				stream.SendNext(mi.active);
-				stream.SendNext(mi.isRight);
-				stream.SendNext(mi.targetId);
-				stream.SendNext(mi.posX);
-				stream.SendNext(mi.posY);
-				stream.SendNext(mi.isMoving);
-				stream.SendNext(mi.isShooting);
-				stream.SendNext(mi.isFighting);
-				stream.SendNext(mi.isDead);
-			}
-		}else{
-			int n = (int)stream.ReceiveNext();
-			for(int i=0; i<n; i++){
-				int id = (int)stream.ReceiveNext();
-				MonsterScript.publicInfo mi = new MonsterScript.publicInfo();
-				mi.health = (short)stream.ReceiveNext();
-				mi.active = (bool)stream.ReceiveNext();
-				mi.isRight = (bool)stream.ReceiveNext();
-				mi.targetId = (int)stream.ReceiveNext();
-				mi.posX = (short)stream.ReceiveNext();
-				mi.posY = (short)stream.ReceiveNext();
-				mi.isMoving = (bool)stream.ReceiveNext();
-				mi.isShooting = (bool)stream.ReceiveNext();
-				mi.isFighting = (bool)stream.ReceiveNext();
-				mi.isDead = (bool)stream.ReceiveNext();
-				MonsterScript ms = GetMonster(id);
-				if(ms!=null && !PhotonNetwork.isMasterClient) ms.monsterInfo = mi;
-			}
-		}
-	}
 }
