@@ -2,7 +2,6 @@
 using System;
 using System.Linq;
 using System.Net.Http;
-using System.Security.Cryptography;
 using System.Text;
 using Host;
 using UnityEngine;
@@ -13,7 +12,6 @@ public class OnlineTests
 	const float W = 1024, H = 768;
 	static readonly HttpClient Http = new HttpClient();
 
-	static string Md5(string s) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
 	static string Code(string s) => Convert.ToHexString(Encoding.UTF8.GetBytes(s)).ToLowerInvariant();
 	static string Get(GameServer s, string query) => Http.GetStringAsync("http://127.0.0.1:" + s.Start() + "/server.php?" + query).Result;
 	static string[] Profile(GameServer s, int id) => Get(s, "id=" + id + "&requestCode=1").Split('^');
@@ -144,5 +142,128 @@ public class OnlineTests
 			Assert.Equal(0, g.OH.energy);
 		}
 		finally { v.Stop(); }
+	}
+
+	[Fact]
+	public void QuickBattleJoinsAnOpenRoomOrCreatesOneOnARandomArena()
+	{
+		var s = new GameServer();
+		try
+		{
+			using (var g = Menu(s, 800011))
+			{
+				PhotonNetwork.AddRemoteRoom("MCB^BR^melee^-10007^200001^" + Code("Петя") + "^ ", 8, 8);
+				PhotonNetwork.AddRemoteRoom("MCB^BR^melee^-10003^200002^" + Code("Вася") + "^ ", 2, 8);
+				Go(g, "Игра", "Сетевая игра", "Быстрый бой!");
+				g.Wait(3);
+				Assert.StartsWith("MCB^BR^melee^-10003^", PhotonNetwork.room.name);
+				Assert.Equal("Battle", Engine.LoadedLevel);
+				Assert.Contains(Engine.Log, l => l.Contains("requestCode=3&idmap=-10003&"));
+				Assert.Equal(4, GameObject.FindGameObjectsWithTag("dmRespawn").Length);
+				Assert.NotNull(GameObject.FindGameObjectWithTag("Player"));
+				Assert.Equal(50, g.OH.energy);
+			}
+			using (var g = Menu(s, 800012))
+			{
+				Go(g, "Игра", "Сетевая игра", "Быстрый бой!");
+				g.Wait(3);
+				string[] name = PhotonNetwork.room.name.Split('^');
+				Assert.Equal(new[] { "MCB", "BR", "melee" }, name.Take(3));
+				Assert.InRange(int.Parse(name[3]), -10009, -10000);
+				Assert.Equal("800012", name[4]);
+				Assert.Equal("BR", g.OH.gameType);
+				Assert.Equal("Battle", Engine.LoadedLevel);
+				Assert.NotNull(GameObject.FindGameObjectWithTag("Player"));
+			}
+		}
+		finally { s.Stop(); }
+	}
+
+	[Fact]
+	public void NetworkGameListsArenaRoomsJoinsOneAndCreatesAGameOnABuiltInMap()
+	{
+		var s = new GameServer();
+		try
+		{
+			using (var g = Menu(s, 800021))
+			{
+				PhotonNetwork.AddRemoteRoom("MCB^OL^melee^-10002^200001^" + Code("Петя") + "^" + Code("Бой Пети"), 2, 8);
+				PhotonNetwork.AddRemoteRoom("MCB^OL^melee^1000005^200001^" + Code("Петя") + "^" + Code("Своя карта"), 1, 8);
+				PhotonNetwork.AddRemoteRoom("MCB^BR^melee^-10004^200002^" + Code("Вася") + "^ ", 1, 8);
+				Go(g, "Игра", "Сетевая игра");
+				var rooms = GUI.Records.Where(r => r.Text.Contains("Создал:")).Select(r => r.Text).ToList();
+				Assert.Equal(new[] { "Бой Пети    Создал:Петя   2/8" }, rooms);
+				Go(g, rooms[0]);
+				g.Wait(2);
+				Assert.Equal("Battle", Engine.LoadedLevel);
+				Assert.Equal(3, PhotonNetwork.room.playerCount);
+				Assert.Equal("OL", g.OH.gameType);
+				Assert.Contains(Engine.Log, l => l.Contains("requestCode=3&idmap=-10002&"));
+				Assert.NotNull(GameObject.FindGameObjectWithTag("Player"));
+				Assert.Equal(40, g.OH.energy);
+			}
+			using (var g = Menu(s, 800022))
+			{
+				Go(g, "Игра", "Сетевая игра");
+				g.ClickItem(GUI.Records.FindIndex(r => r.Kind == "Toolbar"), 1);
+				g.ClickItem(GUI.Records.FindIndex(r => r.Kind == "SelectionGrid"), 0);
+				g.Wait(1);
+				var maps = GUI.Records.FindLastIndex(r => r.Kind == "SelectionGrid");
+				Assert.StartsWith("Арена 1  Размер:30|Арена 2", GUI.Records[maps].Text);
+				g.ClickItem(maps, 2);
+				Assert.True(Shows("Карта: Арена 3  Размер:34"));
+				g.Type(GUI.Records.FindIndex(r => r.Kind == "TextField"), "Мой бой");
+				Go(g, "Начать!");
+				g.Wait(2);
+				Assert.Equal("MCB^OL^melee^-10002^800022^" + g.OH.CodeRussianName(g.OH.heroName) + "^" + Code("Мой бой"), PhotonNetwork.room.name);
+				Assert.Equal("Battle", Engine.LoadedLevel);
+				Assert.Contains(Engine.Log, l => l.Contains("requestCode=3&idmap=-10002&"));
+				Assert.NotNull(GameObject.FindGameObjectWithTag("Player"));
+			}
+		}
+		finally { s.Stop(); }
+	}
+
+	[Fact]
+	public void MapEditorNeedsLevelFiveSellsTheNextSizeAndOpensNewAndListedMaps()
+	{
+		var s = new GameServer();
+		try
+		{
+			using (var g = Menu(s, 800031))
+			{
+				Go(g, "Игра", "Редактор карт");
+				Assert.True(Shows("требуется 5 уровень. Ваш уровень: 0"));
+				Assert.False(Shows("Создать новую карту"));
+				g.OH.level = 5;
+				g.Wait(0.1f);
+				Assert.True(Shows("Максимальный размер карты: 100"));
+				Assert.True(Shows("У вас не хватает"));
+				Go(g, "Увеличить до 200 за 10           ");
+				Assert.Equal(0, g.OH.maxMapSizeLevel);
+				g.OH.specMoney = 12;
+				Go(g, "Увеличить до 200 за 10           ");
+				Assert.Equal(1, g.OH.maxMapSizeLevel);
+				Assert.Equal(2, g.OH.specMoney);
+				Assert.True(Shows("Максимальный размер карты: 200"));
+				Go(g, "Создать новую карту");
+				Assert.Equal("EditorScene", Engine.LoadedLevel);
+				Assert.Equal(800031 * 5, g.OH.mapEditorMapId);
+				Assert.Equal(0, g.OH.mapEditorMapNum);
+			}
+			string[] p = Profile(s, 800031);
+			Assert.Equal(Code("Карта 1") + ":200", p[24]);
+			Assert.Equal("1", p[25]);
+			Assert.Contains("^" + 800031 * 5 + ";", Get(s, "id=1&requestCode=5"));
+			using (var g = Menu(s, 800031))
+			{
+				Go(g, "Игра", "Редактор карт");
+				Go(g, "Карта 1  Размер:200");
+				Assert.Equal("EditorScene", Engine.LoadedLevel);
+				Assert.Equal(800031 * 5, g.OH.mapEditorMapId);
+				Assert.Equal(0, g.OH.mapEditorMapNum);
+			}
+		}
+		finally { s.Stop(); }
 	}
 }
