@@ -1,0 +1,172 @@
+// Issue 9: my clan, the clan rating and the admin page, through the PC menu and the game server stand-in.
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class ClanTests
+{
+	static readonly HttpClient http = new HttpClient();
+	static string Md5(string s) => Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
+	static string Code(string s) => Convert.ToHexString(System.Text.Encoding.UTF8.GetBytes(s)).ToLowerInvariant();
+
+	// A signed request as another player's game would send it.
+	static string Call(GameServer s, int id, int code, params string[] pars)
+	{
+		string sig = "id=" + id + "requestCode=" + code + string.Concat(pars) + Md5("PHP_SECRET_PLACEHOLDER");
+		return http.GetStringAsync("http://127.0.0.1:" + s.Start() + "/server.php?id=" + id + "&requestCode=" + code + string.Concat(pars.Select(p => "&" + p)) + "&sig=" + Md5(sig)).Result;
+	}
+
+	// A known player (no training) of that level and coins.
+	static void Player(GameServer s, int id, int level, int coins = 0)
+	{
+		Call(s, id, 1);
+		Call(s, id, 9, "level=" + level);
+		Call(s, id, 2, "f14=" + coins);
+	}
+
+	static Game Menu(GameServer s, int id)
+	{
+		var g = Game.PC(id, s);
+		g.Wait(3);
+		Assert.Equal("MainMenu", Engine.LoadedLevel);
+		return g;
+	}
+
+	static void Open(Game g, string page)
+	{
+		Assert.True(g.Click("Кланы"));
+		Assert.True(g.Click(page));
+		g.Wait(1.5f);
+	}
+
+	static string Screen => string.Join("\n", GUI.Records.Select(r => r.Text));
+	static int Find(string kind, Func<Rect, bool> where) => GUI.Records.FindIndex(r => r.Kind == kind && where(r.Rect));
+	static int Grid => GUI.Records.FindIndex(r => r.Kind == "SelectionGrid");
+
+	[Fact]
+	public void MyClanIsCreatedAtLevel15ThenChatsAndTakesCoinsForUpgrades()
+	{
+		var s = new GameServer();
+		try
+		{
+			Player(s, 720001, 14, 20);
+			using (var g = Menu(s, 720001))
+			{
+				Open(g, "Мой клан");
+				Assert.Contains("Вы сможете создать свой клан, когда достигнете 15 уровня.", Screen);
+				Assert.DoesNotContain("Создать свой клан", GUI.Records.Select(r => r.Text));
+			}
+			Call(s, 720001, 9, "level=15");
+			using (var g = Menu(s, 720001))
+			{
+				Open(g, "Мой клан");
+				Assert.True(g.Click("Создать свой клан"));
+				g.Wait(2);
+				Assert.Equal(1, g.OH.clanId);
+				Assert.Equal(720001, g.OH.clanHeaderId);
+				Assert.Contains("Клан Player", Screen);
+
+				int field = GUI.Records.FindIndex(r => r.Kind == "TextField");
+				g.Type(field, "hi^ there: /all;");
+				Assert.True(g.Click("Чат - Enter"));
+				g.Wait(0.5f);
+				Assert.Contains("Player 720001: hi there all\n", Screen);
+				Call(s, 720001, 17, "idclan=1", "msg=" + Code("from afar"));
+				g.Wait(1);
+				Assert.DoesNotContain("from afar", Screen);
+				g.Wait(10);
+				Assert.Contains("from afar", Screen);
+
+				g.ClickItem(Grid, 1);
+				g.Click(Find("Button", r => r.x == 0.22f * 1024 + 2 * 0.1f * 1024 && r.y == 0.27f * 768));
+				Assert.Contains("Улучшение доступно на 1 уровне", Screen);
+				Assert.DoesNotContain("Вложить 1 монету", GUI.Records.Select(r => r.Text));
+				g.Click(Find("Button", r => r.x == 0.22f * 1024 && r.y == 0.27f * 768));
+				Assert.True(g.Click("Вложить 1 монету"));
+				g.Wait(0.5f);
+				Assert.Equal(19, g.OH.specMoney);
+				Assert.Contains("нужно вложить ещё 9 монет", Screen);
+				Assert.True(g.Click("Вложить 10 монет"));
+				g.Wait(0.5f);
+				Assert.Equal(9, g.OH.specMoney);
+				Assert.Contains("Улучшение действует!", Screen);
+				Assert.Equal(10, g.OH.clanHealthBonus);
+
+				g.ClickItem(Grid, 2);
+				Assert.Contains("Игроков: 1\nМаксимум: 5\n\nУбитых: 0\nОпыт: 0\nУровень: 0\n\nДо след. уровня: 5000 опыта\n\nId клана: 1", Screen);
+			}
+			using (var g = Menu(s, 720001))
+				Assert.Equal(9, g.OH.specMoney);
+		}
+		finally { s.Stop(); }
+	}
+
+	[Fact]
+	public void TheHeadRenamesAcceptsAndDeclinesAMemberPaysTheWeeklyFee()
+	{
+		var s = new GameServer();
+		try
+		{
+			Player(s, 720011, 15);
+			Call(s, 720011, 12, "idclan=-1");
+			Player(s, 720012, 5, 3);
+			Player(s, 720013, 5);
+			Call(s, 720012, 24, "idclan=1");
+			Call(s, 720013, 24, "idclan=1");
+			using (var g = Menu(s, 720011))
+			{
+				Open(g, "Мой клан");
+				g.ClickItem(Grid, 3);
+				Assert.Contains("Player 720012 Уровень:5", Screen);
+				Assert.Contains("Player 720013 Уровень:5", Screen);
+				g.Type(GUI.Records.FindIndex(r => r.Kind == "TextField"), "New:Clan^");
+				Assert.True(g.Click("Применить"));
+				g.Wait(0.5f);
+				Assert.Equal(Code("NewClan"), Call(s, 720011, 13, "idclan=1").Split('^')[2]);
+				Assert.True(g.Click("Принять"));
+				g.Wait(0.5f);
+				Assert.True(g.Click("Отказать"));
+				g.Wait(0.5f);
+				Assert.Contains("Игроков: 2", Screen);
+				Assert.DoesNotContain("Уровень:5", Screen);
+				Assert.DoesNotContain("0:", Call(s, 720011, 13, "idclan=1").Split('^')[8]);
+			}
+			using (var g = Menu(s, 720012))
+			{
+				Open(g, "Мой клан");
+				Assert.Equal("NewClan", g.OH.clanName);
+				g.ClickItem(Grid, 3);
+				Assert.Contains("Этот раздел доступен только главе клана", Screen);
+			}
+			s.ClockShift = 604801;
+			using (var g = Menu(s, 720012))
+			{
+				// A week on, the bonus page comes first.
+				g.Wait(1);
+				g.Click(Find("Button", r => r.x == 0.1f * 1024 + 10));
+				g.Frames(1);
+				Assert.True(g.Click("Забрать!"));
+				g.Wait(1.5f);
+				int coins = g.OH.specMoney;
+				Open(g, "Мой клан");
+				Assert.Contains("Пришло время еженедельного взноса (1 монета). Выберите клановое улучшение для взноса.", Screen);
+				g.Click(Find("Button", r => r.x == 0.12f * 1024 + 0.1f * 1024 && r.y == 0.4f * 768));
+				Assert.True(g.Click("Вложить 1 монету"));
+				g.Wait(0.5f);
+				Assert.Equal(coins - 1, g.OH.specMoney);
+				Assert.Contains("Чат - Enter", Screen);
+				Assert.Equal("0;1;0;0;0;0;0;0;0", Call(s, 720012, 13, "idclan=1").Split('^')[7]);
+			}
+			using (var g = Menu(s, 720012))
+			{
+				Open(g, "Мой клан");
+				Assert.DoesNotContain("еженедельного взноса", Screen);
+			}
+		}
+		finally { s.Stop(); }
+	}
+}
