@@ -169,4 +169,88 @@ public class ClanTests
 		}
 		finally { s.Stop(); }
 	}
+
+	// Clan k+1 of head 730000+k, named "C<k>", with 100*(k+1) experience and k kills.
+	static void Clans(GameServer s, int n)
+	{
+		for (int k = 0; k < n; k++)
+		{
+			Player(s, 730000 + k, 15);
+			Call(s, 730000 + k, 12, "idclan=-1");
+			Call(s, 730000 + k, 21, "idclan=" + (k + 1), "name=" + Code("C" + k));
+			Call(s, 730000 + k, 26, "idclan=" + (k + 1), "exp=" + 100 * (k + 1), "kills=" + k);
+		}
+	}
+
+	static string[] Rows => GUI.Records.Where(r => r.Kind == "Button" && r.Rect.x == 0.345f * 1024).Select(r => r.Text).ToArray();
+
+	[Fact]
+	public void TheRatingListsTopClansByExperiencePagesShowsACardAndTakesARequest()
+	{
+		var s = new GameServer();
+		try
+		{
+			Clans(s, 10);
+			Call(s, 730003, 18, "idclan=4", "upgrade=610");
+			Player(s, 730100, 5);
+			using var g = Menu(s, 730100);
+			Open(g, "Рейтинг");
+			Assert.True(g.Click("Показать топ кланов"));
+			g.Wait(0.5f);
+			Assert.Equal(new[] { "C9", "C8", "C7", "C6", "C5", "C4", "C3", "C2" }, Rows.Select(r => r.Split(' ')[0]));
+			Assert.Equal("C3  1/10   Убийств:3", Rows[6]);
+			Assert.True(g.Click("След."));
+			g.Wait(0.5f);
+			Assert.Equal(new[] { "C1  1/5   Убийств:1", "C0  1/5   Убийств:0" }, Rows);
+			Assert.Contains(GUI.Records, r => r.Kind == "Box" && r.Text == "10");
+			Assert.True(g.Click("Пред."));
+			g.Wait(0.5f);
+			Assert.Equal(8, Rows.Length);
+			Assert.True(g.Click("C3  1/10   Убийств:3"));
+			g.Frames(1);
+			Assert.Contains("C3", GUI.Records.Select(r => r.Text));
+			Assert.Contains("Участников/максимум: 1/10\nОпыта: 400\nУбито: 3\nВложено монет: 10", Screen);
+			Assert.True(g.Click("Подать заявку"));
+			g.Wait(0.5f);
+			Assert.Contains("0:730100:" + Code("Player 730100") + ":5", Call(s, 730003, 13, "idclan=4").Split('^')[8]);
+			Assert.Equal(8, Rows.Length);
+		}
+		finally { s.Stop(); }
+	}
+
+	[Fact]
+	public void JoiningNeedsLevel5NoClanAndRoomWhichOnlyTheMembersUpgradesGrow()
+	{
+		var s = new GameServer();
+		try
+		{
+			Clans(s, 2);
+			for (int k = 1; k <= 4; k++)
+			{
+				Player(s, 731000 + k, 5);
+				Call(s, 731000 + k, 24, "idclan=1");
+				Call(s, 730000, 22, "idclan=1", "player=" + (731000 + k));
+			}
+			// Short of 30 and 60 coins: no more room than 5.
+			Call(s, 730000, 18, "idclan=1", "upgrade=710");
+			Call(s, 730000, 18, "idclan=1", "upgrade=830");
+			Player(s, 731100, 4);
+			string Card(int id, string clan)
+			{
+				using var g = Menu(s, id);
+				Open(g, "Рейтинг");
+				g.Click("Показать топ кланов");
+				g.Wait(0.5f);
+				Assert.True(g.Click(Rows.First(r => r.StartsWith(clan + " "))));
+				g.Frames(1);
+				return GUI.Records.Last(r => r.Rect.x == 0.47f * 1024).Text;
+			}
+			Assert.Equal("Нужен 5 уровень, чтобы вступить в клан.", Card(731100, "C1"));
+			Call(s, 731100, 9, "level=5");
+			Assert.Equal("Подать заявку", Card(731100, "C1"));
+			Assert.Equal("Этот клан заполнен.", Card(731100, "C0"));
+			Assert.Equal("Вы уже состоите в клане.", Card(731001, "C1"));
+		}
+		finally { s.Stop(); }
+	}
 }
