@@ -253,4 +253,55 @@ public class ClanTests
 		}
 		finally { s.Stop(); }
 	}
+
+	[Fact]
+	public void OnlyAnAdminOpensTheAdminPageArchivesMapsReadsStatsGrantsWeaponVipAndOffersCoins()
+	{
+		var s = new GameServer();
+		string cwd = Directory.GetCurrentDirectory(), tmp = Path.Combine(Path.GetTempPath(), "admin-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			Player(s, 732000, 1);
+			using (var u = Menu(s, 732000))
+				Assert.DoesNotContain("Админка", GUI.Records.Select(r => r.Text));
+			Player(s, 562189, 1);
+			Call(s, 732000, 20, "stat=vip1");
+			Directory.CreateDirectory(tmp);
+			Directory.SetCurrentDirectory(tmp);
+			using var g = Menu(s, 562189);
+			Assert.True(g.Click("Админка"));
+			g.Wait(1.5f);
+			Assert.True(g.Click("Архивировать кампанию"));
+			g.Wait(2);
+			string dir = Directory.GetDirectories(tmp).Single();
+			Assert.Equal(34, Directory.GetFiles(dir).Length);
+			foreach (int id in new[] { -1000, -1023, -10000, -10009 })
+				Assert.Equal(Call(s, 562189, 3, "idmap=" + id).Split('^')[5], File.ReadAllText(Path.Combine(dir, (id > -10000 ? -1000 - id : id) + ".txt")));
+
+			Assert.True(g.Click("Обновить статистику"));
+			g.Wait(0.5f);
+			var lines = GUI.Records.Where(r => r.Kind == "Box" && r.Rect.y == 0.3f * 768).SelectMany(r => r.Text.Split('\n', StringSplitOptions.RemoveEmptyEntries)).ToList();
+			Assert.Equal(35, lines.Count);
+			Assert.EndsWith(": 1", lines[19]);
+			Assert.Single(lines, l => !l.EndsWith(": 0"));
+
+			Assert.True(g.Click("Вип оружий 1"));
+			Assert.Equal(0, g.OH.weaponVIPtype);
+			Assert.InRange(g.OH.weaponVIPEndTime - Time.time, 604790, 604800);
+			g.Frames(1);
+			Assert.True(g.Click("Вип оружий 2"));
+			g.Wait(0.5f);
+			Assert.Equal(1, g.OH.weaponVIPtype);
+			Assert.InRange(g.OH.weaponVIPEndTime - Time.time, 604790, 604800);
+			Assert.StartsWith("1*", Call(s, 562189, 1).Split('^')[32]);
+			Assert.True(g.Click("Монеты бесплатно"));
+			Assert.Contains(g.PageCalls, c => c.Contains("{type: \"offers\"}") && c.Contains("showOrderBox"));
+		}
+		finally
+		{
+			Directory.SetCurrentDirectory(cwd);
+			if (Directory.Exists(tmp)) Directory.Delete(tmp, true);
+			s.Stop();
+		}
+	}
 }
