@@ -2041,17 +2041,17 @@ public partial class MainMenuScript : MonoBehaviour
 							
 						} else {
 						int numInFriends = i-1;
-						if(numInFriends<OH.clanMembersTex.Length)
+						if(numInFriends+friendListDelta<OH.clanMembersTex.Length)
 						{
 							if(GUI.Button(new Rect(dxFriendsBut+63*i+5,hh-92+2,52,76),"")){
 								friendInfo = true;
-								StartCoroutine("GetClanMemberInfo",OH.clanMembersRating[numInFriends]);
+								StartCoroutine("GetClanMemberInfo",OH.clanMembersRating[numInFriends+friendListDelta]);
 							}
 							if(OH.clanMembersTex[numInFriends]!=null)
 							GUI.DrawTexture(new Rect(dxFriendsBut+63*i+7,hh-92+24,48,48),OH.clanMembersTex[OH.clanMembersRating[numInFriends+friendListDelta]]);
 						}
 						GUI.DrawTexture(new Rect(dxFriendsBut+63*i,hh-92,63,92),OH.friendsFrame);
-						if(numInFriends<OH.clanMembersLevel.Length)
+						if(numInFriends+friendListDelta<OH.clanMembersLevel.Length)
 						GUI.Label(new Rect(dxFriendsBut+63*i+18,hh-92+66,25,23),""+OH.clanMembersLevel[OH.clanMembersRating[numInFriends+friendListDelta]]);
 						}
 					}

@@ -170,6 +170,30 @@ public class ClanTests
 		finally { s.Stop(); }
 	}
 
+	// The member strip under my clan scrolls with the friends bar (15 friends): a small clan's strip stays
+	// drawn and a slot opens the member it shows.
+	[Fact]
+	public void AScrolledMemberStripShowsAndOpensTheMemberInItsSlot()
+	{
+		var s = new GameServer();
+		try
+		{
+			for (int k = 0; k < 16; k++) Player(s, 740000 + k, k == 0 ? 20 : k);
+			Call(s, 740000, 12, "idclan=-1");
+			Call(s, 740001, 24, "idclan=1");
+			Call(s, 740000, 22, "idclan=1", "player=740001");
+			using var g = Menu(s, 740000);
+			Open(g, "Мой клан");
+			g.Click(Find("Button", r => r.x > 980 && r.y == 768 - 92));
+			Assert.Equal(new[] { "1" }, GUI.Records.Where(r => r.Kind == "Label" && r.Rect.y == 768 - 92 + 66).Select(r => r.Text));
+			Assert.Contains("В МЕНЮ", GUI.Records.Select(r => r.Text));
+			g.Click(GUI.Records.FindLastIndex(r => r.Kind == "Button" && r.Rect.x == 39.5f + 63 + 5));
+			g.Wait(0.5f);
+			Assert.Contains("id: 740001\n\nУровень: 1", Screen);
+		}
+		finally { s.Stop(); }
+	}
+
 	// Clan k+1 of head 730000+k, named "C<k>", with 100*(k+1) experience and k kills.
 	static void Clans(GameServer s, int n)
 	{
