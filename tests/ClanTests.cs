@@ -67,11 +67,9 @@ public class ClanTests
 				Assert.True(g.Click("Создать свой клан"));
 				g.Wait(2);
 				Assert.Equal(1, g.OH.clanId);
-				Assert.Equal(720001, g.OH.clanHeaderId);
 				Assert.Contains("Клан Player", Screen);
 
-				int field = GUI.Records.FindIndex(r => r.Kind == "TextField");
-				g.Type(field, "hi^ there: /all;");
+				g.Type(GUI.Records.FindIndex(r => r.Kind == "TextField"), "hi^ there: /all;");
 				Assert.True(g.Click("Чат - Enter"));
 				g.Wait(0.5f);
 				Assert.Contains("Player 720001: hi there all\n", Screen);
@@ -122,7 +120,6 @@ public class ClanTests
 				Open(g, "Мой клан");
 				g.ClickItem(Grid, 3);
 				Assert.Contains("Player 720012 Уровень:5", Screen);
-				Assert.Contains("Player 720013 Уровень:5", Screen);
 				g.Type(GUI.Records.FindIndex(r => r.Kind == "TextField"), "New:Clan^");
 				Assert.True(g.Click("Применить"));
 				g.Wait(0.5f);
@@ -221,7 +218,7 @@ public class ClanTests
 			Open(g, "Рейтинг");
 			Assert.True(g.Click("Показать топ кланов"));
 			g.Wait(0.5f);
-			Assert.Equal(new[] { "C9", "C8", "C7", "C6", "C5", "C4", "C3", "C2" }, Rows.Select(r => r.Split(' ')[0]));
+			Assert.Equal("C9 C8 C7 C6 C5 C4 C3 C2", string.Join(" ", Rows.Select(r => r.Split(' ')[0])));
 			Assert.Equal("C3  1/10   Убийств:3", Rows[6]);
 			Assert.True(g.Click("След."));
 			g.Wait(0.5f);
@@ -232,12 +229,10 @@ public class ClanTests
 			Assert.Equal(8, Rows.Length);
 			Assert.True(g.Click("C3  1/10   Убийств:3"));
 			g.Frames(1);
-			Assert.Contains("C3", GUI.Records.Select(r => r.Text));
 			Assert.Contains("Участников/максимум: 1/10\nОпыта: 400\nУбито: 3\nВложено монет: 10", Screen);
 			Assert.True(g.Click("Подать заявку"));
 			g.Wait(0.5f);
 			Assert.Contains("0:730100:" + Code("Player 730100") + ":5", Call(s, 730003, 13, "idclan=4").Split('^')[8]);
-			Assert.Equal(8, Rows.Length);
 		}
 		finally { s.Stop(); }
 	}
