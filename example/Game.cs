@@ -11,6 +11,7 @@ public class Game : IDisposable
 	public const string FirstScene = "Start";
 	public int Platform { get; private set; }   // 0 PC (the page), 1 Android
 	public int ViewerId { get; private set; }
+	public bool Trailer { get; set; }   // the menu scene gets trailerMenu (the trailer recording mode)
 	public GameServer Server { get; private set; }
 	public List<string> PageCalls { get; } = new List<string>();
 	public ObjectsHolderScript OH

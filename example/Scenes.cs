@@ -30,7 +30,7 @@ public static class Scenes
 	public static void Register(Game game)
 	{
 		Engine.RegisterScene(Game.FirstScene, () => { prefabs = Prefabs.Build(); First(game.Platform); });
-		Engine.RegisterScene("MainMenu", MainMenu);
+		Engine.RegisterScene("MainMenu", () => { MainMenu(); if (game.Trailer) new GameObject("Trailer").AddComponent<trailerMenu>(); });
 		Engine.RegisterScene("InitCharacter", Training);
 		Engine.RegisterScene("Battle", Battle);
 		Engine.RegisterScene("EditorScene", () => Debug.Log("EditorScene opened (the map editor's script is not in this code)"));

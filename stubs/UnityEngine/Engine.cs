@@ -55,6 +55,7 @@ namespace UnityEngine
 			pendingLevel = null;
 			QuitRequested = false;
 			Time.Reset();
+			Screen.fullScreen = false; AudioListener.volume = 1f;
 			Input.ClearAll();
 			Random.seed = 1;
 			GUI.Reset();
