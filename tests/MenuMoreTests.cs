@@ -39,7 +39,7 @@ public class MenuMoreTests
 	static int At(string kind, float x, float y) =>
 		GUI.Records.FindIndex(r => r.Kind == kind && Math.Abs(r.Rect.x - x * Screen.width) < 1 && Math.Abs(r.Rect.y - y * Screen.height) < 1);
 
-	static void ClickAt(Game g, float x, float y) { int i = At("Button", x, y); Assert.True(i >= 0); g.Click(i); }
+	static void ClickAt(Game g, float x, float y) { g.Frames(1); int i = At("Button", x, y); Assert.True(i >= 0); g.Click(i); }
 
 	static bool Shows(string text) => GUI.Records.Any(r => r.Text == text);
 
@@ -137,9 +137,9 @@ public class MenuMoreTests
 		WithServer(server =>
 		{
 			PcMenu(710003, server).Dispose();
-			server.ClockShift = 14000;
+			server.ClockShift = 14390;
 			using (var g = PcMenu(710003, server)) Assert.True(Shows("Игра"));
-			server.ClockShift = 14500;
+			server.ClockShift = 14410;
 			int money, coins, prize;
 			using (var g = PcMenu(710003, server))
 			{
@@ -148,6 +148,7 @@ public class MenuMoreTests
 				money = g.OH.money; coins = g.OH.specMoney;
 				ClickAt(g, 0.1f + 10 / 1024f, 0.2f + 10 / 768f);
 				ClickAt(g, 0.1f + 0.265f + 10 / 1024f, 0.2f + 10 / 768f);
+				g.Frames(1);
 				Assert.Equal(-1, At("Button", 0.1f + 10 / 1024f, 0.2f + 10 / 768f));
 				Assert.True(At("Button", 0.1f + 0.265f + 10 / 1024f, 0.2f + 10 / 768f) >= 0, "a second card can't be opened");
 				prize = int.Parse(GUI.Records.Single(r => r.Text.StartsWith("Ваш бонус: ")).Text.Substring(11));
