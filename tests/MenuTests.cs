@@ -1,0 +1,206 @@
+// Issue 7, jobs 1-5: the main menu's top bar, hero outfit, hero stats, energy and VIP, weapons shop.
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+	// A known PC player in the menu (the first boot makes the profile and goes to the training).
+	static Game PcMenu(int id, GameServer server)
+	{
+		using (var first = Game.PC(id, server)) first.Wait(3);
+		var g = Game.PC(id, server);
+		g.Wait(3);
+		Assert.Equal("MainMenu", Engine.LoadedLevel);
+		return g;
+	}
+
+	// An Android player past the training, in the menu, PlayerPrefs in prefs.
+	static Game AndroidMenu(string prefs)
+	{
+		if (!Directory.Exists(prefs)) using (var first = Game.Android(prefs)) first.Wait(1);
+		var g = Game.Android(prefs);
+		g.Wait(1);
+		Assert.Equal("MainMenu", Engine.LoadedLevel);
+		return g;
+	}
+
+	static string NewPrefs() => Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N"));
+
+	static int Find(Func<GUIRecord, bool> f) => GUI.Records.FindIndex(r => f(r));
+	static int Find(string kind, string text) => Find(r => r.Kind == kind && r.Text == text);
+	static bool Shows(string text) => GUI.Records.Any(r => r.Text == text);
+	static string LabelAt(float x) => GUI.Records.First(r => r.Kind == "Label" && Math.Abs(r.Rect.x - x) < 0.5f).Text;
+	// The first button (or the box drawn in its place) after the record at i.
+	static GUIRecord After(int i, out int at)
+	{
+		at = GUI.Records.FindIndex(i + 1, r => r.Kind == "Button" || r.Kind == "Box");
+		return GUI.Records[at];
+	}
+
+	static void Open(Game g, params string[] buttons)
+	{
+		foreach (var b in buttons) Assert.True(g.Click(b), b);
+		g.Wait(1.2f);
+	}
+
+	[Fact]
+	public void TopBarShowsRefilledEnergyVipCountdownLevelExperienceMoneyCoinsAndWeaponVip()
+	{
+		var server = new GameServer();
+		try
+		{
+			using (var g = PcMenu(710101, server))
+			{
+				Assert.True(Shows("50 из 50"));
+				g.OH.energy = 20;
+				g.OH.experience = 50;
+				g.OH.money = 345;
+				g.OH.StartVIPWeapon(0);
+				g.OH.UpdateEnergy();
+				g.Wait(0.5f);
+			}
+			server.ClockShift += 2 * 3600 + 60;
+			using (var g = PcMenu(710101, server))
+			{
+				Assert.True(Shows("40 из 50"), "two hours refill 20 energy");
+				var bar = GUI.Records.First(r => r.Text == "energyFieldBlueTex").Rect;
+				Assert.Equal(290 * 40 / 50f, bar.width, 1);
+				Assert.Equal(118 * 0.5f, GUI.Records.First(r => r.Text == "fieldExpTex").Rect.width, 1);
+				Assert.Equal("0", LabelAt(0.52f * 1024 + 50));
+				Assert.Equal("345", LabelAt(0.68f * 1024 + 50));
+				Assert.Equal("2", LabelAt(0.84f * 1024 + 50));
+				Assert.True(Shows("weaponVIP1Tex"));
+				Assert.True(Shows("6 Д"), "the weapon VIP's week, less the two hours");
+				g.OH.timeOfLastUseEnergy -= 3600;
+				g.Frames(1);
+				Assert.True(Shows("50 из 50"), "an hour more in the menu fills it");
+				g.OH.StartVIP(1);
+				g.Wait(2.1f);
+				Assert.Contains(GUI.Records, r => r.Text.StartsWith("V.I.P   0Д 23:59:57"));
+				Assert.False(Shows("50 из 50"));
+			}
+		}
+		finally { server.Stop(); }
+	}
+
+	const string Spine = "Bip001/Bip001 Pelvis/Bip001 Spine/";
+	const string Head = Spine + "Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 Head/Bip001 HeadNub", Neck = Spine + "Bip001 Spine1/Bip001 Spine2/Bip001 Neck";
+	const string RFoot = Spine + "Bip001 R Thigh/Bip001 R Calf/Bip001 R Foot", LFoot = Spine + "Bip001 L Thigh/Bip001 L Calf/Bip001 L Foot";
+	static GameObject MenuHero => GameObject.Find("MenuHero(Clone)");
+
+	// The item put on a bone of the menu hero ("Helmet1(Clone)"), or null.
+	static string Worn(string bone)
+	{
+		foreach (Transform c in MenuHero.transform.Find(bone)) if (c.name.EndsWith("(Clone)")) return c.name;
+		return null;
+	}
+
+	static void ClickAfter(Game g, string button)
+	{
+		g.Click(GUI.Records.FindIndex(Find("Button", button) + 1, r => r.Kind == "Button"));
+		g.Frames(1);
+	}
+	static string StateAfter(string button) => After(Find("Button", button), out _).Text;
+
+	[Fact]
+	public void OutfitBrowsesOnTheHeroBuysWithEnoughCoinsPutsOnAndIsKeptAfterARestart()
+	{
+		string prefs = NewPrefs();
+		using (var g = AndroidMenu(prefs))
+		{
+			Open(g, "Shop", "My hero");
+			Assert.True(g.Click("Next clothes"));
+			Assert.True(g.Click("Next boots"));
+			Assert.True(g.Click("Next hat"));
+			g.Frames(1);
+			Assert.Equal("Armour1(Clone)", Worn(Neck));
+			Assert.Equal("Boot1(Clone)", Worn(RFoot));
+			Assert.Equal("Boot1(Clone)", Worn(LFoot));
+			Assert.Equal("Helmet1(Clone)", Worn(Head));
+			Assert.Equal("Not enougth", StateAfter("Next hat"));
+			Assert.True(Shows("3"));
+			g.OH.specMoney = 10;
+			g.Frames(1);
+			ClickAfter(g, "Next hat");
+			Assert.Equal(7, g.OH.specMoney);
+			Assert.Equal(1, g.OH.playerItemNumHead);
+			Assert.Equal("On me", StateAfter("Next hat"));
+
+			for (int k = 0; k < 3; k++) g.Click("Next hat");
+			g.Frames(1);
+			Assert.Null(Worn(Head));
+			ClickAfter(g, "Next hat");          // hat 0, nothing on the head, costs 0
+			Assert.Equal(0, g.OH.playerItemNumHead);
+			g.Click("Next hat");
+			g.Frames(1);
+			Assert.Equal("Put on", StateAfter("Next hat"));
+			ClickAfter(g, "Next hat");
+			Assert.Equal(1, g.OH.playerItemNumHead);
+			Assert.Equal(7, g.OH.specMoney);
+
+			g.Click("Next skin");
+			g.Frames(1);
+			Assert.Same(g.OH.heroSkins[1], MenuHero.transform.Find("Mesh").GetComponent<Renderer>().sharedMaterial);
+			ClickAfter(g, "Next skin");
+			Assert.Equal(2, g.OH.specMoney);
+			Assert.Equal(1, g.OH.skinNum);
+		}
+		using (var g = AndroidMenu(prefs))
+		{
+			Assert.Equal(1, g.OH.playerItemNumHead);
+			Assert.Equal(new[] { true, true, false, false }, g.OH.playerItemsHead);
+			Assert.Equal(0, g.OH.playerItemNumBody);
+			Assert.Equal(2, g.OH.specMoney);
+			Assert.Equal("Helmet1(Clone)", Worn(Head));
+			Assert.Null(Worn(Neck));
+			Assert.Same(g.OH.heroSkins[1], MenuHero.transform.Find("Mesh").GetComponent<Renderer>().sharedMaterial);
+			Open(g, "Shop", "My hero");
+			Assert.Equal("On me", StateAfter("Next hat"));
+			Assert.Equal("On me", StateAfter("Next skin"));
+		}
+	}
+
+	static int Row(string labelStart) => Find(r => r.Kind == "Label" && r.Text.StartsWith(labelStart));
+	static GUIRecord RowButton(string labelStart) => After(Row(labelStart), out _);
+	static void ClickRow(Game g, string labelStart)
+	{
+		After(Row(labelStart), out int at);
+		Assert.Equal("Button", GUI.Records[at].Kind);
+		g.Click(at);
+		g.Frames(1);
+	}
+
+	[Fact]
+	public void HeroStatsRiseForMoneyFourStepsThenForCoinsAndStopAtSeven()
+	{
+		string prefs = NewPrefs();
+		using (var g = AndroidMenu(prefs))
+		{
+			Open(g, "Shop", "My hero");
+			g.OH.money = 100 * 6 + 1500;
+			g.OH.specMoney = 35 + 10;
+			g.Frames(1);
+			foreach (var row in new[] { "Max. armor", "Speed", "Reduce damage", "Max. air", "Acid armor", "Lava armor", "Max. fuel" }) ClickRow(g, row);
+			Assert.Equal((110, 11, 2, 110, 110, 110), (g.OH.maxArmor, g.OH.speed, g.OH.reduceDamage, g.OH.maxAir, g.OH.maxAntiAcid, g.OH.maxAntiLava));
+			Assert.Equal(22, g.OH.maxFuel);
+			Assert.Equal((1500, 35), (g.OH.money, g.OH.specMoney));   // fuel starts at 20: five stars, so its step costs coins
+
+			for (int k = 0; k < 4; k++) ClickRow(g, "Max. health");
+			Assert.Equal((140, 0, 35), (g.OH.maxHealth, g.OH.money, g.OH.specMoney));
+			Assert.Equal("+10 ( 5           )", RowButton("Max. health").Text);
+			Assert.Equal("Box", RowButton("Max. armor").Kind);
+			var stars = GUI.Records.Skip(Row("Max. health") + 1).Take(7).Select(r => r.Text).ToArray();
+			Assert.Equal(new[] { "starGrey", "starGrey", "starGrey", "starGrey", "starEmptyGold", "starEmptyGold", "starEmptyGold" }, stars);
+			for (int k = 0; k < 3; k++) ClickRow(g, "Max. health");
+			Assert.Equal((170, 0), (g.OH.maxHealth, g.OH.specMoney));
+			Assert.Equal("Label 'Max. health: 170'", "Label '" + GUI.Records[Row("Max. health")].Text + "'");
+			Assert.Equal(("Box", "Maximum"), (RowButton("Max. health").Kind, RowButton("Max. health").Text));
+		}
+		using (var g = AndroidMenu(prefs))
+			Assert.Equal((170, 110, 22, 0), (g.OH.maxHealth, g.OH.maxArmor, g.OH.maxFuel, g.OH.money));
+	}
+}
