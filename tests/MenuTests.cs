@@ -203,4 +203,132 @@ public class MenuTests
 		using (var g = AndroidMenu(prefs))
 			Assert.Equal((170, 110, 22, 0), (g.OH.maxHealth, g.OH.maxArmor, g.OH.maxFuel, g.OH.money));
 	}
+
+	// The server's count of a stat (request 16, in MainMenuScript.statsName order).
+	static int Stat(int n) => int.Parse(new System.Net.Http.HttpClient().GetStringAsync("http://" + Engine.HostMap["game.example"] + "/server.php?id=1&requestCode=16").Result.Split('^')[1 + n]);
+	const int Energy10 = 16, EnergyFull = 17, Vip1 = 19, Vip7 = 20, Vip30 = 21;
+
+	static void ClickBefore(Game g, string box)
+	{
+		g.Click(Find("Box", box) - 1);
+		g.Frames(1);
+	}
+
+	static void EnergyPage(Game g) => g.ClickItem(Find(r => r.Kind == "Toolbar"), 1);
+	static bool InBank => Shows("Money Exchange");
+
+	[Fact]
+	public void PcEnergyAndVipAreBoughtAndTooLittleOpensTheBankWithAMessage()
+	{
+		var server = new GameServer();
+		try
+		{
+			using (var g = PcMenu(710401, server))
+			{
+				Open(g, "Магазин", "Энергия");
+				g.OH.energy = 20;
+				ClickBefore(g, "Купить за 50     .");
+				ClickBefore(g, "Купить за 50     .");
+				Assert.True(Shows("40 из 50"));
+				Assert.Equal(0, g.OH.money);
+				ClickBefore(g, "Купить за 50     .");
+				Assert.True(InBank);
+				Assert.True(Shows("НЕ ХВАТАЕТ!"));
+				Assert.Equal(40, g.OH.energy);
+
+				EnergyPage(g);
+				ClickBefore(g, "Купить за 1     .");
+				Assert.True(Shows("50 из 50"));
+				Assert.Equal(1, g.OH.specMoney);
+				Assert.True(g.Click("buyVIP1"));
+				g.Frames(1);
+				Assert.True(InBank);
+				Assert.False(g.OH.isVIP);
+
+				EnergyPage(g);
+				g.OH.specMoney = 2 + 8 + 16;
+				g.Frames(1);
+				Assert.True(g.Click("buyVIP1"));
+				g.Frames(1);
+				Assert.Contains(GUI.Records, r => r.Text.StartsWith("V.I.P   0Д 23:59:"));
+				Assert.True(g.Click("buyVIP7"));
+				Assert.True(g.Click("buyVIP30"));
+				g.Frames(1);
+				Assert.InRange(g.OH.timeOfEndVIP - Time.time, 38 * 86400f - 5, 38 * 86400f);
+				Assert.Contains(GUI.Records, r => r.Text.StartsWith("V.I.P   3"));
+				Assert.Equal(0, g.OH.specMoney);
+				Assert.False(InBank);
+				g.Wait(0.5f);
+				Assert.Equal((2, 1, 1, 1, 1), (Stat(Energy10), Stat(EnergyFull), Stat(Vip1), Stat(Vip7), Stat(Vip30)));
+			}
+			using (var g = PcMenu(710401, server))
+			{
+				Assert.True(g.OH.isVIP);
+				Assert.InRange(g.OH.timeOfEndVIP - Time.time, 38 * 86400f - 60, 38 * 86400f + 60);   // game time runs faster than the server's clock
+				Assert.Contains(GUI.Records, r => r.Text.StartsWith("V.I.P   3"));
+			}
+		}
+		finally { server.Stop(); }
+	}
+
+	static void Slot(Game g, int slot)
+	{
+		Assert.True(g.Click("weaponsTex" + (g.OH.shop[slot] < 2 ? 1 : g.OH.shop[slot]) + "[" + slot + "]"));
+		g.Frames(1);
+	}
+
+	static void BuySelected(Game g)
+	{
+		g.Click(Find(r => r.Kind == "Label" && r.Text.StartsWith("for ")) - 1);
+		g.Frames(1);
+	}
+
+	[Fact]
+	public void WeaponsShopBuysAndUpgradesByLevelAndPriceAndTheSpawnHasThem()
+	{
+		string prefs = NewPrefs();
+		using (var g = AndroidMenu(prefs))
+		{
+			Open(g, "Shop", "Weapons");
+			Slot(g, MonoGame.weapon_pistol);
+			Assert.True(Shows("Need 1"));
+			Assert.False(Shows("for 2"));
+			Slot(g, MonoGame.weapon_axe);
+			Assert.True(Shows("for 1"));
+			BuySelected(g);
+			Assert.Equal((1, 1), (g.OH.shop[MonoGame.weapon_axe], g.OH.specMoney));
+			Assert.True(Shows("Need 2"));
+			Assert.False(Shows("Upgrade"));
+			Slot(g, 0);
+			BuySelected(g);
+			Slot(g, 4);
+			BuySelected(g);
+			Assert.True(InBank);
+			Assert.Contains("Message: Not enougth", Engine.Log);
+			Assert.Equal((1, 0, 0), (g.OH.shop[0], g.OH.shop[4], g.OH.specMoney));
+
+			g.OH.level = 2;
+			g.OH.specMoney = 1;
+			g.ClickItem(Find(r => r.Kind == "Toolbar"), 2);
+			Slot(g, MonoGame.weapon_axe);
+			Assert.True(g.Click("Upgrade"));
+			g.Frames(1);
+			Assert.Equal((2, 0), (g.OH.shop[MonoGame.weapon_axe], g.OH.specMoney));
+			Assert.True(Shows("weaponsTex2[7]"));
+			Assert.True(Shows("Axe II"));
+			Assert.True(Shows("Need 4"));
+
+			Open(g, "Back");
+			Open(g, "Start Game");
+			Assert.True(g.Click("First Steps"));
+			g.Wait(3);
+			Assert.Equal("Battle", Engine.LoadedLevel);
+			var bar = GUI.Records.Where(r => r.Text.EndsWith("WeaponTex")).Select(r => r.Text).ToList();
+			Assert.Equal(new[] { "isWeaponTex", "chosenWeaponTex" }.Concat(Enumerable.Repeat("noWeaponTex", 8)), bar);
+			Assert.Equal("50", GUI.Records[Find("DrawTexture", "bulletsTex[0]") + 1].Text);
+			Assert.Equal("0", GUI.Records[Find("DrawTexture", "bulletsTex[1]") + 1].Text);
+			g.Key(KeyCode.Alpha1);
+			Assert.Contains("TakeWeapon 30", Engine.Log);
+		}
+	}
 }
