@@ -224,12 +224,6 @@ class Prefabs
 	// OH's prefab fields, in the arrays it declared.
 	public void Fill(ObjectsHolderScript oh)
 	{
-		// The art keeps its asset names (the field's, [i] in arrays), so the screen shows which picture a control is.
-		foreach (var f in typeof(ObjectsHolderScript).GetFields())
-		{
-			if (f.GetValue(oh) is Texture t) t.name = f.Name;
-			if (f.GetValue(oh) is Texture[] ts) for (int i = 0; i < ts.Length; i++) if (ts[i] != null) ts[i].name = f.Name + "[" + i + "]";
-		}
 		var hero = Figure("MenuHero", 0);
 		hero.AddComponent<CharChangeSkin>();
 		hero.AddComponent<Animation>();

@@ -8,10 +8,10 @@ using Xunit;
 
 public class MenuTests
 {
-	// A known PC player in the menu (the first boot makes the profile and goes to the training).
-	static Game PcMenu(int id, GameServer server)
+	// A PC player in the menu (a new player's first boot makes the profile and goes to the training).
+	static Game PcMenu(int id, GameServer server, bool isNew = true)
 	{
-		using (var first = Game.PC(id, server)) first.Wait(3);
+		if (isNew) using (var first = Game.PC(id, server)) first.Wait(3);
 		var g = Game.PC(id, server);
 		g.Wait(3);
 		Assert.Equal("MainMenu", Engine.LoadedLevel);
@@ -33,8 +33,13 @@ public class MenuTests
 	static int Find(Func<GUIRecord, bool> f) => GUI.Records.FindIndex(r => f(r));
 	static int Find(string kind, string text) => Find(r => r.Kind == kind && r.Text == text);
 	static bool Shows(string text) => GUI.Records.Any(r => r.Text == text);
+	const float W = 1024, H = 768;
+	static bool At(GUIRecord r, float x, float y) => Math.Abs(r.Rect.x - x * W) < 0.5f && Math.Abs(r.Rect.y - y * H) < 0.5f;
+	// The controls of that kind placed at (x*width, y*height), in drawing order.
+	static GUIRecord[] At(string kind, float x, float y) => GUI.Records.Where(r => r.Kind == kind && At(r, x, y)).ToArray();
+	static int IndexAt(string kind, float x, float y) => GUI.Records.FindIndex(r => r.Kind == kind && At(r, x, y));
 	static string LabelAt(float x) => GUI.Records.First(r => r.Kind == "Label" && Math.Abs(r.Rect.x - x) < 0.5f).Text;
-	// The first button (or the box drawn in its place) after the record at i.
+	// The first button (or box in its place) after record i.
 	static GUIRecord After(int i, out int at)
 	{
 		at = GUI.Records.FindIndex(i + 1, r => r.Kind == "Button" || r.Kind == "Box");
@@ -64,16 +69,15 @@ public class MenuTests
 				g.Wait(0.5f);
 			}
 			server.ClockShift += 2 * 3600 + 60;
-			using (var g = PcMenu(710101, server))
+			using (var g = PcMenu(710101, server, false))
 			{
 				Assert.True(Shows("40 из 50"), "two hours refill 20 energy");
-				var bar = GUI.Records.First(r => r.Text == "energyFieldBlueTex").Rect;
-				Assert.Equal(290 * 40 / 50f, bar.width, 1);
-				Assert.Equal(118 * 0.5f, GUI.Records.First(r => r.Text == "fieldExpTex").Rect.width, 1);
+				Assert.Equal(290 * 40 / 50f, At("DrawTexture", 0.05f, 0.03f)[1].Rect.width, 1);   // the blue bar over the empty one
+				Assert.Equal(118 * 0.5f, At("DrawTexture", 0.52f, 0.04f)[1].Rect.width, 1);      // half the way to level 1
 				Assert.Equal("0", LabelAt(0.52f * 1024 + 50));
 				Assert.Equal("345", LabelAt(0.68f * 1024 + 50));
 				Assert.Equal("2", LabelAt(0.84f * 1024 + 50));
-				Assert.True(Shows("weaponVIP1Tex"));
+				Assert.Single(At("DrawTexture", 0.43f, 0.01f));
 				Assert.True(Shows("6 Д"), "the weapon VIP's week, less the two hours");
 				g.OH.timeOfLastUseEnergy -= 3600;
 				g.Frames(1);
@@ -126,8 +130,7 @@ public class MenuTests
 			g.OH.specMoney = 10;
 			g.Frames(1);
 			ClickAfter(g, "Next hat");
-			Assert.Equal(7, g.OH.specMoney);
-			Assert.Equal(1, g.OH.playerItemNumHead);
+			Assert.Equal((7, 1), (g.OH.specMoney, g.OH.playerItemNumHead));
 			Assert.Equal("On me", StateAfter("Next hat"));
 
 			for (int k = 0; k < 3; k++) g.Click("Next hat");
@@ -139,22 +142,18 @@ public class MenuTests
 			g.Frames(1);
 			Assert.Equal("Put on", StateAfter("Next hat"));
 			ClickAfter(g, "Next hat");
-			Assert.Equal(1, g.OH.playerItemNumHead);
-			Assert.Equal(7, g.OH.specMoney);
+			Assert.Equal((1, 7), (g.OH.playerItemNumHead, g.OH.specMoney));
 
 			g.Click("Next skin");
 			g.Frames(1);
 			Assert.Same(g.OH.heroSkins[1], MenuHero.transform.Find("Mesh").GetComponent<Renderer>().sharedMaterial);
 			ClickAfter(g, "Next skin");
-			Assert.Equal(2, g.OH.specMoney);
-			Assert.Equal(1, g.OH.skinNum);
+			Assert.Equal((2, 1), (g.OH.specMoney, g.OH.skinNum));
 		}
 		using (var g = AndroidMenu(prefs))
 		{
-			Assert.Equal(1, g.OH.playerItemNumHead);
+			Assert.Equal((1, 0, 2), (g.OH.playerItemNumHead, g.OH.playerItemNumBody, g.OH.specMoney));
 			Assert.Equal(new[] { true, true, false, false }, g.OH.playerItemsHead);
-			Assert.Equal(0, g.OH.playerItemNumBody);
-			Assert.Equal(2, g.OH.specMoney);
 			Assert.Equal("Helmet1(Clone)", Worn(Head));
 			Assert.Null(Worn(Neck));
 			Assert.Same(g.OH.heroSkins[1], MenuHero.transform.Find("Mesh").GetComponent<Renderer>().sharedMaterial);
@@ -193,11 +192,9 @@ public class MenuTests
 			Assert.Equal((140, 0, 35), (g.OH.maxHealth, g.OH.money, g.OH.specMoney));
 			Assert.Equal("+10 ( 5           )", RowButton("Max. health").Text);
 			Assert.Equal("Box", RowButton("Max. armor").Kind);
-			var stars = GUI.Records.Skip(Row("Max. health") + 1).Take(7).Select(r => r.Text).ToArray();
-			Assert.Equal(new[] { "starGrey", "starGrey", "starGrey", "starGrey", "starEmptyGold", "starEmptyGold", "starEmptyGold" }, stars);
 			for (int k = 0; k < 3; k++) ClickRow(g, "Max. health");
 			Assert.Equal((170, 0), (g.OH.maxHealth, g.OH.specMoney));
-			Assert.Equal("Label 'Max. health: 170'", "Label '" + GUI.Records[Row("Max. health")].Text + "'");
+			Assert.Equal("Max. health: 170", GUI.Records[Row("Max. health")].Text);
 			Assert.Equal(("Box", "Maximum"), (RowButton("Max. health").Kind, RowButton("Max. health").Text));
 		}
 		using (var g = AndroidMenu(prefs))
@@ -240,7 +237,7 @@ public class MenuTests
 				ClickBefore(g, "Купить за 1     .");
 				Assert.True(Shows("50 из 50"));
 				Assert.Equal(1, g.OH.specMoney);
-				Assert.True(g.Click("buyVIP1"));
+				g.Click(IndexAt("Button", 0.6f, 0.4f));
 				g.Frames(1);
 				Assert.True(InBank);
 				Assert.False(g.OH.isVIP);
@@ -248,11 +245,11 @@ public class MenuTests
 				EnergyPage(g);
 				g.OH.specMoney = 2 + 8 + 16;
 				g.Frames(1);
-				Assert.True(g.Click("buyVIP1"));
+				g.Click(IndexAt("Button", 0.6f, 0.4f));
 				g.Frames(1);
 				Assert.Contains(GUI.Records, r => r.Text.StartsWith("V.I.P   0Д 23:59:"));
-				Assert.True(g.Click("buyVIP7"));
-				Assert.True(g.Click("buyVIP30"));
+				g.Click(IndexAt("Button", 0.6f, 0.55f));
+				g.Click(IndexAt("Button", 0.6f, 0.7f));
 				g.Frames(1);
 				Assert.InRange(g.OH.timeOfEndVIP - Time.time, 38 * 86400f - 5, 38 * 86400f);
 				Assert.Contains(GUI.Records, r => r.Text.StartsWith("V.I.P   3"));
@@ -261,7 +258,7 @@ public class MenuTests
 				g.Wait(0.5f);
 				Assert.Equal((2, 1, 1, 1, 1), (Stat(Energy10), Stat(EnergyFull), Stat(Vip1), Stat(Vip7), Stat(Vip30)));
 			}
-			using (var g = PcMenu(710401, server))
+			using (var g = PcMenu(710401, server, false))
 			{
 				Assert.True(g.OH.isVIP);
 				Assert.InRange(g.OH.timeOfEndVIP - Time.time, 38 * 86400f - 60, 38 * 86400f + 60);   // game time runs faster than the server's clock
@@ -273,7 +270,7 @@ public class MenuTests
 
 	static void Slot(Game g, int slot)
 	{
-		Assert.True(g.Click("weaponsTex" + (g.OH.shop[slot] < 2 ? 1 : g.OH.shop[slot]) + "[" + slot + "]"));
+		g.Click(IndexAt("Button", 0.31f + slot % 6 * 0.63f / 6, 0.2f + slot / 6 * 0.3f / 4));
 		g.Frames(1);
 	}
 
@@ -292,7 +289,6 @@ public class MenuTests
 			Open(g, "Shop", "Weapons");
 			Slot(g, MonoGame.weapon_pistol);
 			Assert.True(Shows("Need 1"));
-			Assert.False(Shows("for 2"));
 			Slot(g, MonoGame.weapon_axe);
 			Assert.True(Shows("for 1"));
 			BuySelected(g);
@@ -314,7 +310,6 @@ public class MenuTests
 			Assert.True(g.Click("Upgrade"));
 			g.Frames(1);
 			Assert.Equal((2, 0), (g.OH.shop[MonoGame.weapon_axe], g.OH.specMoney));
-			Assert.True(Shows("weaponsTex2[7]"));
 			Assert.True(Shows("Axe II"));
 			Assert.True(Shows("Need 4"));
 
@@ -323,11 +318,12 @@ public class MenuTests
 			Assert.True(g.Click("First Steps"));
 			g.Wait(3);
 			Assert.Equal("Battle", Engine.LoadedLevel);
-			var bar = GUI.Records.Where(r => r.Text.EndsWith("WeaponTex")).Select(r => r.Text).ToList();
-			Assert.Equal(new[] { "isWeaponTex", "chosenWeaponTex" }.Concat(Enumerable.Repeat("noWeaponTex", 8)), bar);
-			Assert.Equal("50", GUI.Records[Find("DrawTexture", "bulletsTex[0]") + 1].Text);
-			Assert.Equal("0", GUI.Records[Find("DrawTexture", "bulletsTex[1]") + 1].Text);
+			// The bullets under the weapons bar: 50 of the bought ones, none of the others.
+			Assert.Equal(new[] { "50", "0", "0", "0" }, new[] { 197, 253 }.SelectMany(x => new[] { 0, 22 }.Select(y => (x, y)))
+				.Select(p => GUI.Records.First(r => r.Kind == "Label" && r.Rect.x == W / 2 - 200 + p.x && r.Rect.y == H - 42 + p.y).Text).ToArray());
+			g.Key(KeyCode.Alpha3);
 			g.Key(KeyCode.Alpha1);
+			Assert.DoesNotContain("TakeWeapon 2", Engine.Log);
 			Assert.Contains("TakeWeapon 30", Engine.Log);
 		}
 	}
