@@ -38,6 +38,7 @@ public class MenuTests
 	// The controls of that kind placed at (x*width, y*height), in drawing order.
 	static GUIRecord[] At(string kind, float x, float y) => GUI.Records.Where(r => r.Kind == kind && At(r, x, y)).ToArray();
 	static int IndexAt(string kind, float x, float y) => GUI.Records.FindIndex(r => r.Kind == kind && At(r, x, y));
+	static void ClickAt(Game g, float x, float y) { g.Click(IndexAt("Button", x, y)); g.Frames(1); }
 	static string LabelAt(float x) => GUI.Records.First(r => r.Kind == "Label" && Math.Abs(r.Rect.x - x) < 0.5f).Text;
 	// The first button (or box in its place) after record i.
 	static GUIRecord After(int i, out int at)
@@ -226,31 +227,25 @@ public class MenuTests
 				g.OH.energy = 20;
 				ClickBefore(g, "Купить за 50     .");
 				ClickBefore(g, "Купить за 50     .");
-				Assert.True(Shows("40 из 50"));
-				Assert.Equal(0, g.OH.money);
+				Assert.True(Shows("40 из 50") && g.OH.money == 0);
 				ClickBefore(g, "Купить за 50     .");
-				Assert.True(InBank);
-				Assert.True(Shows("НЕ ХВАТАЕТ!"));
+				Assert.True(InBank && Shows("НЕ ХВАТАЕТ!"));
 				Assert.Equal(40, g.OH.energy);
 
 				EnergyPage(g);
 				ClickBefore(g, "Купить за 1     .");
-				Assert.True(Shows("50 из 50"));
-				Assert.Equal(1, g.OH.specMoney);
-				g.Click(IndexAt("Button", 0.6f, 0.4f));
-				g.Frames(1);
+				Assert.True(Shows("50 из 50") && g.OH.specMoney == 1);
+				ClickAt(g, 0.6f, 0.4f);
 				Assert.True(InBank);
 				Assert.False(g.OH.isVIP);
 
 				EnergyPage(g);
 				g.OH.specMoney = 2 + 8 + 16;
 				g.Frames(1);
-				g.Click(IndexAt("Button", 0.6f, 0.4f));
-				g.Frames(1);
+				ClickAt(g, 0.6f, 0.4f);
 				Assert.Contains(GUI.Records, r => r.Text.StartsWith("V.I.P   0Д 23:59:"));
-				g.Click(IndexAt("Button", 0.6f, 0.55f));
-				g.Click(IndexAt("Button", 0.6f, 0.7f));
-				g.Frames(1);
+				ClickAt(g, 0.6f, 0.55f);
+				ClickAt(g, 0.6f, 0.7f);
 				Assert.InRange(g.OH.timeOfEndVIP - Time.time, 38 * 86400f - 5, 38 * 86400f);
 				Assert.Contains(GUI.Records, r => r.Text.StartsWith("V.I.P   3"));
 				Assert.Equal(0, g.OH.specMoney);
@@ -270,8 +265,7 @@ public class MenuTests
 
 	static void Slot(Game g, int slot)
 	{
-		g.Click(IndexAt("Button", 0.31f + slot % 6 * 0.63f / 6, 0.2f + slot / 6 * 0.3f / 4));
-		g.Frames(1);
+		ClickAt(g, 0.31f + slot % 6 * 0.63f / 6, 0.2f + slot / 6 * 0.3f / 4);
 	}
 
 	static void BuySelected(Game g)
