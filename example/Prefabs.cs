@@ -205,6 +205,7 @@ class Prefabs
 	{
 		var g = Dying(New(name), 1);
 		var trace = Dying(Look(New(name + "Trace")), 0.5f);
+		trace.GetComponent<Renderer>().material.SetColor("_TintColor", Color.white);
 		trace.AddComponent<LineRenderer>();
 		trace.AddComponent<BulletTraceScript>();
 		var sparkles = Dying(Look(New(name + "Sparkles")), 0.5f);
@@ -243,6 +244,18 @@ class Prefabs
 		ps.doorOpenSound = ps.doorCloseSound = Sound;
 		oh.panelGO = panel;
 		oh.respawnGO = New("Respawn");
+		// Map art: an animated torch and a UFO (panelView 3), a wall switch (panelView 4).
+		var torch = Look(New("Torch"));
+		torch.AddComponent<AnimatedTextureScript>().frames = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+		var ufo = Look(New("UFO"));
+		ufo.AddComponent<UFOrotate>();
+		foreach (var a in new[] { torch, ufo }) a.AddComponent<AnimObjectScript>();
+		oh.animatedTexObj = new[] { torch, ufo };
+		var sw = Look(New("Switch", IgnoreRaycast));
+		Box(sw, Vector3.one, true);
+		var ts = sw.AddComponent<TextureSwicth>();
+		ts.onSound = ts.offSound = Sound;
+		oh.switchGO = new[] { sw };
 		oh.respawnGO.AddComponent<PlayerRespawnScript>();
 		var trigger = Look(New("Trigger", IgnoreRaycast));
 		Box(trigger, new Vector3(1, 2, 2), true);

@@ -1,0 +1,162 @@
+// Issue 6, jobs 5-7: death and respawn, the end of a level, the effects in play; played through the Battle scene.
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class BattleEndTests
+{
+	// A room 20 wide with the start at (2,2); the exit, a trap and a zombie to add.
+	const string Room = "P,0,0,0,8,0,0,1,0;P,20,0,20,8,0,0,2,0;P,1,8,19,8,0,0,3,0;P,1,1,19,7,1,1,4,0;P,1,0,19,0,0,0,5,0;R,2,2,0;";
+	const string Exit4 = "T,1,4,1,0,100,0000,-1,-10000,-10000;", Trap = "P,6,1,6,1,11,0,60,0;", Zombie = "M,-1,10,2,0,1,1;";
+	static PlayerScript Hero => GameObject.FindGameObjectWithTag("Player")?.GetComponent<PlayerScript>();
+	static bool Shows(string text) => GUI.Records.Any(r => r.Text != null && r.Text.Contains(text));
+	static bool Alive => Object.FindObjectsOfType<MonsterScript>().Any(m => !m.monsterInfo.isDead);
+
+	// Android: a level of the list (SC) or bonus level 0 (BG) holding the map, started as its menu button does.
+	static Game Android(string map, string type = "SC", int experience = 0)
+	{
+		var g = Game.Android();
+		g.Wait(1);
+		g.OH.experience = experience;
+		Play(g, map, type);
+		return g;
+	}
+	static void Play(Game g, string map, string type)
+	{
+		g.OH.MH.campainMaps[0] = g.OH.MH.bonusMaps[0] = map;
+		g.OH.campainNumMap = g.OH.bonusNumMap = 0;
+		g.OH.gameType = type;
+		g.OH.timeOfEndRandomBattle = Time.time + g.OH.MH.bonusLevelTime[0];
+		Application.LoadLevel("Battle");
+		g.Wait(2.5f);
+	}
+	static void Walk(Game g, float s = 0.1f) => g.Touch(100, 300, 200, 300, s);
+	// The fire button (Android) pressed until the monsters are dead.
+	static void Kill(Game g)
+	{
+		Walk(g);
+		for (int i = 0; i < 60 && Alive; i++) g.Touch(930, 168, 930, 168, 0.2f);
+		Assert.False(Alive);
+	}
+
+	// PC: a new player walks the training, then the menu's campaign, room 1, level 1 (map -1000 from the server).
+	static Game PcMenu(int id)
+	{
+		var g = Game.PC(id);
+		g.Wait(3);
+		g.Axis("Horizontal", 1);
+		for (int i = 0; i < 40 && Engine.LoadedLevel != "MainMenu"; i++) g.Wait(0.5f);
+		g.Axis("Horizontal", 0);
+		g.Wait(1);
+		return g;
+	}
+	static Game PcBattle(int id, int energy = -1)
+	{
+		var g = PcMenu(id);
+		if (energy >= 0) g.OH.energy = energy;
+		g.Click("Игра"); g.Click("Кампания"); g.Wait(1.5f);
+		g.Click(15); g.Wait(0.5f); g.Click(15); g.Wait(0.5f);
+		if (energy >= 0) g.Click("Играть");
+		for (int i = 0; i < 20 && Hero == null; i++) g.Wait(0.5f);
+		Assert.Equal("Battle", Engine.LoadedLevel);
+		return g;
+	}
+	static void Next(Game g, string text) { Assert.True(g.Click(text)); g.Frames(1); }
+
+	[Fact]
+	public void AndroidHeroKilledByATrapRespawnsAtTheStartAfterTwoSeconds()
+	{
+		using var g = Android(Room + Trap);
+		var hero = Hero;
+		int energy = g.OH.energy;
+		for (int i = 0; i < 30 && hero.deadTimes == 0; i++) Walk(g);
+		Assert.Equal(1, hero.deadTimes);
+		Assert.True(Shows("Respawn in 1 sec"));
+		g.Wait(1.6f);
+		var look = hero.GetComponentInChildren<Renderer>();
+		int n = 0;
+		for (; n < 40 && !look.enabled; n++) g.Frames(1);
+		Assert.InRange(n, 10, 30);
+		Assert.Equal(2f, hero.transform.position.x, 0.3f);
+		Assert.Equal(1, hero.deadTimes);
+		Assert.Equal(energy, g.OH.energy);
+	}
+	[Fact]
+	public void PcDeathsCostThreeEnergyAtZeroTheLevelEndsAndPlayingOnLowEnergyRespawnsInTwoMinutes()
+	{
+		using var g = PcBattle(710001);
+		g.OH.LoadMap(Trap);
+		int e0 = g.OH.energy;
+		Assert.Equal(30, e0);
+		g.Axis("Horizontal", 1);
+		for (int i = 0; i < 100 && Hero.deadTimes == 0; i++) g.Frames(5);
+		Assert.Equal(e0 - 3, g.OH.energy);
+		for (int i = 0; i < 100 && !Shows("Энергия кончилась!"); i++) g.Wait(0.5f);
+		g.Axis("Horizontal", 0);
+		g.Wait(3);
+		Assert.Equal(0, g.OH.energy);
+		Assert.True(Shows("Умер раз: " + e0 / 3));
+		Assert.Null(Hero);
+
+		Next(g, "Продолжить игру");
+		Assert.True(g.OH.isLowEnergy);
+		g.Frames(2);
+		Assert.True(Shows("Респаун в течении 119 сек"));
+		g.Wait(118);
+		Assert.False(Hero.GetComponentInChildren<Renderer>().enabled);
+		g.Wait(2);
+		Assert.True(Hero.GetComponentInChildren<Renderer>().enabled);
+		g.Axis("Horizontal", 1);
+		for (int i = 0; i < 100 && Hero.deadTimes == 0; i++) g.Frames(5);
+		g.Axis("Horizontal", 0);
+		g.Wait(3);
+		Assert.True(Shows("Респаун в течении 11"));
+		Assert.False(Shows("Энергия кончилась!"));
+		Assert.Equal(0, g.OH.energy);
+		Assert.True(g.Click("Увеличить энергию и не ждать"));
+		g.Frames(2);
+		Assert.Equal("MainMenu", Engine.LoadedLevel);
+		Assert.Equal((5, 1), (g.OH.numMainMenu, g.OH.numSubMenu));
+	}
+	[Fact]
+	public void AndroidLevelDonePaysTheTimeBonusShowsTheLevelUpAndNextBattleOpensTheLevelList()
+	{
+		using var g = Android(Room + Exit4 + Zombie, experience: 90);
+		int pause = GUI.Records.FindIndex(r => r.Kind == "Button" && r.Text == "");
+		g.Click(pause);
+		float t = Time.time;
+		g.Wait(1);
+		Assert.Equal((0f, t), (Time.timeScale, Time.time));
+		g.Click(pause);
+		Assert.Equal(1f, Time.timeScale);
+
+		Kill(g);
+		Assert.True(Shows("Killed: 1    Points: 10"));
+		int money = g.OH.money;
+		for (int i = 0; i < 20 && Hero != null; i++) Walk(g);
+		g.Wait(0.5f);
+		// 160 experience or more: level 1 (100) reached.
+		Assert.Equal(1, g.OH.level);
+		Assert.True(Shows("New level! 1"));
+		Assert.True(Shows("+100"));
+		Next(g, "Next!");
+		g.Wait(3);
+		var lines = GUI.Records.First(r => r.Text.StartsWith("Earned points: 10 (1 killed)")).Text.Split('\n');
+		int used = int.Parse(lines[1].Split(' ')[2]), bonus = int.Parse(lines[2].Split(' ')[2].TrimEnd('%'));
+		int exp = int.Parse(lines[6].Split(' ')[1]), got = int.Parse(lines[7].Split(':')[1]);
+		Assert.InRange(bonus, (int)(6000f / (used + 1)), (int)(6000f / used));
+		// points x time bonus (bonus%, rounded down) as experience, 7% of it as money
+		Assert.InRange(exp, bonus / 10, (bonus + 1) / 10);
+		Assert.InRange(got, bonus * 7 / 1000, (bonus + 1) * 7 / 1000);
+		Assert.Equal((90 + exp, money + got + 100), (g.OH.experience, g.OH.money));
+
+		Next(g, "Next!");
+		Assert.True(Shows("Buy weapons") && Shows("Improve performances"));
+		Next(g, "Next battle!");
+		Assert.Equal("MainMenu", Engine.LoadedLevel);
+		Assert.Equal(2, g.OH.numMainMenu);
+		Assert.Equal((1, 1), (g.OH.singleLevelsDone, PlayerPrefs.GetInt("singlelevelsdone")));
+		Assert.Equal(g.OH.experience, PlayerPrefs.GetInt("experience"));
+	}
+}
