@@ -6,9 +6,9 @@ using Xunit;
 
 public class BattleEndTests
 {
-	// A room 20 wide with the start at (2,2); the exit, a trap and a zombie to add.
-	const string Room = "P,0,0,0,8,0,0,1,0;P,20,0,20,8,0,0,2,0;P,1,8,19,8,0,0,3,0;P,1,1,19,7,1,1,4,0;P,1,0,19,0,0,0,5,0;R,2,2,0;";
-	const string Exit4 = "T,1,4,1,0,100,0000,-1,-10000,-10000;", Trap = "P,6,1,6,1,11,0,60,0;", Zombie = "M,-1,10,2,0,1,1;";
+	// A room 20 wide with the start at (10,2); the exit at 18, a trap at 14 and a zombie at 3 to add.
+	const string Room = "P,0,0,0,8,0,0,1,0;P,20,0,20,8,0,0,2,0;P,1,8,19,8,0,0,3,0;P,1,1,19,7,1,1,4,0;P,1,0,19,0,0,0,5,0;R,10,2,0;";
+	const string Exit = "T,1,18,1,0,100,0000,-1,-10000,-10000;", Trap = "P,14,1,14,1,11,0,60,0;", Zombie = "M,-1,3,2,0,0,1;";
 	static PlayerScript Hero => GameObject.FindGameObjectWithTag("Player")?.GetComponent<PlayerScript>();
 	static bool Shows(string text) => GUI.Records.Any(r => r.Text != null && r.Text.Contains(text));
 	static bool Alive => Object.FindObjectsOfType<MonsterScript>().Any(m => !m.monsterInfo.isDead);
@@ -32,13 +32,19 @@ public class BattleEndTests
 		g.Wait(2.5f);
 	}
 	static void Walk(Game g, float s = 0.1f) => g.Touch(100, 300, 200, 300, s);
-	// The fire button (Android) pressed until the monsters are dead.
+	// Android: facing the monster (a short drag on the left half of the screen), the fire button until it is dead.
 	static void Kill(Game g)
 	{
-		Walk(g);
-		for (int i = 0; i < 60 && Alive; i++) g.Touch(930, 168, 930, 168, 0.2f);
+		for (int i = 0; i < 100 && Alive; i++)
+		{
+			var d = Object.FindObjectsOfType<MonsterScript>().First(m => !m.monsterInfo.isDead).transform.position - Hero.transform.position;
+			bool away = Mathf.Abs(d.x) < 1.1f && Mathf.Abs(d.y) < 1;
+			g.Touch(150, 300, (d.x > 0) != away ? 250 : 50, 300, away || Mathf.Abs(d.y) > 1 ? 0.1f : 0.02f);
+			g.Touch(930, 168, 930, 168, 0.2f);
+		}
 		Assert.False(Alive);
 	}
+	static void ToExit(Game g) { for (int i = 0; i < 30 && Hero != null && !Shows("Not all"); i++) Walk(g, 0.2f); }
 
 	// PC: a new player walks the training, then the menu's campaign, room 1, level 1 (map -1000 from the server).
 	static Game PcMenu(int id)
@@ -59,6 +65,7 @@ public class BattleEndTests
 		g.Click(15); g.Wait(0.5f); g.Click(15); g.Wait(0.5f);
 		if (energy >= 0) g.Click("Играть");
 		for (int i = 0; i < 20 && Hero == null; i++) g.Wait(0.5f);
+		g.Wait(2);
 		Assert.Equal("Battle", Engine.LoadedLevel);
 		return g;
 	}
@@ -78,7 +85,7 @@ public class BattleEndTests
 		int n = 0;
 		for (; n < 40 && !look.enabled; n++) g.Frames(1);
 		Assert.InRange(n, 10, 30);
-		Assert.Equal(2f, hero.transform.position.x, 0.3f);
+		Assert.Equal(10f, hero.transform.position.x, 0.3f);
 		Assert.Equal(1, hero.deadTimes);
 		Assert.Equal(energy, g.OH.energy);
 	}
@@ -122,7 +129,7 @@ public class BattleEndTests
 	[Fact]
 	public void AndroidLevelDonePaysTheTimeBonusShowsTheLevelUpAndNextBattleOpensTheLevelList()
 	{
-		using var g = Android(Room + Exit4 + Zombie, experience: 90);
+		using var g = Android(Room + Exit + Zombie, experience: 90);
 		int pause = GUI.Records.FindIndex(r => r.Kind == "Button" && r.Text == "");
 		g.Click(pause);
 		float t = Time.time;
@@ -134,7 +141,7 @@ public class BattleEndTests
 		Kill(g);
 		Assert.True(Shows("Killed: 1    Points: 10"));
 		int money = g.OH.money;
-		for (int i = 0; i < 20 && Hero != null; i++) Walk(g);
+		ToExit(g);
 		g.Wait(0.5f);
 		// 160 experience or more: level 1 (100) reached.
 		Assert.Equal(1, g.OH.level);
@@ -158,5 +165,87 @@ public class BattleEndTests
 		Assert.Equal(2, g.OH.numMainMenu);
 		Assert.Equal((1, 1), (g.OH.singleLevelsDone, PlayerPrefs.GetInt("singlelevelsdone")));
 		Assert.Equal(g.OH.experience, PlayerPrefs.GetInt("experience"));
+	}
+	[Fact]
+	public void PcHudRatingChatVipLevelUpAndTheExpressShopAdviceUnpaidThenBuyWeapons()
+	{
+		using var g = PcBattle(710002);
+		Assert.True(Shows("Убито: 0    Очков: 0    Энергия: 30    До конца раунда: 59"));
+		g.Hold(KeyCode.Tab, true);
+		g.Frames(1);
+		Assert.True(Shows("убил") && Shows("Player 710002") && Shows("710002"));
+		g.Hold(KeyCode.Tab, false);
+		g.Frames(1);
+		Assert.False(Shows("убил"));
+
+		// Return opens the chat line over the hero; Enter sends it; it goes after 5 s.
+		Input.PressKey(KeyCode.Return);
+		g.Frames(1);
+		g.Type(GUI.Records.FindIndex(r => r.Kind == "TextField"), "Привет");
+		Next(g, "Enter");
+		var chat = Hero.chatMessageGO.GetComponent<TextMesh>();
+		Assert.Equal("Привет", chat.text);
+		g.Wait(5.1f);
+		Assert.Equal("", chat.text);
+
+		g.OH.StartVIP(1);
+		g.OH.experience = 80;
+		Hero.points = 40;
+		Next(g, "Выйти");
+		Assert.True(Shows("Вы достигли 1") && Shows("+100") && Shows("+20"));
+		Next(g, "Дальше!");
+		Assert.Contains("PostOnWallLevelUp(710002)", g.PageCalls);
+		g.Wait(3);
+		// Exit: 50% time bonus, doubled for VIP.
+		Assert.True(Shows("Битва окончена!") && Shows("Бонус времени: 50%") && Shows("Опыта: 40"));
+		Assert.Equal(120, g.OH.experience);
+		Next(g, "Дальше!");
+		// The express shop advises an unbought good; the arrows go to the next and back.
+		int Advice() => System.Array.IndexOf(g.OH.weaponsName1, GUI.Records[8].Text);
+		int a = Advice(), spec = g.OH.specMoney;
+		Assert.True(Shows("Экспресс магазин") && a >= 0 && g.OH.shop[a] == 0);
+		g.Click(13); g.Frames(1);
+		Assert.Equal(a + 1, Advice());
+		g.Click(12); g.Frames(1);
+		Assert.Equal(a, Advice());
+		Next(g, "Купить за " + g.OH.shopPrice[a] + " голос(ов)");
+		Assert.Contains(g.PageCalls, c => c.Contains("showOrderBox") && c.Contains("votes: " + g.OH.shopPrice[a]));
+		g.Wait(2);
+		Assert.Equal((spec, 0), (g.OH.specMoney, g.OH.shop[a]));
+		Next(g, "Прикупить оружия");
+		Assert.Equal("MainMenu", Engine.LoadedLevel);
+		Assert.Equal((5, 2), (g.OH.numMainMenu, g.OH.numSubMenu));
+		Assert.Null(PhotonNetwork.room);
+	}
+	[Fact]
+	public void AndroidBonusLevelEndsWithTheTimerNeedsEveryMonsterDeadAndRewardsOnlyTheFirstWin()
+	{
+		using var g = Android(Room + Exit + Zombie, "BG");
+		g.OH.level = 10;
+		int spec = g.OH.specMoney;
+		Assert.True(Shows("Killed: 0  Last: 1    Points: 0    Time last: 8"));
+		g.Wait(g.OH.MH.bonusLevelTime[0]);
+		g.Wait(3);
+		Assert.True(Shows("Time is over!") && Shows("Time bonus: 50%"));
+		Assert.Equal((spec, 0), (g.OH.specMoney, g.OH.rooms[0]));
+
+		Play(g, Room + Exit + Zombie, "BG");
+		ToExit(g);
+		Assert.True(Shows("Not all monsters are killed!"));
+		Assert.NotNull(Hero);
+		Kill(g);
+		ToExit(g);
+		g.Wait(0.5f);
+		Assert.True(Shows("BONUS LEVEL DONE!\n\n+3"));
+		Assert.Equal((spec + 3, 5), (g.OH.specMoney, g.OH.rooms[0]));
+		Next(g, "Next!");
+		Assert.True(Shows("Level done!"));
+
+		Play(g, Room + Exit + Zombie, "BG");
+		Kill(g);
+		ToExit(g);
+		g.Wait(0.5f);
+		Assert.True(Shows("Level done!"));
+		Assert.Equal(spec + 3, g.OH.specMoney);
 	}
 }
