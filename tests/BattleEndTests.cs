@@ -32,16 +32,18 @@ public class BattleEndTests
 		g.Wait(2.5f);
 	}
 	static void Walk(Game g, float s = 0.1f) => g.Touch(100, 300, 200, 300, s);
-	// Android: facing the monster (a short drag on the left half of the screen), the fire button until it is dead.
+	// Android: facing the monster (a short drag on the left half of the screen), the fire button; true while it lives.
+	static bool KillStep(Game g)
+	{
+		var d = Object.FindObjectsOfType<MonsterScript>().First(m => !m.monsterInfo.isDead).transform.position - Hero.transform.position;
+		bool away = Mathf.Abs(d.x) < 1.1f && Mathf.Abs(d.y) < 1;
+		g.Touch(150, 300, (d.x > 0) != away ? 250 : 50, 300, away || Mathf.Abs(d.y) > 1 ? 0.1f : 0.02f);
+		g.Touch(930, 168, 930, 168, 0.2f);
+		return Alive;
+	}
 	static void Kill(Game g)
 	{
-		for (int i = 0; i < 100 && Alive; i++)
-		{
-			var d = Object.FindObjectsOfType<MonsterScript>().First(m => !m.monsterInfo.isDead).transform.position - Hero.transform.position;
-			bool away = Mathf.Abs(d.x) < 1.1f && Mathf.Abs(d.y) < 1;
-			g.Touch(150, 300, (d.x > 0) != away ? 250 : 50, 300, away || Mathf.Abs(d.y) > 1 ? 0.1f : 0.02f);
-			g.Touch(930, 168, 930, 168, 0.2f);
-		}
+		for (int i = 0; i < 100 && Alive; i++) KillStep(g);
 		Assert.False(Alive);
 	}
 	static void ToExit(Game g) { for (int i = 0; i < 30 && Hero != null && !Shows("Not all"); i++) Walk(g, 0.2f); }
@@ -247,5 +249,92 @@ public class BattleEndTests
 		g.Wait(0.5f);
 		Assert.True(Shows("Level done!"));
 		Assert.Equal(spec + 3, g.OH.specMoney);
+	}
+	// Exit to Menu pays points x 50% time bonus (x 1 online) as experience, 7% of it as money; low energy and online battles a fifth.
+	[Fact]
+	public void PcLowEnergyCampaignAndTheQuickOnlineBattlePayAFifthAndNextBattleReturnsToTheirMenus()
+	{
+		using (var g = PcBattle(710003, energy: 5))
+		{
+			Assert.True(g.OH.isLowEnergy);
+			Hero.points = 300;
+			Next(g, "Выйти");
+			g.Wait(3);
+			Assert.True(Shows("Опыта: 30\n                : 2"));
+			Assert.Equal(30, g.OH.experience);
+			Next(g, "Дальше!");
+			Next(g, "Дальше в бой!");
+			Assert.Equal(("MainMenu", 1), (Engine.LoadedLevel, g.OH.numMainMenu));
+		}
+		using (var g = PcMenu(710004))
+		{
+			g.Click("Игра"); g.Click("Сетевая игра"); g.Wait(1.5f);
+			g.Click("Быстрый бой!");
+			for (int i = 0; i < 20 && Hero == null; i++) g.Wait(0.5f);
+			Assert.Equal("BR", g.OH.gameType);
+			g.Wait(2);
+			Hero.points = 100;
+			Next(g, "Выйти");
+			g.Wait(3);
+			Assert.True(Shows("Бонус времени: 100%") && Shows("Опыта: 20\n                : 1"));
+			Next(g, "Дальше!");
+			Next(g, "Дальше в бой!");
+			Assert.Equal(("MainMenu", 4), (Engine.LoadedLevel, g.OH.numMainMenu));
+		}
+	}
+	// A shot's trace fades and goes, a kill's points text rises and goes, the robot's parts are kicked and go;
+	// the torch's frames change, the UFO turns, the switch turns off and on; the camera follows and hides the editor layer.
+	[Fact]
+	public void AndroidEffectsInPlay()
+	{
+		using var g = Android(Room + Zombie + "P,16,1,16,7,3,0,20,0;P,11,2,11,2,0,0,21,4;T,7,11,1,4,001,0000,20,-10000,-10000;P,13,5,13,5,0,0,30,3;P,15,5,15,5,0,1,31,3;");
+		var cam = GameObject.FindGameObjectWithTag("MainCamera");
+		Assert.Equal((Hero.transform.position.x, Hero.transform.position.y), (cam.transform.position.x, cam.transform.position.y));
+		int mask = cam.GetComponent<Camera>().cullingMask;
+		Assert.Equal((0, 1 | 1 << 7 | 1 << 9 | 1 << 12), (mask & 1 << 8, mask & (1 | 1 << 7 | 1 << 9 | 1 << 12)));
+
+		var torch = Object.FindObjectOfType<AnimatedTextureScript>();
+		var seen = new System.Collections.Generic.List<Texture>();
+		for (int i = 0; i < 20; i++, g.Wait(0.1f))
+			if (seen.LastOrDefault() != torch.renderer.material.mainTexture) seen.Add(torch.renderer.material.mainTexture);
+		Assert.InRange(seen.Count, 4, 5);
+		Assert.All(seen, t => Assert.Contains(t, torch.frames));
+		var ufo = Object.FindObjectOfType<UFOrotate>().transform;
+		var up = ufo.TransformDirection(Vector3.up);
+		g.Wait(0.5f);
+		Assert.Equal(90f, Vector3.Angle(up, ufo.TransformDirection(Vector3.up)), 0);
+		var sw = Object.FindObjectOfType<TextureSwicth>().renderer.material;
+		Assert.Equal(0.5f, sw.mainTextureOffset.x);
+		g.Touch(930, 68, 930, 68, 0.02f);
+		Assert.Equal(0f, sw.mainTextureOffset.x);
+		g.Touch(930, 68, 930, 68, 0.02f);
+		Assert.Equal(0.5f, sw.mainTextureOffset.x);
+
+		BulletTraceScript trace = null;
+		for (int i = 0; i < 100 && trace == null && KillStep(g); i++) trace = Object.FindObjectOfType<BulletTraceScript>();
+		var line = trace.GetComponent<LineRenderer>();
+		Assert.Equal(trace.transform.position, line.GetPosition(0));
+		Assert.True(line.GetPosition(1).x < line.GetPosition(0).x);
+		float alpha = trace.renderer.material.GetColor("_TintColor").a;
+		g.Frames(5);
+		Assert.Equal(alpha - 0.2f, trace.renderer.material.GetColor("_TintColor").a, 2);
+		g.Wait(0.5f);
+		Assert.False(trace);
+
+		Kill(g);
+		var text = Object.FindObjectsOfType<PointTextScript>().Single(p => p.flyUp);
+		var robot = Object.FindObjectOfType<RobotDieScript>().GetComponent<Rigidbody>();
+		Assert.Equal("+10", text.GetComponent<TextMesh>().text);
+		float y = text.transform.position.y;
+		var kick = robot.velocity;
+		Assert.NotEqual(Vector3.zero, kick);
+		g.Wait(0.5f);
+		Assert.Equal(y + 0.5f, text.transform.position.y, 2);
+		Assert.Equal(Quaternion.identity, text.transform.rotation);
+		Assert.NotEqual(kick, robot.velocity);
+		g.Wait(1);
+		Assert.False(text);
+		g.Wait(1.6f);
+		Assert.False(robot);
 	}
 }
