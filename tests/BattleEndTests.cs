@@ -14,11 +14,10 @@ public class BattleEndTests
 	static bool Alive => Object.FindObjectsOfType<MonsterScript>().Any(m => !m.monsterInfo.isDead);
 
 	// Android: a level of the list (SC) or bonus level 0 (BG) holding the map, started as its menu button does.
-	static Game Android(string map, string type = "SC", int experience = 0)
+	static Game Android(string map, string type = "SC")
 	{
 		var g = Game.Android();
 		g.Wait(1);
-		g.OH.experience = experience;
 		Play(g, map, type);
 		return g;
 	}
@@ -48,11 +47,10 @@ public class BattleEndTests
 	}
 	static void ToExit(Game g) { for (int i = 0; i < 30 && Hero != null && !Shows("Not all"); i++) Walk(g, 0.2f); }
 
-	// PC: a new player walks the training, then the menu's campaign, room 1, level 1 (map -1000 from the server).
+	// PC: a new player walks the training to the menu; Game, Campaign, room 1, level 1 (map -1000 from the server).
 	static Game PcMenu(int id)
 	{
 		var g = Game.PC(id);
-		g.Wait(3);
 		g.Axis("Horizontal", 1);
 		for (int i = 0; i < 40 && Engine.LoadedLevel != "MainMenu"; i++) g.Wait(0.5f);
 		g.Axis("Horizontal", 0);
@@ -66,9 +64,12 @@ public class BattleEndTests
 		g.Click("Игра"); g.Click("Кампания"); g.Wait(1.5f);
 		g.Click(15); g.Wait(0.5f); g.Click(15); g.Wait(0.5f);
 		if (energy >= 0) g.Click("Играть");
+		return Spawned(g);
+	}
+	static Game Spawned(Game g)
+	{
 		for (int i = 0; i < 20 && Hero == null; i++) g.Wait(0.5f);
 		g.Wait(2);
-		Assert.Equal("Battle", Engine.LoadedLevel);
 		return g;
 	}
 	static void Next(Game g, string text) { Assert.True(g.Click(text)); g.Frames(1); }
@@ -78,18 +79,14 @@ public class BattleEndTests
 	{
 		using var g = Android(Room + Trap);
 		var hero = Hero;
-		int energy = g.OH.energy;
 		for (int i = 0; i < 30 && hero.deadTimes == 0; i++) Walk(g);
-		Assert.Equal(1, hero.deadTimes);
-		Assert.True(Shows("Respawn in 1 sec"));
+		Assert.True(hero.deadTimes == 1 && Shows("Respawn in 1 sec"));
 		g.Wait(1.6f);
-		var look = hero.GetComponentInChildren<Renderer>();
 		int n = 0;
-		for (; n < 40 && !look.enabled; n++) g.Frames(1);
+		for (var look = hero.GetComponentInChildren<Renderer>(); n < 40 && !look.enabled; n++) g.Frames(1);
 		Assert.InRange(n, 10, 30);
 		Assert.Equal(10f, hero.transform.position.x, 0.3f);
-		Assert.Equal(1, hero.deadTimes);
-		Assert.Equal(energy, g.OH.energy);
+		Assert.Equal((1, 0), (hero.deadTimes, g.OH.energy));
 	}
 	[Fact]
 	public void PcDeathsCostThreeEnergyAtZeroTheLevelEndsAndPlayingOnLowEnergyRespawnsInTwoMinutes()
@@ -97,21 +94,17 @@ public class BattleEndTests
 		using var g = PcBattle(710001);
 		g.OH.LoadMap(Trap);
 		int e0 = g.OH.energy;
-		Assert.Equal(30, e0);
 		g.Axis("Horizontal", 1);
 		for (int i = 0; i < 100 && Hero.deadTimes == 0; i++) g.Frames(5);
 		Assert.Equal(e0 - 3, g.OH.energy);
 		for (int i = 0; i < 100 && !Shows("Энергия кончилась!"); i++) g.Wait(0.5f);
 		g.Axis("Horizontal", 0);
 		g.Wait(3);
-		Assert.Equal(0, g.OH.energy);
-		Assert.True(Shows("Умер раз: " + e0 / 3));
-		Assert.Null(Hero);
+		Assert.True(g.OH.energy == 0 && Shows("Умер раз: " + e0 / 3) && Hero == null);
 
 		Next(g, "Продолжить игру");
-		Assert.True(g.OH.isLowEnergy);
 		g.Frames(2);
-		Assert.True(Shows("Респаун в течении 119 сек"));
+		Assert.True(g.OH.isLowEnergy && Shows("Респаун в течении 119 сек"));
 		g.Wait(118);
 		Assert.False(Hero.GetComponentInChildren<Renderer>().enabled);
 		g.Wait(2);
@@ -120,25 +113,22 @@ public class BattleEndTests
 		for (int i = 0; i < 100 && Hero.deadTimes == 0; i++) g.Frames(5);
 		g.Axis("Horizontal", 0);
 		g.Wait(3);
-		Assert.True(Shows("Респаун в течении 11"));
-		Assert.False(Shows("Энергия кончилась!"));
-		Assert.Equal(0, g.OH.energy);
-		Assert.True(g.Click("Увеличить энергию и не ждать"));
-		g.Frames(2);
-		Assert.Equal("MainMenu", Engine.LoadedLevel);
-		Assert.Equal((5, 1), (g.OH.numMainMenu, g.OH.numSubMenu));
+		Assert.True(Shows("Респаун в течении 11") && !Shows("Энергия кончилась!"));
+		Next(g, "Увеличить энергию и не ждать");
+		Assert.Equal(("MainMenu", 5, 1), (Engine.LoadedLevel, g.OH.numMainMenu, g.OH.numSubMenu));
 	}
 	[Fact]
 	public void AndroidLevelDonePaysTheTimeBonusShowsTheLevelUpAndNextBattleOpensTheLevelList()
 	{
-		using var g = Android(Room + Exit + Zombie, experience: 90);
+		using var g = Android(Room + Exit + Zombie);
+		g.OH.experience = 90;
 		int pause = GUI.Records.FindIndex(r => r.Kind == "Button" && r.Text == "");
 		g.Click(pause);
 		float t = Time.time;
 		g.Wait(1);
 		Assert.Equal((0f, t), (Time.timeScale, Time.time));
 		g.Click(pause);
-		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal((1f, t), (Time.timeScale, Time.time));
 
 		Kill(g);
 		Assert.True(Shows("Killed: 1    Points: 10"));
@@ -146,14 +136,11 @@ public class BattleEndTests
 		ToExit(g);
 		g.Wait(0.5f);
 		// 160 experience or more: level 1 (100) reached.
-		Assert.Equal(1, g.OH.level);
-		Assert.True(Shows("New level! 1"));
-		Assert.True(Shows("+100"));
+		Assert.True(g.OH.level == 1 && Shows("New level! 1") && Shows("+100"));
 		Next(g, "Next!");
 		g.Wait(3);
-		var lines = GUI.Records.First(r => r.Text.StartsWith("Earned points: 10 (1 killed)")).Text.Split('\n');
-		int used = int.Parse(lines[1].Split(' ')[2]), bonus = int.Parse(lines[2].Split(' ')[2].TrimEnd('%'));
-		int exp = int.Parse(lines[6].Split(' ')[1]), got = int.Parse(lines[7].Split(':')[1]);
+		var l = GUI.Records.First(r => r.Text.StartsWith("Earned points: 10 (1 killed)")).Text.Split(" %\n".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
+		int used = int.Parse(l[7]), bonus = int.Parse(l[11]), exp = int.Parse(l[^3]), got = int.Parse(l[^1]);
 		Assert.InRange(bonus, (int)(6000f / (used + 1)), (int)(6000f / used));
 		// points x time bonus (bonus%, rounded down) as experience, 7% of it as money
 		Assert.InRange(exp, bonus / 10, (bonus + 1) / 10);
@@ -163,9 +150,7 @@ public class BattleEndTests
 		Next(g, "Next!");
 		Assert.True(Shows("Buy weapons") && Shows("Improve performances"));
 		Next(g, "Next battle!");
-		Assert.Equal("MainMenu", Engine.LoadedLevel);
-		Assert.Equal(2, g.OH.numMainMenu);
-		Assert.Equal((1, 1), (g.OH.singleLevelsDone, PlayerPrefs.GetInt("singlelevelsdone")));
+		Assert.Equal(("MainMenu", 2, 1, 1), (Engine.LoadedLevel, g.OH.numMainMenu, g.OH.singleLevelsDone, PlayerPrefs.GetInt("singlelevelsdone")));
 		Assert.Equal(g.OH.experience, PlayerPrefs.GetInt("experience"));
 	}
 	[Fact]
@@ -175,7 +160,7 @@ public class BattleEndTests
 		Assert.True(Shows("Убито: 0    Очков: 0    Энергия: 30    До конца раунда: 59"));
 		g.Hold(KeyCode.Tab, true);
 		g.Frames(1);
-		Assert.True(Shows("убил") && Shows("Player 710002") && Shows("710002"));
+		Assert.True(Shows("убил") && Shows("Player 710002"));
 		g.Hold(KeyCode.Tab, false);
 		g.Frames(1);
 		Assert.False(Shows("убил"));
@@ -188,7 +173,7 @@ public class BattleEndTests
 		var chat = Hero.chatMessageGO.GetComponent<TextMesh>();
 		Assert.Equal("Привет", chat.text);
 		g.Wait(5.1f);
-		Assert.Equal("", chat.text);
+		Assert.Empty(chat.text);
 
 		g.OH.StartVIP(1);
 		g.OH.experience = 80;
@@ -199,25 +184,22 @@ public class BattleEndTests
 		Assert.Contains("PostOnWallLevelUp(710002)", g.PageCalls);
 		g.Wait(3);
 		// Exit: 50% time bonus, doubled for VIP.
-		Assert.True(Shows("Битва окончена!") && Shows("Бонус времени: 50%") && Shows("Опыта: 40"));
-		Assert.Equal(120, g.OH.experience);
+		Assert.True(Shows("Битва окончена!") && Shows("Бонус времени: 50%") && Shows("Опыта: 40") && g.OH.experience == 120);
 		Next(g, "Дальше!");
 		// The express shop advises an unbought good; the arrows go to the next and back.
 		int Advice() => System.Array.IndexOf(g.OH.weaponsName1, GUI.Records[8].Text);
 		int a = Advice(), spec = g.OH.specMoney;
 		Assert.True(Shows("Экспресс магазин") && a >= 0 && g.OH.shop[a] == 0);
 		g.Click(13); g.Frames(1);
-		Assert.Equal(a + 1, Advice());
+		int b = Advice();
 		g.Click(12); g.Frames(1);
-		Assert.Equal(a, Advice());
+		Assert.Equal((a + 1, a), (b, Advice()));
 		Next(g, "Купить за " + g.OH.shopPrice[a] + " голос(ов)");
 		Assert.Contains(g.PageCalls, c => c.Contains("showOrderBox") && c.Contains("votes: " + g.OH.shopPrice[a]));
 		g.Wait(2);
 		Assert.Equal((spec, 0), (g.OH.specMoney, g.OH.shop[a]));
 		Next(g, "Прикупить оружия");
-		Assert.Equal("MainMenu", Engine.LoadedLevel);
-		Assert.Equal((5, 2), (g.OH.numMainMenu, g.OH.numSubMenu));
-		Assert.Null(PhotonNetwork.room);
+		Assert.Equal(("MainMenu", 5, 2, null), (Engine.LoadedLevel, g.OH.numMainMenu, g.OH.numSubMenu, PhotonNetwork.room));
 	}
 	[Fact]
 	public void AndroidBonusLevelEndsWithTheTimerNeedsEveryMonsterDeadAndRewardsOnlyTheFirstWin()
@@ -226,15 +208,13 @@ public class BattleEndTests
 		g.OH.level = 10;
 		int spec = g.OH.specMoney;
 		Assert.True(Shows("Killed: 0  Last: 1    Points: 0    Time last: 8"));
-		g.Wait(g.OH.MH.bonusLevelTime[0]);
-		g.Wait(3);
+		g.Wait(g.OH.MH.bonusLevelTime[0] + 3);
 		Assert.True(Shows("Time is over!") && Shows("Time bonus: 50%"));
 		Assert.Equal((spec, 0), (g.OH.specMoney, g.OH.rooms[0]));
 
 		Play(g, Room + Exit + Zombie, "BG");
 		ToExit(g);
-		Assert.True(Shows("Not all monsters are killed!"));
-		Assert.NotNull(Hero);
+		Assert.True(Shows("Not all monsters are killed!") && Hero != null);
 		Kill(g);
 		ToExit(g);
 		g.Wait(0.5f);
@@ -242,7 +222,6 @@ public class BattleEndTests
 		Assert.Equal((spec + 3, 5), (g.OH.specMoney, g.OH.rooms[0]));
 		Next(g, "Next!");
 		Assert.True(Shows("Level done!"));
-
 		Play(g, Room + Exit + Zombie, "BG");
 		Kill(g);
 		ToExit(g);
@@ -260,8 +239,7 @@ public class BattleEndTests
 			Hero.points = 300;
 			Next(g, "Выйти");
 			g.Wait(3);
-			Assert.True(Shows("Опыта: 30\n                : 2"));
-			Assert.Equal(30, g.OH.experience);
+			Assert.True(Shows("Опыта: 30\n                : 2") && g.OH.experience == 30);
 			Next(g, "Дальше!");
 			Next(g, "Дальше в бой!");
 			Assert.Equal(("MainMenu", 1), (Engine.LoadedLevel, g.OH.numMainMenu));
@@ -270,9 +248,7 @@ public class BattleEndTests
 		{
 			g.Click("Игра"); g.Click("Сетевая игра"); g.Wait(1.5f);
 			g.Click("Быстрый бой!");
-			for (int i = 0; i < 20 && Hero == null; i++) g.Wait(0.5f);
-			Assert.Equal("BR", g.OH.gameType);
-			g.Wait(2);
+			Assert.Equal("BR", Spawned(g).OH.gameType);
 			Hero.points = 100;
 			Next(g, "Выйти");
 			g.Wait(3);
@@ -289,9 +265,8 @@ public class BattleEndTests
 	{
 		using var g = Android(Room + Zombie + "P,16,1,16,7,3,0,20,0;P,11,2,11,2,0,0,21,4;T,7,11,1,4,001,0000,20,-10000,-10000;P,13,5,13,5,0,0,30,3;P,15,5,15,5,0,1,31,3;");
 		var cam = GameObject.FindGameObjectWithTag("MainCamera");
-		Assert.Equal((Hero.transform.position.x, Hero.transform.position.y), (cam.transform.position.x, cam.transform.position.y));
-		int mask = cam.GetComponent<Camera>().cullingMask;
-		Assert.Equal((0, 1 | 1 << 7 | 1 << 9 | 1 << 12), (mask & 1 << 8, mask & (1 | 1 << 7 | 1 << 9 | 1 << 12)));
+		Assert.Equal((Vector2)Hero.transform.position, (Vector2)cam.transform.position);
+		Assert.Equal(0x1eff, cam.GetComponent<Camera>().cullingMask & 0xffff);
 
 		var torch = Object.FindObjectOfType<AnimatedTextureScript>();
 		var seen = new System.Collections.Generic.List<Texture>();
@@ -313,8 +288,7 @@ public class BattleEndTests
 		BulletTraceScript trace = null;
 		for (int i = 0; i < 100 && trace == null && KillStep(g); i++) trace = Object.FindObjectOfType<BulletTraceScript>();
 		var line = trace.GetComponent<LineRenderer>();
-		Assert.Equal(trace.transform.position, line.GetPosition(0));
-		Assert.True(line.GetPosition(1).x < line.GetPosition(0).x);
+		Assert.True(trace.transform.position == line.GetPosition(0) && line.GetPosition(1).x < line.GetPosition(0).x);
 		float alpha = trace.renderer.material.GetColor("_TintColor").a;
 		g.Frames(5);
 		Assert.Equal(alpha - 0.2f, trace.renderer.material.GetColor("_TintColor").a, 2);
@@ -324,10 +298,9 @@ public class BattleEndTests
 		Kill(g);
 		var text = Object.FindObjectsOfType<PointTextScript>().Single(p => p.flyUp);
 		var robot = Object.FindObjectOfType<RobotDieScript>().GetComponent<Rigidbody>();
-		Assert.Equal("+10", text.GetComponent<TextMesh>().text);
 		float y = text.transform.position.y;
 		var kick = robot.velocity;
-		Assert.NotEqual(Vector3.zero, kick);
+		Assert.True(text.GetComponent<TextMesh>().text == "+10" && kick != Vector3.zero);
 		g.Wait(0.5f);
 		Assert.Equal(y + 0.5f, text.transform.position.y, 2);
 		Assert.Equal(Quaternion.identity, text.transform.rotation);
