@@ -81,6 +81,9 @@ public class BattleEndTests
 		var hero = Hero;
 		for (int i = 0; i < 30 && hero.deadTimes == 0; i++) Walk(g);
 		Assert.True(hero.deadTimes == 1 && Shows("Respawn in 1 sec"));
+		// The body left behind wears the hero's skin.
+		var body = Object.FindObjectsOfType<CharChangeSkin>().Single(c => c.name.StartsWith("MineCraftMan2Ragdoll"));
+		Assert.Equal(g.OH.heroSkins[0], body.GetComponentInChildren<Renderer>().sharedMaterial);
 		g.Wait(1.6f);
 		int n = 0;
 		for (var look = hero.GetComponentInChildren<Renderer>(); n < 40 && !look.enabled; n++) g.Frames(1);
@@ -226,8 +229,10 @@ public class BattleEndTests
 		Kill(g);
 		ToExit(g);
 		g.Wait(0.5f);
-		Assert.True(Shows("Level done!"));
-		Assert.Equal(spec + 3, g.OH.specMoney);
+		Assert.True(Shows("Level done!") && g.OH.specMoney == spec + 3);
+		Next(g, "Next!");
+		Next(g, "Improve performances");
+		Assert.Equal(("MainMenu", 5, 0), (Engine.LoadedLevel, g.OH.numMainMenu, g.OH.numSubMenu));
 	}
 	// Exit to Menu pays points x 50% time bonus (x 1 online) as experience, 7% of it as money; low energy and online battles a fifth.
 	[Fact]
