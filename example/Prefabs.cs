@@ -132,7 +132,9 @@ class Prefabs
 		monsterRagdoll.AddComponent<Rigidbody>();
 		monsterRagdoll.AddComponent<CharChangeSkin>();
 		monsterRagdoll.AddComponent<RobotDieScript>();
-		var monsterShot = Bullet("MonsterShot", 100, false, p.Sound);
+		// MonsterScript.CreateShot aims 3 above the target's feet: only a spread of pellets can hit.
+		var monsterShot = Bullet("MonsterShot", 100, true, p.Sound);
+		monsterShot.GetComponent<ShotgunBulletScript>().accur = 0.3f;
 		p.Monster0 = Monster("Zombie", 0, 0, monsterRagdoll, null, p.Sound);
 		p.Monster1 = Monster("Flyer", 1, 1, monsterRagdoll, monsterShot, p.Sound);
 		p.Monster2 = Monster("Darter", 2, 2, monsterRagdoll, null, p.Sound);
@@ -243,6 +245,18 @@ class Prefabs
 		ps.doorOpenSound = ps.doorCloseSound = Sound;
 		oh.panelGO = panel;
 		oh.respawnGO = New("Respawn");
+		// Map art: an animated torch and a UFO (panelView 3), a wall switch (panelView 4).
+		var torch = Look(New("Torch"));
+		torch.AddComponent<AnimatedTextureScript>().frames = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+		var ufo = Look(New("UFO"));
+		ufo.AddComponent<UFOrotate>();
+		foreach (var a in new[] { torch, ufo }) a.AddComponent<AnimObjectScript>();
+		oh.animatedTexObj = new[] { torch, ufo };
+		var sw = Look(New("Switch", IgnoreRaycast));
+		Box(sw, Vector3.one, true);
+		var ts = sw.AddComponent<TextureSwicth>();
+		ts.onSound = ts.offSound = Sound;
+		oh.switchGO = new[] { sw };
 		oh.respawnGO.AddComponent<PlayerRespawnScript>();
 		var trigger = Look(New("Trigger", IgnoreRaycast));
 		Box(trigger, new Vector3(1, 2, 2), true);

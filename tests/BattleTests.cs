@@ -1,0 +1,259 @@
+// Issue 6, jobs 1-4: moving, weapons, monsters and triggers in small levels played through the Battle scene.
+using System.Linq;
+using System.Net.Http;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+	// Android touch points (pixels, y up): the left half walks, the right-hand buttons.
+	const float JumpX = 937, JumpY = 261, FireY = 159, OpenY = 56;
+	// A floor from 0 to 70 between two walls.
+	const string Room = "P,0,0,70,0,0,0,1,0;P,-1,0,-1,20,0,0,2,0;P,71,0,71,20,0,0,3,0;";
+
+	static PlayerScript Hero => GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerScript>();
+	static MonsterScript Monster(int id) => GameObject.FindGameObjectsWithTag("Monster").Select(m => m.GetComponent<MonsterScript>()).First(m => m.id == id);
+	static PanelScript Panel(int id) => GameObject.FindGameObjectsWithTag("Panel").Select(p => p.GetComponent<PanelScript>()).First(p => p.id == id);
+	static float[] CubesY(int id) => Panel(id).GetComponentsInChildren<CubeScript>().Where(c => c.transform.position.z == 0).Select(c => c.transform.position.y).ToArray();
+	static bool Shows(string text) => GUI.Records.Any(r => r.Text == text);
+
+	// The map as campaign level 0, loaded by the game's own Battle scene; the hero is up after his 2 s.
+	static Game Level(Game g, string map, int[] shop = null)
+	{
+		if (shop != null) foreach (int i in shop) g.OH.shop[i] = 1;
+		g.OH.MH.campainMaps[0] = map;
+		g.OH.gameType = "SC";
+		g.OH.campainNumMap = 0;
+		g.OH.timeOfEndRandomBattle = Time.time + 600;
+		Application.LoadLevel("Battle");
+		g.Wait(3);
+		Assert.Equal("Battle", Engine.LoadedLevel);
+		return g;
+	}
+
+	static Game Android(string map, int[] shop = null)
+	{
+		var g = Game.Android();
+		g.Wait(0.5f);
+		return Level(g, map, shop);
+	}
+
+	static void Press(Game g, KeyCode k) { g.Key(k); g.Frames(2); }
+
+	static void Tap(Game g, float x, float y) => g.Touch(x, y, x, y, 0.02f);
+
+	static void Put(Game g, float x, float y)
+	{
+		Hero.transform.position = new Vector3(x, y, 0);
+		g.Wait(0.3f);
+	}
+
+	[Fact]
+	public void AndroidTouchRunsJumpsFliesOnFuelOnlyAndHoldsOnALadder()
+	{
+		using var g = Android(Room + "P,30,1,30,12,12,0,10,0;R,5,2,0;");
+		var h = Hero;
+		Assert.Equal(new Vector3(5, 0.5f, 0), h.transform.position);
+		var cam = GameObject.FindGameObjectWithTag("MainCamera").transform.position;
+		Assert.Equal(new Vector2(5, 0.5f), new Vector2(cam.x, cam.y));
+		Assert.NotNull(GameObject.FindGameObjectWithTag("NetworkObjects"));
+
+		g.Touch(100, 300, 200, 300, 1);
+		Assert.True(h.transform.position.x > 7);
+		Assert.Equal(90, h.transform.rotation.eulerAngles.y, 1);
+		g.Touch(200, 300, 100, 300, 1.5f);
+		Assert.True(h.transform.position.x < 6);
+
+		Tap(g, JumpX, JumpY);
+		g.Frames(5);
+		Assert.True(h.transform.position.y > 1.2f);
+		g.Wait(2);
+		Assert.Equal(0.5f, h.transform.position.y, 2);
+
+		h.fuel = 0;
+		Put(g, 10, 6);
+		float y = h.transform.position.y;
+		Tap(g, JumpX, JumpY);
+		Assert.True(h.transform.position.y < y, "no fuel, no flight");
+		h.fuel = 1;
+		y = h.transform.position.y;
+		for (int i = 0; i < 10; i++) Tap(g, JumpX, JumpY);
+		Assert.True(h.transform.position.y > y);
+		Assert.True(h.fuel < 0.9f);
+
+		Put(g, 30, 6);
+		y = h.transform.position.y;
+		g.Wait(1);
+		Assert.True(h.transform.position.y > y - 0.05f, "does not slide down the ladder");
+		Tap(g, JumpX, JumpY);
+		g.Frames(10);
+		Assert.True(h.transform.position.y > y + 1, "climbs the ladder");
+	}
+
+	[Fact]
+	public void WaterTakesTheAirFirstAntiLavaAndAntiAcidGoFirstTrapsAndTheFallKill()
+	{
+		using var g = Android(Room + "P,10,1,14,4,7,0,10,0;P,20,1,22,2,8,0,11,0;P,26,1,28,2,9,0,12,0;P,36,1,37,3,11,0,13,0;R,5,2,0;" +
+			"T,2,36,1,6,100,0000,13,-10000,-10000;");
+		var h = Hero;
+		Put(g, 12, 0.5f);
+		g.Wait(20);
+		Assert.Equal(100, h.playerProps.health);
+		Assert.InRange(h.air, 8, 12);
+		g.Wait(12);
+		Assert.InRange(h.playerProps.health, 90, 99);
+
+		Put(g, 21, 0.5f);
+		int hp = h.playerProps.health;
+		h.antiLava = 1;
+		g.Wait(0.9f);
+		Assert.Equal(hp, h.playerProps.health);
+		g.Wait(1);
+		Assert.True(h.playerProps.health <= hp - 8, "lava burns once the anti-lava is gone");
+
+		Put(g, 27, 0.5f);
+		hp = h.playerProps.health;
+		h.antiAcid = 1;
+		g.Wait(0.9f);
+		Assert.Equal(hp, h.playerProps.health);
+		g.Wait(1);
+		Assert.True(h.playerProps.health <= hp - 6, "acid burns once the anti-acid is gone");
+
+		Put(g, 36, 0.5f);
+		Assert.Equal(1, h.deadTimes);
+		g.Wait(2.5f);
+		Assert.Equal(new Vector3(5, 0.5f, 0), h.transform.position);
+		Put(g, 80, 5);
+		g.Wait(8);
+		Assert.Equal(2, h.deadTimes);
+	}
+
+	// A PC player the server knows, in a room of his own (online), in the given level.
+	static Game Pc(GameServer s, int id, string map, int[] shop)
+	{
+		new HttpClient().GetStringAsync("http://127.0.0.1:" + s.Start() + "/server.php?id=" + id + "&requestCode=1").Wait();
+		var g = Game.PC(id, s);
+		g.Wait(2);
+		Assert.Equal("MainMenu", Engine.LoadedLevel);
+		PhotonNetwork.CreateRoom("battle " + id, true, true, 4);
+		g.Frames(2);
+		Assert.NotNull(PhotonNetwork.room);
+		return Level(g, map, shop);
+	}
+
+	[Fact]
+	public void PcKeysPickOwnedWeaponsFireSpendsAmmoPelletsAndBulletsHitPushAndKill()
+	{
+		var s = new GameServer();
+		try
+		{
+			// owned: ammunition 0,1; axe, pistol, double shotgun, sniper (no arrows for it)
+			using var g = Pc(s, 710001, Room + "R,2,2,0;M,-1,10,1,0,0,0;", new[] { 0, 1, 7, 9, 10, 15 });
+			var h = Hero;
+			var m = Monster(-1);
+			g.Hold(KeyCode.RightArrow, true);
+			g.Wait(0.3f);
+			g.Hold(KeyCode.RightArrow, false);
+			Press(g, KeyCode.Space);
+			g.Frames(5);
+			Assert.True(h.transform.position.y > 1.2f && h.transform.position.x > 2.5f);
+			g.Wait(1.5f);
+
+			Press(g, KeyCode.Alpha3);
+			Assert.Equal(2, h.activeWeapon);
+			Press(g, KeyCode.Alpha2);
+			Press(g, KeyCode.Alpha0);
+			Assert.Equal(2, h.activeWeapon);
+			Press(g, KeyCode.Period);
+			Assert.Equal(3, h.activeWeapon);
+			Press(g, KeyCode.Period);
+			Assert.Equal(8, h.activeWeapon);
+			Assert.Equal(0, h.bullets[3]);
+			Press(g, KeyCode.Mouse0);
+			Assert.Equal(60, m.monsterInfo.health);
+			Press(g, KeyCode.Comma);
+			Assert.Equal(3, h.activeWeapon);
+
+			float x = m.transform.position.x;
+			g.Hold(KeyCode.Mouse0, true);
+			g.Frames(2);
+			g.Hold(KeyCode.Mouse0, false);
+			Assert.Equal(20 - 2, h.bullets[1]);
+			Assert.Equal(60 - 5 * 8, m.monsterInfo.health);
+			Assert.True(m.monsterInfo.active);
+			g.Wait(0.5f);
+			Assert.True(m.transform.position.x > x + 2, "the pellets push it away");
+
+			Press(g, KeyCode.Alpha3);
+			h.bullets[0] = 1;
+			g.Hold(KeyCode.Mouse0, true);
+			g.Wait(1);
+			g.Hold(KeyCode.Mouse0, false);
+			Assert.Equal(0, h.bullets[0]);
+			Assert.Equal(5, m.monsterInfo.health);
+			h.bullets[0] = 5;
+			g.Hold(KeyCode.Mouse0, true);
+			g.Wait(0.4f);
+			g.Hold(KeyCode.Mouse0, false);
+			Assert.True(m.dead);
+			Assert.Equal(1, h.kills);
+			Assert.Equal(m.monsterPoints, h.points);
+		}
+		finally { s.Stop(); }
+	}
+
+	[Fact]
+	public void AMonsterSeesOnlyAheadChasesJumpsUpAndHitsInMeleeRange()
+	{
+		// the hero on a step; zombie -1 behind him looking away, zombie -2 ahead looking at him
+		using var g = Android(Room + "P,2,1,16,1,0,0,10,0;R,8,3,0;M,-1,4,3,0,1,1;M,-2,25,1,0,1,1;");
+		var h = Hero;
+		MonsterScript behind = Monster(-1), ahead = Monster(-2);
+		g.Wait(1);
+		Assert.False(behind.monsterInfo.active);
+		Assert.True(ahead.monsterInfo.active);
+		float top = 0;
+		for (int i = 0; i < 300 && !ahead.monsterInfo.isFighting; i++) { g.Frames(1); top = Mathf.Max(top, ahead.transform.position.y); }
+		Assert.True(ahead.monsterInfo.isFighting);
+		Assert.True(top > 2, "jumps to the hero's step");
+		Assert.True(ahead.transform.position.y > 1.4f && ahead.transform.position.x < 10);
+		int hp = h.playerProps.health;
+		g.Wait(2.1f);
+		Assert.InRange(hp - h.playerProps.health, 20, 30);
+		Assert.False(behind.monsterInfo.active);
+	}
+
+	[Fact]
+	public void AFlyerShootsInBurstsAndADarterDartsHitsAndDriftsAway()
+	{
+		using var g = Android(Room + "R,10,2,0;M,-1,24,6,1,1,1;");
+		var flyer = Monster(-1);
+		int bursts = 0;
+		bool shooting = false;
+		for (int i = 0; i < 500; i++)
+		{
+			g.Frames(1);
+			if (flyer.monsterInfo.isShooting && !shooting) bursts++;
+			shooting = flyer.monsterInfo.isShooting;
+		}
+		Assert.True(bursts >= 2);
+		Assert.True(Hero.playerProps.health < 100, "its shots hit");
+
+		Level(g, Room + "R,10,2,0;M,-2,3,6,2,0,1;");
+		var darter = Monster(-2);
+		int hits = 0;
+		float hitY = 100;
+		bool drifted = false;
+		for (int i = 0; i < 500; i++)
+		{
+			int log = Engine.Log.Count;
+			g.Frames(1);
+			if (Engine.Log.Skip(log).Any(l => l == "Hit! -2 " + Hero.id)) { hits++; hitY = darter.transform.position.y; }
+			drifted |= darter.transform.position.y > hitY + 0.2f;
+		}
+		Assert.True(hits >= 2);
+		Assert.True(Hero.playerProps.health <= 100 - 10 * hits);
+		Assert.True(drifted, "drifts up after a hit");
+	}
+}
