@@ -237,6 +237,7 @@ class Prefabs
 		oh.waterCube = Cube("WaterCube", false, true);
 		oh.ledderCube = Cube("LedderCube", false, true);
 		oh.liftTrigger = Cube("LiftTrigger", false, true);
+		oh.liftTrigger.GetComponent<BoxCollider>().size = new Vector3(1, 1, 3); // PanelScript puts it at z 1: deep enough to reach z 0
 		oh.cubeEditor = Look(New("CubeEditor", EditorLayer));
 		oh.cubeArrow = Look(New("CubeArrow", EditorLayer));
 

@@ -256,4 +256,91 @@ public class BattleTests
 		Assert.True(Hero.playerProps.health <= 100 - 10 * hits);
 		Assert.True(drifted, "drifts up after a hit");
 	}
+
+	[Fact]
+	public void APressNamesEachMissingKeyThenTeleportsAndTheExitEndsTheLevel()
+	{
+		using var g = Android(Room + "R,2,2,0;T,2,6,1,1,001,1010,-1,40,2;T,3,50,1,0,100,0000,-1,-10000,-10000;");
+		var h = Hero;
+		Put(g, 6, 0.5f);
+		int log = Engine.Log.Count;
+		Tap(g, JumpX, OpenY);
+		Assert.Equal(new[] { "Message: Нужен красный ключ", "Message: Нужен синий ключ" }, Engine.Log.Skip(log).Where(l => l.StartsWith("Message")));
+		Assert.True(Shows("Нужен синий ключ"));
+		h.keys[0] = true;
+		log = Engine.Log.Count;
+		Tap(g, JumpX, OpenY);
+		Assert.Equal(new[] { "Message: Нужен синий ключ" }, Engine.Log.Skip(log).Where(l => l.StartsWith("Message")));
+		Assert.Equal(6, h.transform.position.x, 1);
+		h.keys[2] = true;
+		Tap(g, JumpX, OpenY);
+		Assert.Equal(40, h.transform.position.x, 1);
+		Assert.InRange(h.transform.position.y, 1.5f, 2);
+
+		Assert.False(Shows("Level done!"));
+		Put(g, 50, 0.5f);
+		Assert.True(Shows("Level done!"));
+	}
+
+	static float Offset(GameObject sw) => sw.GetComponent<Renderer>().material.mainTextureOffset.x;
+
+	[Fact]
+	public void ATouchOpensADoorATimedDoorFlipsItsSwitchAndClosesAfterFiveSeconds()
+	{
+		using var g = Android(Room + "R,2,2,0;P,20,1,20,4,4,0,10,0;T,4,18,1,2,100,0000,10,-10000,-10000;" +
+			"P,30,1,30,4,4,0,11,0;T,5,28,1,5,001,0000,11,-10000,-10000;P,28,2,28,2,0,0,15,4;");
+		var h = Hero;
+		Assert.Equal(new float[] { 1, 2, 3, 4 }, CubesY(10));
+		Put(g, 24, 0.5f);
+		g.Touch(200, 300, 100, 300, 1);
+		Assert.Equal(20.9f, h.transform.position.x, 1);
+		Assert.Equal(new float[] { 1, 2, 3, 4 }, CubesY(10));
+		Put(g, 18, 0.5f);
+		g.Wait(1);
+		Assert.All(CubesY(10), y => Assert.Equal(4, y, 1));
+		g.Touch(100, 300, 200, 300, 1);
+		Assert.True(h.transform.position.x > 21, "walks through the open door");
+
+		var sw = Panel(15).transform.GetComponentsInChildren<TextureSwicth>().Single().gameObject;
+		Assert.Equal(0.5f, Offset(sw));
+		Put(g, 28, 0.5f);
+		Tap(g, JumpX, OpenY);
+		g.Wait(1);
+		Assert.All(CubesY(11), y => Assert.Equal(4, y, 1));
+		Assert.Equal(0, Offset(sw));
+		Tap(g, JumpX, OpenY);
+		g.Wait(4.5f);
+		Assert.Equal(new float[] { 1, 2, 3, 4 }, CubesY(11).Select(y => (float)System.Math.Round(y, 1)));
+		Assert.Equal(0.5f, Offset(sw));
+	}
+
+	[Fact]
+	public void ALiftCarriesTheHeroUpATimedLiftComesBackAndATrapDropsAndRises()
+	{
+		using var g = Android(Room + "R,2,2,0;P,44,1,45,4,6,0,12,0;T,6,43,1,9,001,0000,12,-10000,-10000;" +
+			"P,54,1,55,4,5,0,13,0;T,7,52,1,12,001,0000,13,-10000,-10000;P,62,1,63,3,11,0,14,0;T,8,60,1,7,001,0000,14,-10000,-10000;");
+		var h = Hero;
+		Assert.All(CubesY(12), y => Assert.Equal(1, y, 1));
+		Put(g, 44, 2);
+		Assert.Equal(1.5f, h.transform.position.y, 1);
+		Tap(g, JumpX, OpenY);
+		g.Wait(1.5f);
+		Assert.Equal(4, CubesY(12).Max(), 1);
+		Assert.Equal(4.5f, h.transform.position.y, 1);
+
+		Put(g, 52, 0.5f);
+		Tap(g, JumpX, OpenY);
+		g.Wait(1);
+		Assert.All(CubesY(13), y => Assert.Equal(1, y, 1));
+		g.Wait(5);
+		Assert.Equal(4, CubesY(13).Max(), 1);
+
+		Assert.All(CubesY(14), y => Assert.Equal(3, y, 1));
+		Put(g, 60, 0.5f);
+		Tap(g, JumpX, OpenY);
+		g.Wait(0.5f);
+		Assert.Equal(new float[] { 1, 2, 3, 1, 2, 3 }, CubesY(14).Select(y => (float)System.Math.Round(y, 1)));
+		g.Wait(2);
+		Assert.All(CubesY(14), y => Assert.Equal(3, y, 1));
+	}
 }
