@@ -225,6 +225,47 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AMonsterDoesNotSeeAHeroMoreThanSixtyDegreesAboveItsFacing()
+	{
+		using var g = Android(Room + "P,18,1,18,14,12,0,10,0;P,8,1,8,14,12,0,11,0;R,18,8,0;M,-1,20,1,0,1,1;");
+		var m = Monster(-1);
+		g.Wait(1);
+		Assert.Equal(18, Hero.transform.position.x, 1);
+		Assert.False(m.monsterInfo.active);
+		Put(g, 8, 8);
+		g.Wait(0.5f);
+		Assert.True(m.monsterInfo.active);
+	}
+
+	[Fact]
+	public void AndroidButtonsPickTheSniperItKillsAMonsterIntoARagdollForPointsAndItComesBackAfterItsDelay()
+	{
+		using var g = Android(Room + "R,30,2,0;M,-1,3,1,0,0,2;", new[] { 3, 7, 15 });
+		var h = Hero;
+		var m = Monster(-1);
+		Assert.Equal(1, h.activeWeapon);
+		Tap(g, 814, 116);
+		Assert.Equal(8, h.activeWeapon);
+		Tap(g, 712, 116);
+		Assert.Equal(0, h.activeWeapon);
+		Tap(g, 814, 116);
+		Assert.Equal(8, h.activeWeapon);
+		Assert.Empty(Object.FindObjectsOfType<RobotDieScript>());
+		g.Wait(1);
+		Tap(g, JumpX, FireY);
+		Assert.Equal(9, h.bullets[3]);
+		Assert.True(m.dead);
+		Assert.Single(Object.FindObjectsOfType<RobotDieScript>());
+		Assert.Equal(1, h.kills);
+		Assert.Equal(m.monsterPoints, h.points);
+		float died = Time.time;
+		while (m.dead && Time.time < died + 40) g.Frames(1);
+		Assert.InRange(Time.time - died, 29.9f, 30.2f);
+		Assert.Equal(3, m.transform.position.x, 1);
+		Assert.Equal(60, m.monsterInfo.health);
+	}
+
+	[Fact]
 	public void AFlyerShootsInBurstsAndADarterDartsHitsAndDriftsAway()
 	{
 		using var g = Android(Room + "R,10,2,0;M,-1,24,6,1,1,1;");
