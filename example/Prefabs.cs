@@ -149,7 +149,7 @@ class Prefabs
 		var g = Figure("MineCraftMan2", PlayerLayer);
 		g.tag = "Player";
 		var hand = Path(g, Hand);
-		hand.transform.localPosition = new Vector3(0, 1.3f, 0.6f);
+		hand.transform.localPosition = new Vector3(0, 1.3f, 0.3f); // inside his own box, so a blow reaches a monster pressed against him
 		var weapon = Child(hand, "Weapon");
 		weapon.AddComponent<WeaponChangeScript>();
 		var shootPoint = Child(weapon, "ShootPoint");

@@ -222,6 +222,11 @@ public class BattleTests
 		g.Wait(2.1f);
 		Assert.InRange(hp - h.playerProps.health, 20, 30);
 		Assert.False(behind.monsterInfo.active);
+
+		g.Touch(100, 300, 130, 300, 0.1f);
+		Assert.Equal(1, h.activeWeapon);
+		for (int i = 0; i < 8 && !ahead.dead; i++) g.Touch(JumpX, FireY, JumpX, FireY, 0.5f);
+		Assert.True(ahead.dead, "the staff reaches a monster pressed against the hero");
 	}
 
 	[Fact]
