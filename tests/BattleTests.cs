@@ -328,6 +328,38 @@ public class BattleTests
 		Assert.True(Shows("Level done!"));
 	}
 
+	[Fact]
+	public void ABonusLevelPickedInTheMenuLetsTheHeroOutOnlyOnceEveryMonsterIsDead()
+	{
+		using var g = Game.Android();
+		g.Wait(0.5f);
+		g.OH.singleLevelsDone = 4;
+		foreach (int i in new[] { 3, 15 }) g.OH.shop[i] = 1;
+		Application.LoadLevel("MainMenu");
+		g.Wait(1);
+		Assert.True(g.Click("Start Game"));
+		g.Wait(2);
+		g.Click(GUI.Records.FindIndex(r => r.Kind == "Button" && r.Rect.x == 0.76f * 1024 && r.Rect.y == 0.25f * 768));
+		g.Wait(3);
+		Assert.Equal("BG", g.OH.gameType);
+		Assert.Equal(0, g.OH.bonusNumMap);
+		var h = Hero;
+		Put(g, 23, 0.5f);
+		Assert.True(Shows("Not all monsters are killed!"));
+		Assert.False(Shows("Level done!"));
+
+		Put(g, 2, 0.5f);
+		g.Touch(100, 300, 130, 300, 0.1f);
+		Tap(g, 814, 116);
+		Assert.Equal(8, h.activeWeapon);
+		for (int i = 0; i < 20 && h.kills < 2; i++) g.Touch(JumpX, FireY, JumpX, FireY, 0.5f);
+		Assert.Equal(2, h.kills);
+		Assert.DoesNotContain("End game: 0", Engine.Log);
+		Put(g, 23, 0.5f);
+		Assert.Contains("End game: 0", Engine.Log);
+		Assert.False(Shows("Exit to Menu"));
+	}
+
 	static float Offset(GameObject sw) => sw.GetComponent<Renderer>().material.mainTextureOffset.x;
 
 	[Fact]
