@@ -132,9 +132,7 @@ class Prefabs
 		monsterRagdoll.AddComponent<Rigidbody>();
 		monsterRagdoll.AddComponent<CharChangeSkin>();
 		monsterRagdoll.AddComponent<RobotDieScript>();
-		// MonsterScript.CreateShot aims 3 above the target's feet: only a spread of pellets can hit.
-		var monsterShot = Bullet("MonsterShot", 100, true, p.Sound);
-		monsterShot.GetComponent<ShotgunBulletScript>().accur = 0.3f;
+		var monsterShot = Bullet("MonsterShot", 100, false, p.Sound);
 		p.Monster0 = Monster("Zombie", 0, 0, monsterRagdoll, null, p.Sound);
 		p.Monster1 = Monster("Flyer", 1, 1, monsterRagdoll, monsterShot, p.Sound);
 		p.Monster2 = Monster("Darter", 2, 2, monsterRagdoll, null, p.Sound);

@@ -275,6 +275,7 @@ public class BattleTests
 	{
 		using var g = Android(Room + "R,10,2,0;M,-1,24,6,1,1,1;");
 		var flyer = Monster(-1);
+		var shots = new System.Collections.Generic.HashSet<BulletScript>();
 		int bursts = 0;
 		bool shooting = false;
 		for (int i = 0; i < 500; i++)
@@ -282,9 +283,12 @@ public class BattleTests
 			g.Frames(1);
 			if (flyer.monsterInfo.isShooting && !shooting) bursts++;
 			shooting = flyer.monsterInfo.isShooting;
+			foreach (var b in Object.FindObjectsOfType<BulletScript>())
+				if (shots.Add(b)) Assert.True(shooting && b.dm.damage == 10 && b.dm.id_killer == -1);
 		}
-		Assert.True(bursts >= 2);
-		Assert.True(Hero.playerProps.health < 100, "its shots hit");
+		Assert.True(bursts >= 2 && shots.Count >= bursts);
+		Assert.True(flyer.monsterInfo.isFighting);
+		Assert.True(Hero.playerProps.health < 100);
 
 		Level(g, Room + "R,10,2,0;M,-2,3,6,2,0,1;");
 		var darter = Monster(-2);
