@@ -144,7 +144,7 @@ public class BattleTests
 		try
 		{
 			// owned: ammunition 0,1; axe, pistol, double shotgun, sniper (no arrows for it)
-			using var g = Pc(s, 710001, Room + "R,2,2,0;M,-1,10,1,0,0,0;", new[] { 0, 1, 7, 9, 10, 15 });
+			using var g = Pc(s, 710001, Room + "R,2,2,0;M,-1,10,1,0,0,0;T,2,60,1,1,001,0000,-1,66,2;", new[] { 0, 1, 7, 9, 10, 15 });
 			var h = Hero;
 			var m = Monster(-1);
 			g.Hold(KeyCode.RightArrow, true);
@@ -190,6 +190,10 @@ public class BattleTests
 			Assert.True(m.dead);
 			Assert.Equal(1, h.kills);
 			Assert.Equal(m.monsterPoints, h.points);
+
+			Put(g, 60, 0.5f);
+			Press(g, KeyCode.Z);
+			Assert.Equal(66, At.x, 1);
 		}
 		finally { s.Stop(); }
 	}
