@@ -147,7 +147,7 @@ class Prefabs
 		var g = Figure("MineCraftMan2", PlayerLayer);
 		g.tag = "Player";
 		var hand = Path(g, Hand);
-		hand.transform.localPosition = new Vector3(0, 1.3f, 0.6f);
+		hand.transform.localPosition = new Vector3(0, 1.3f, 0.3f); // inside his own box, so a blow reaches a monster pressed against him
 		var weapon = Child(hand, "Weapon");
 		weapon.AddComponent<WeaponChangeScript>();
 		var shootPoint = Child(weapon, "ShootPoint");
@@ -236,6 +236,7 @@ class Prefabs
 		oh.waterCube = Cube("WaterCube", false, true);
 		oh.ledderCube = Cube("LedderCube", false, true);
 		oh.liftTrigger = Cube("LiftTrigger", false, true);
+		oh.liftTrigger.GetComponent<BoxCollider>().size = new Vector3(1, 1, 3); // PanelScript puts it at z 1: deep enough to reach z 0
 		oh.cubeEditor = Look(New("CubeEditor", EditorLayer));
 		oh.cubeArrow = Look(New("CubeArrow", EditorLayer));
 
