@@ -1,9 +1,9 @@
 // Issue 6, jobs 1-4: moving, weapons, monsters and triggers in small levels played through the Battle scene.
 using System.Linq;
-using System.Net.Http;
 using Host;
 using UnityEngine;
 using Xunit;
+using static TestHelpers;
 
 public class BattleTests
 {
@@ -127,7 +127,7 @@ public class BattleTests
 	// A PC player the server knows, in a room of his own (online), in the given level.
 	static Game Pc(GameServer s, int id, string map, int[] shop)
 	{
-		new HttpClient().GetStringAsync("http://127.0.0.1:" + s.Start() + "/server.php?id=" + id + "&requestCode=1").Wait();
+		Profile(s, id);
 		var g = Game.PC(id, s);
 		g.Wait(2);
 		Assert.Equal("MainMenu", Engine.LoadedLevel);

@@ -2,24 +2,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using Host;
 using UnityEngine;
 using Xunit;
+using static TestHelpers;
 
 public class ClanTests
 {
-	static readonly HttpClient http = new HttpClient();
-	static string Md5(string s) => Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
-	static string Code(string s) => Convert.ToHexString(System.Text.Encoding.UTF8.GetBytes(s)).ToLowerInvariant();
-
-	// A signed request as another player's game would send it.
-	static string Call(GameServer s, int id, int code, params string[] pars)
-	{
-		string sig = "id=" + id + "requestCode=" + code + string.Concat(pars) + Md5("PHP_SECRET_PLACEHOLDER");
-		return http.GetStringAsync("http://127.0.0.1:" + s.Start() + "/server.php?id=" + id + "&requestCode=" + code + string.Concat(pars.Select(p => "&" + p)) + "&sig=" + Md5(sig)).Result;
-	}
-
 	// A known player (no training) of that level and coins.
 	static void Player(GameServer s, int id, int level, int coins = 0)
 	{

@@ -1,25 +1,11 @@
 using System.Linq;
-using System.Net.Http;
 using Host;
 using UnityEngine;
 using Xunit;
+using static TestHelpers;
 
 public class GameServerTests
 {
-	static readonly HttpClient http = new HttpClient();
-
-	static string Md5(string s) => System.Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
-
-	// A signed request to the game server, as the game sends it: sig = MD5 of the parameters and phpSecret.
-	static string Call(int port, int id, int code, params string[] pars)
-	{
-		string sig = "id=" + id + "requestCode=" + code + string.Concat(pars) + Md5("PHP_SECRET_PLACEHOLDER");
-		string url = "http://127.0.0.1:" + port + "/server.php?id=" + id + "&requestCode=" + code + string.Concat(pars.Select(p => "&" + p)) + "&sig=" + Md5(sig);
-		return Get(url);
-	}
-
-	static string Get(string url) => http.GetStringAsync(url).Result;
-
 	static Game Boot(int id, GameServer server)
 	{
 		var g = Game.PC(id, server);
@@ -95,13 +81,12 @@ public class GameServerTests
 	public void FriendsBarOrdersByLevelScrollsShowsInfoAndInvites()
 	{
 		var server = new GameServer();
-		int port = server.Start();
 		try
 		{
 			for (int k = 0; k < 16; k++)
 			{
-				Call(port, 710000 + k, 1);
-				Call(port, 710000 + k, 9, "level=" + (k * 7 % 16));
+				Call(server, 710000 + k, 1);
+				Call(server, 710000 + k, 9, "level=" + (k * 7 % 16));
 			}
 			Boot(700003, server).Dispose();
 			using (var g = Boot(700003, server))

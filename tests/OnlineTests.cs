@@ -1,20 +1,14 @@
 // Issue 8: the PC build's campaign, quick battle, network game and map editor through the Photon and game server stand-ins.
 using System;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using Host;
 using UnityEngine;
 using Xunit;
+using static TestHelpers;
 
 public class OnlineTests
 {
 	const float W = 1024, H = 768;
-	static readonly HttpClient Http = new HttpClient();
-
-	static string Code(string s) => Convert.ToHexString(Encoding.UTF8.GetBytes(s)).ToLowerInvariant();
-	static string Get(GameServer s, string query) => Http.GetStringAsync("http://127.0.0.1:" + s.Start() + "/server.php?" + query).Result;
-	static string[] Profile(GameServer s, int id) => Get(s, "id=" + id + "&requestCode=1").Split('^');
 
 	// A player the server knows already, so the PC build opens the menu at once.
 	static Game Menu(GameServer s, int id)
