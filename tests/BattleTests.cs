@@ -128,9 +128,7 @@ public class BattleTests
 	static Game Pc(GameServer s, int id, string map, int[] shop)
 	{
 		Profile(s, id);
-		var g = Game.PC(id, s);
-		g.Wait(2);
-		Assert.Equal("MainMenu", Engine.LoadedLevel);
+		var g = PcMenu(id, s, 2);
 		PhotonNetwork.CreateRoom("battle " + id, true, true, 4);
 		g.Frames(2);
 		Assert.NotNull(PhotonNetwork.room);

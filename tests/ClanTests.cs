@@ -17,14 +17,6 @@ public class ClanTests
 		Call(s, id, 2, "f14=" + coins);
 	}
 
-	static Game Menu(GameServer s, int id)
-	{
-		var g = Game.PC(id, s);
-		g.Wait(3);
-		Assert.Equal("MainMenu", Engine.LoadedLevel);
-		return g;
-	}
-
 	static void Open(Game g, string page)
 	{
 		Assert.True(g.Click("Кланы"));
@@ -43,14 +35,14 @@ public class ClanTests
 		try
 		{
 			Player(s, 720001, 14, 20);
-			using (var g = Menu(s, 720001))
+			using (var g = PcMenu(720001, s))
 			{
 				Open(g, "Мой клан");
 				Assert.Contains("Вы сможете создать свой клан, когда достигнете 15 уровня.", Screen);
 				Assert.DoesNotContain("Создать свой клан", GUI.Records.Select(r => r.Text));
 			}
 			Call(s, 720001, 9, "level=15");
-			using (var g = Menu(s, 720001))
+			using (var g = PcMenu(720001, s))
 			{
 				Open(g, "Мой клан");
 				Assert.True(g.Click("Создать свой клан"));
@@ -86,7 +78,7 @@ public class ClanTests
 				g.ClickItem(Grid, 2);
 				Assert.Contains("Игроков: 1\nМаксимум: 5\n\nУбитых: 0\nОпыт: 0\nУровень: 0\n\nДо след. уровня: 5000 опыта\n\nId клана: 1", Screen);
 			}
-			using (var g = Menu(s, 720001))
+			using (var g = PcMenu(720001, s))
 				Assert.Equal(9, g.OH.specMoney);
 		}
 		finally { s.Stop(); }
@@ -104,7 +96,7 @@ public class ClanTests
 			Player(s, 720013, 5);
 			Call(s, 720012, 24, "idclan=1");
 			Call(s, 720013, 24, "idclan=1");
-			using (var g = Menu(s, 720011))
+			using (var g = PcMenu(720011, s))
 			{
 				Open(g, "Мой клан");
 				g.ClickItem(Grid, 3);
@@ -121,7 +113,7 @@ public class ClanTests
 				Assert.DoesNotContain("Уровень:5", Screen);
 				Assert.DoesNotContain("0:", Call(s, 720011, 13, "idclan=1").Split('^')[8]);
 			}
-			using (var g = Menu(s, 720012))
+			using (var g = PcMenu(720012, s))
 			{
 				Open(g, "Мой клан");
 				Assert.Equal("NewClan", g.OH.clanName);
@@ -129,7 +121,7 @@ public class ClanTests
 				Assert.Contains("Этот раздел доступен только главе клана", Screen);
 			}
 			s.ClockShift = 604801;
-			using (var g = Menu(s, 720012))
+			using (var g = PcMenu(720012, s))
 			{
 				// A week on, the bonus page comes first.
 				g.Wait(1);
@@ -147,7 +139,7 @@ public class ClanTests
 				Assert.Contains("Чат - Enter", Screen);
 				Assert.Equal("0;1;0;0;0;0;0;0;0", Call(s, 720012, 13, "idclan=1").Split('^')[7]);
 			}
-			using (var g = Menu(s, 720012))
+			using (var g = PcMenu(720012, s))
 			{
 				Open(g, "Мой клан");
 				Assert.DoesNotContain("еженедельного взноса", Screen);
@@ -168,7 +160,7 @@ public class ClanTests
 			Call(s, 740000, 12, "idclan=-1");
 			Call(s, 740001, 24, "idclan=1");
 			Call(s, 740000, 22, "idclan=1", "player=740001");
-			using var g = Menu(s, 740000);
+			using var g = PcMenu(740000, s);
 			Open(g, "Мой клан");
 			g.Click(Find("Button", r => r.x > 980 && r.y == 768 - 92));
 			Assert.Equal(new[] { "1" }, GUI.Records.Where(r => r.Kind == "Label" && r.Rect.y == 768 - 92 + 66).Select(r => r.Text));
@@ -203,7 +195,7 @@ public class ClanTests
 			Clans(s, 10);
 			Call(s, 730003, 18, "idclan=4", "upgrade=610");
 			Player(s, 730100, 5);
-			using var g = Menu(s, 730100);
+			using var g = PcMenu(730100, s);
 			Open(g, "Рейтинг");
 			Assert.True(g.Click("Показать топ кланов"));
 			g.Wait(0.5f);
@@ -245,7 +237,7 @@ public class ClanTests
 			Player(s, 731100, 4);
 			string Card(int id, string clan)
 			{
-				using var g = Menu(s, id);
+				using var g = PcMenu(id, s);
 				Open(g, "Рейтинг");
 				g.Click("Показать топ кланов");
 				g.Wait(0.5f);
@@ -270,13 +262,13 @@ public class ClanTests
 		try
 		{
 			Player(s, 732000, 1);
-			using (var u = Menu(s, 732000))
+			using (var u = PcMenu(732000, s))
 				Assert.DoesNotContain("Админка", GUI.Records.Select(r => r.Text));
 			Player(s, 562189, 1);
 			Call(s, 732000, 20, "stat=vip1");
 			Directory.CreateDirectory(tmp);
 			Directory.SetCurrentDirectory(tmp);
-			using var g = Menu(s, 562189);
+			using var g = PcMenu(562189, s);
 			Assert.True(g.Click("Админка"));
 			g.Wait(1.5f);
 			Assert.True(g.Click("Архивировать кампанию"));

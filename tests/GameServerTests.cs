@@ -6,13 +6,6 @@ using static TestHelpers;
 
 public class GameServerTests
 {
-	static Game Boot(int id, GameServer server)
-	{
-		var g = Game.PC(id, server);
-		g.Wait(3);
-		return g;
-	}
-
 	[Fact]
 	public void PcStartNewPlayerTrainsKnownPlayerGoesToMenuSpoiledRowStops()
 	{

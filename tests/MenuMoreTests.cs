@@ -6,6 +6,7 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
+using static TestHelpers;
 
 public class MenuMoreTests
 {
@@ -28,9 +29,8 @@ public class MenuMoreTests
 	// PC: a known player (the first run trains) opens the menu.
 	static Game PcMenu(int id, GameServer server)
 	{
-		var g = Game.PC(id, server);
-		g.Wait(3);
-		if (Engine.LoadedLevel == "InitCharacter") { g.Dispose(); g = Game.PC(id, server); g.Wait(3); }
+		var g = Boot(id, server);
+		if (Engine.LoadedLevel == "InitCharacter") { g.Dispose(); g = Boot(id, server); }
 		Assert.Equal("MainMenu", Engine.LoadedLevel);
 		return g;
 	}

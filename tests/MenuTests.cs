@@ -5,17 +5,15 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
+using static TestHelpers;
 
 public class MenuTests
 {
 	// A PC player in the menu (a new player's first boot makes the profile and goes to the training).
 	static Game PcMenu(int id, GameServer server, bool isNew = true)
 	{
-		if (isNew) using (var first = Game.PC(id, server)) first.Wait(3);
-		var g = Game.PC(id, server);
-		g.Wait(3);
-		Assert.Equal("MainMenu", Engine.LoadedLevel);
-		return g;
+		if (isNew) Boot(id, server).Dispose();
+		return TestHelpers.PcMenu(id, server);
 	}
 
 	// An Android player past the training, in the menu, PlayerPrefs in prefs.

@@ -14,10 +14,7 @@ public class OnlineTests
 	static Game Menu(GameServer s, int id)
 	{
 		Profile(s, id);
-		var g = Game.PC(id, s);
-		g.Wait(2);
-		Assert.Equal("MainMenu", Engine.LoadedLevel);
-		return g;
+		return PcMenu(id, s, 2);
 	}
 
 	static void Go(Game g, params string[] buttons)

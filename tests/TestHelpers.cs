@@ -1,8 +1,11 @@
-// Helpers shared by the test files: requests to the game server stand-in as another player's game sends them.
+// Helpers shared by the test files: requests to the game server stand-in as another player's game sends
+// them, and the PC build booted for a player.
 using System;
 using System.Linq;
 using System.Net.Http;
 using Host;
+using UnityEngine;
+using Xunit;
 
 public static class TestHelpers
 {
@@ -22,5 +25,21 @@ public static class TestHelpers
 	{
 		string sig = "id=" + id + "requestCode=" + code + string.Concat(pars) + Md5("PHP_SECRET_PLACEHOLDER");
 		return Get(s, "id=" + id + "&requestCode=" + code + string.Concat(pars.Select(p => "&" + p)) + "&sig=" + Md5(sig));
+	}
+
+	// The PC build of that player, after its first seconds.
+	public static Game Boot(int id, GameServer server, float seconds = 3)
+	{
+		var g = Game.PC(id, server);
+		g.Wait(seconds);
+		return g;
+	}
+
+	// The PC build of a player the server knows: it opens the menu.
+	public static Game PcMenu(int id, GameServer server, float seconds = 3)
+	{
+		var g = Boot(id, server, seconds);
+		Assert.Equal("MainMenu", Engine.LoadedLevel);
+		return g;
 	}
 }
