@@ -3,6 +3,7 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
+using static TestHelpers;
 
 public class BattleEndTests
 {
@@ -10,7 +11,6 @@ public class BattleEndTests
 	const string Room = "P,0,0,0,8,0,0,1,0;P,20,0,20,8,0,0,2,0;P,1,8,19,8,0,0,3,0;P,1,1,19,7,1,1,4,0;P,1,0,19,0,0,0,5,0;R,10,2,0;";
 	const string Exit = "T,1,18,1,0,100,0000,-1,-10000,-10000;", Trap = "P,14,1,14,1,11,0,60,0;", Zombie = "M,-1,3,2,0,0,1;";
 	static PlayerScript Hero => GameObject.FindGameObjectWithTag("Player")?.GetComponent<PlayerScript>();
-	static bool Shows(string text) => GUI.Records.Any(r => r.Text != null && r.Text.Contains(text));
 	static bool Alive => Object.FindObjectsOfType<MonsterScript>().Any(m => !m.monsterInfo.isDead);
 
 	// Android: a level of the list (SC) or bonus level 0 (BG) holding the map, started as its menu button does.
@@ -45,7 +45,7 @@ public class BattleEndTests
 		for (int i = 0; i < 100 && Alive; i++) KillStep(g);
 		Assert.False(Alive);
 	}
-	static void ToExit(Game g) { for (int i = 0; i < 30 && Hero != null && !Shows("Not all"); i++) Walk(g, 0.2f); }
+	static void ToExit(Game g) { for (int i = 0; i < 30 && Hero != null && !ShowsPart("Not all"); i++) Walk(g, 0.2f); }
 
 	// PC: a new player walks the training to the menu; Game, Campaign, room 1, level 1 (map -1000 from the server).
 	static Game PcMenu(int id)
@@ -80,7 +80,7 @@ public class BattleEndTests
 		using var g = Android(Room + Trap);
 		var hero = Hero;
 		for (int i = 0; i < 30 && hero.deadTimes == 0; i++) Walk(g);
-		Assert.True(hero.deadTimes == 1 && Shows("Respawn in 1 sec"));
+		Assert.True(hero.deadTimes == 1 && ShowsPart("Respawn in 1 sec"));
 		// The body left behind wears the hero's skin.
 		var body = Object.FindObjectsOfType<CharChangeSkin>().Single(c => c.name.StartsWith("MineCraftMan2Ragdoll"));
 		Assert.Equal(g.OH.heroSkins[0], body.GetComponentInChildren<Renderer>().sharedMaterial);
@@ -100,14 +100,14 @@ public class BattleEndTests
 		g.Axis("Horizontal", 1);
 		for (int i = 0; i < 100 && Hero.deadTimes == 0; i++) g.Frames(5);
 		Assert.Equal(e0 - 3, g.OH.energy);
-		for (int i = 0; i < 100 && !Shows("Энергия кончилась!"); i++) g.Wait(0.5f);
+		for (int i = 0; i < 100 && !ShowsPart("Энергия кончилась!"); i++) g.Wait(0.5f);
 		g.Axis("Horizontal", 0);
 		g.Wait(3);
-		Assert.True(g.OH.energy == 0 && Shows("Умер раз: " + e0 / 3) && Hero == null);
+		Assert.True(g.OH.energy == 0 && ShowsPart("Умер раз: " + e0 / 3) && Hero == null);
 
 		Next(g, "Продолжить игру");
 		g.Frames(2);
-		Assert.True(g.OH.isLowEnergy && Shows("Респаун в течении 119 сек"));
+		Assert.True(g.OH.isLowEnergy && ShowsPart("Респаун в течении 119 сек"));
 		g.Wait(118);
 		Assert.False(Hero.GetComponentInChildren<Renderer>().enabled);
 		g.Wait(2);
@@ -116,7 +116,7 @@ public class BattleEndTests
 		for (int i = 0; i < 100 && Hero.deadTimes == 0; i++) g.Frames(5);
 		g.Axis("Horizontal", 0);
 		g.Wait(3);
-		Assert.True(Shows("Респаун в течении 11") && !Shows("Энергия кончилась!"));
+		Assert.True(ShowsPart("Респаун в течении 11") && !ShowsPart("Энергия кончилась!"));
 		Next(g, "Увеличить энергию и не ждать");
 		Assert.Equal(("MainMenu", 5, 1), (Engine.LoadedLevel, g.OH.numMainMenu, g.OH.numSubMenu));
 	}
@@ -125,7 +125,7 @@ public class BattleEndTests
 	{
 		using var g = Android(Room + Exit + Zombie);
 		g.OH.experience = 90;
-		int pause = GUI.Records.FindIndex(r => r.Kind == "Button" && r.Text == "");
+		int pause = Find("Button", "");
 		g.Click(pause);
 		float t = Time.time;
 		g.Wait(1);
@@ -134,12 +134,12 @@ public class BattleEndTests
 		Assert.Equal((1f, t), (Time.timeScale, Time.time));
 
 		Kill(g);
-		Assert.True(Shows("Killed: 1    Points: 10"));
+		Assert.True(ShowsPart("Killed: 1    Points: 10"));
 		int money = g.OH.money;
 		ToExit(g);
 		g.Wait(0.5f);
 		// 160 experience or more: level 1 (100) reached.
-		Assert.True(g.OH.level == 1 && Shows("New level! 1") && Shows("+100"));
+		Assert.True(g.OH.level == 1 && ShowsPart("New level! 1") && ShowsPart("+100"));
 		Next(g, "Next!");
 		g.Wait(3);
 		var l = GUI.Records.First(r => r.Text.StartsWith("Earned points: 10 (1 killed)")).Text.Split(" %\n".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
@@ -151,7 +151,7 @@ public class BattleEndTests
 		Assert.Equal((90 + exp, money + got + 100), (g.OH.experience, g.OH.money));
 
 		Next(g, "Next!");
-		Assert.True(Shows("Buy weapons") && Shows("Improve performances"));
+		Assert.True(ShowsPart("Buy weapons") && ShowsPart("Improve performances"));
 		Next(g, "Next battle!");
 		Assert.Equal(("MainMenu", 2, 1, 1), (Engine.LoadedLevel, g.OH.numMainMenu, g.OH.singleLevelsDone, PlayerPrefs.GetInt("singlelevelsdone")));
 		Assert.Equal(g.OH.experience, PlayerPrefs.GetInt("experience"));
@@ -160,18 +160,18 @@ public class BattleEndTests
 	public void PcHudRatingChatVipLevelUpAndTheExpressShopAdviceUnpaidThenBuyWeapons()
 	{
 		using var g = PcBattle(710002);
-		Assert.True(Shows("Убито: 0    Очков: 0    Энергия: 30    До конца раунда: 59"));
+		Assert.True(ShowsPart("Убито: 0    Очков: 0    Энергия: 30    До конца раунда: 59"));
 		g.Hold(KeyCode.Tab, true);
 		g.Frames(1);
-		Assert.True(Shows("убил") && Shows("Player 710002"));
+		Assert.True(ShowsPart("убил") && ShowsPart("Player 710002"));
 		g.Hold(KeyCode.Tab, false);
 		g.Frames(1);
-		Assert.False(Shows("убил"));
+		Assert.False(ShowsPart("убил"));
 
 		// Return opens the chat line over the hero; Enter sends it; it goes after 5 s.
 		Input.PressKey(KeyCode.Return);
 		g.Frames(1);
-		g.Type(GUI.Records.FindIndex(r => r.Kind == "TextField"), "Привет");
+		g.Type(Find("TextField"), "Привет");
 		Next(g, "Enter");
 		var chat = Hero.chatMessageGO.GetComponent<TextMesh>();
 		Assert.Equal("Привет", chat.text);
@@ -182,20 +182,20 @@ public class BattleEndTests
 		g.OH.experience = 80;
 		Hero.points = 40;
 		Next(g, "Выйти");
-		Assert.True(Shows("Вы достигли 1") && Shows("+100") && Shows("+20"));
+		Assert.True(ShowsPart("Вы достигли 1") && ShowsPart("+100") && ShowsPart("+20"));
 		Next(g, "Дальше!");
 		Assert.Contains("PostOnWallLevelUp(710002)", g.PageCalls);
 		g.Wait(3);
 		// Exit: 50% time bonus, doubled for VIP.
-		Assert.True(Shows("Битва окончена!") && Shows("Бонус времени: 50%") && Shows("Опыта: 40") && g.OH.experience == 120);
+		Assert.True(ShowsPart("Битва окончена!") && ShowsPart("Бонус времени: 50%") && ShowsPart("Опыта: 40") && g.OH.experience == 120);
 		Next(g, "Дальше!");
 		// The express shop advises an unbought good; the arrows go to the next and back.
 		int Advice() => System.Array.IndexOf(g.OH.weaponsName1, GUI.Records[8].Text);
 		int a = Advice(), spec = g.OH.specMoney;
-		Assert.True(Shows("Экспресс магазин") && a >= 0 && g.OH.shop[a] == 0);
-		g.Click(13); g.Frames(1);
+		Assert.True(ShowsPart("Экспресс магазин") && a >= 0 && g.OH.shop[a] == 0);
+		ClickNum(g, 13);
 		int b = Advice();
-		g.Click(12); g.Frames(1);
+		ClickNum(g, 12);
 		Assert.Equal((a + 1, a), (b, Advice()));
 		Next(g, "Купить за " + g.OH.shopPrice[a] + " голос(ов)");
 		Assert.Contains(g.PageCalls, c => c.Contains("showOrderBox") && c.Contains("votes: " + g.OH.shopPrice[a]));
@@ -210,26 +210,26 @@ public class BattleEndTests
 		using var g = Android(Room + Exit + Zombie, "BG");
 		g.OH.level = 10;
 		int spec = g.OH.specMoney;
-		Assert.True(Shows("Killed: 0  Last: 1    Points: 0    Time last: 8"));
+		Assert.True(ShowsPart("Killed: 0  Last: 1    Points: 0    Time last: 8"));
 		g.Wait(g.OH.MH.bonusLevelTime[0] + 3);
-		Assert.True(Shows("Time is over!") && Shows("Time bonus: 50%"));
+		Assert.True(ShowsPart("Time is over!") && ShowsPart("Time bonus: 50%"));
 		Assert.Equal((spec, 0), (g.OH.specMoney, g.OH.rooms[0]));
 
 		Play(g, Room + Exit + Zombie, "BG");
 		ToExit(g);
-		Assert.True(Shows("Not all monsters are killed!") && Hero != null);
+		Assert.True(ShowsPart("Not all monsters are killed!") && Hero != null);
 		Kill(g);
 		ToExit(g);
 		g.Wait(0.5f);
-		Assert.True(Shows("BONUS LEVEL DONE!\n\n+3"));
+		Assert.True(ShowsPart("BONUS LEVEL DONE!\n\n+3"));
 		Assert.Equal((spec + 3, 5), (g.OH.specMoney, g.OH.rooms[0]));
 		Next(g, "Next!");
-		Assert.True(Shows("Level done!"));
+		Assert.True(ShowsPart("Level done!"));
 		Play(g, Room + Exit + Zombie, "BG");
 		Kill(g);
 		ToExit(g);
 		g.Wait(0.5f);
-		Assert.True(Shows("Level done!") && g.OH.specMoney == spec + 3);
+		Assert.True(ShowsPart("Level done!") && g.OH.specMoney == spec + 3);
 		Next(g, "Next!");
 		Next(g, "Improve performances");
 		Assert.Equal(("MainMenu", 5, 0), (Engine.LoadedLevel, g.OH.numMainMenu, g.OH.numSubMenu));
@@ -244,7 +244,7 @@ public class BattleEndTests
 			Hero.points = 300;
 			Next(g, "Выйти");
 			g.Wait(3);
-			Assert.True(Shows("Опыта: 30\n                : 2") && g.OH.experience == 30);
+			Assert.True(ShowsPart("Опыта: 30\n                : 2") && g.OH.experience == 30);
 			Next(g, "Дальше!");
 			Next(g, "Дальше в бой!");
 			Assert.Equal(("MainMenu", 1), (Engine.LoadedLevel, g.OH.numMainMenu));
@@ -257,7 +257,7 @@ public class BattleEndTests
 			Hero.points = 100;
 			Next(g, "Выйти");
 			g.Wait(3);
-			Assert.True(Shows("Бонус времени: 100%") && Shows("Опыта: 20\n                : 1"));
+			Assert.True(ShowsPart("Бонус времени: 100%") && ShowsPart("Опыта: 20\n                : 1"));
 			Next(g, "Дальше!");
 			Next(g, "Дальше в бой!");
 			Assert.Equal(("MainMenu", 4), (Engine.LoadedLevel, g.OH.numMainMenu));

@@ -19,7 +19,6 @@ public class BattleTests
 	static PanelScript Panel(int id) => GameObject.FindGameObjectsWithTag("Panel").Select(p => p.GetComponent<PanelScript>()).First(p => p.id == id);
 	static float[] CubesY(int id) => Panel(id).GetComponentsInChildren<CubeScript>().Where(c => c.transform.position.z == 0).Select(c => (float)System.Math.Round(c.transform.position.y, 1)).ToArray();
 	static float[] F(params float[] f) => f;
-	static bool Shows(string text) => GUI.Records.Any(r => r.Text == text);
 
 	// The map as campaign level 0, loaded by the game's own Battle scene; the hero is up after his 2 s.
 	static Game Level(Game g, string map, int[] shop = null)

@@ -25,8 +25,7 @@ public class ClanTests
 	}
 
 	static string Screen => string.Join("\n", GUI.Records.Select(r => r.Text));
-	static int Find(string kind, Func<Rect, bool> where) => GUI.Records.FindIndex(r => r.Kind == kind && where(r.Rect));
-	static int Grid => GUI.Records.FindIndex(r => r.Kind == "SelectionGrid");
+	static int Grid => Find("SelectionGrid");
 
 	[Fact]
 	public void MyClanIsCreatedAtLevel15ThenChatsAndTakesCoinsForUpgrades()
@@ -50,7 +49,7 @@ public class ClanTests
 				Assert.Equal(1, g.OH.clanId);
 				Assert.Contains("Клан Player", Screen);
 
-				g.Type(GUI.Records.FindIndex(r => r.Kind == "TextField"), "hi^ there: /all;");
+				g.Type(Find("TextField"), "hi^ there: /all;");
 				Assert.True(g.Click("Чат - Enter"));
 				g.Wait(0.5f);
 				Assert.Contains("Player 720001: hi there all\n", Screen);
@@ -101,7 +100,7 @@ public class ClanTests
 				Open(g, "Мой клан");
 				g.ClickItem(Grid, 3);
 				Assert.Contains("Player 720012 Уровень:5", Screen);
-				g.Type(GUI.Records.FindIndex(r => r.Kind == "TextField"), "New:Clan^");
+				g.Type(Find("TextField"), "New:Clan^");
 				Assert.True(g.Click("Применить"));
 				g.Wait(0.5f);
 				Assert.Equal(Code("NewClan"), Call(s, 720011, 13, "idclan=1").Split('^')[2]);
@@ -125,8 +124,7 @@ public class ClanTests
 			{
 				// A week on, the bonus page comes first.
 				g.Wait(1);
-				g.Click(Find("Button", r => r.x == 0.1f * 1024 + 10));
-				g.Frames(1);
+				ClickNum(g, Find("Button", r => r.x == 0.1f * 1024 + 10));
 				Assert.True(g.Click("Забрать!"));
 				g.Wait(1.5f);
 				int coins = g.OH.specMoney;

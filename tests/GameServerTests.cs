@@ -88,7 +88,7 @@ public class GameServerTests
 				// The levels under the 14 friend slots, highest first.
 				var levels = GUI.Records.Where(r => r.Kind == "Label" && r.Rect.y == 768 - 92 + 66).Select(r => int.Parse(r.Text)).ToList();
 				Assert.Equal(Enumerable.Range(2, 14).Reverse(), levels);
-				var right = GUI.Records.FindIndex(r => r.Kind == "Button" && r.Rect.x > 980 && r.Rect.y == 768 - 92);
+				var right = Find("Button", r => r.x > 980 && r.y == 768 - 92);
 				g.Click(right);
 				levels = GUI.Records.Where(r => r.Kind == "Label" && r.Rect.y == 768 - 92 + 66).Select(r => int.Parse(r.Text)).ToList();
 				Assert.Equal(Enumerable.Range(1, 14).Reverse(), levels);

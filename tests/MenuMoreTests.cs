@@ -36,12 +36,9 @@ public class MenuMoreTests
 	}
 
 	// The control of that kind drawn at (x*width, y*height), as the menu places it.
-	static int At(string kind, float x, float y) =>
-		GUI.Records.FindIndex(r => r.Kind == kind && Math.Abs(r.Rect.x - x * Screen.width) < 1 && Math.Abs(r.Rect.y - y * Screen.height) < 1);
+	static int At(string kind, float x, float y) => IndexAt(kind, x, y, 1);
 
 	static void ClickAt(Game g, float x, float y) { g.Frames(1); int i = At("Button", x, y); Assert.True(i >= 0); g.Click(i); }
-
-	static bool Shows(string text) => GUI.Records.Any(r => r.Text == text);
 
 	static void Open(Game g, params string[] buttons)
 	{
@@ -170,7 +167,7 @@ public class MenuMoreTests
 
 	static string AndroidCode(Game g, string id)
 	{
-		int field = GUI.Records.FindIndex(r => r.Kind == "TextField");
+		int field = Find("TextField");
 		g.Type(field, id);
 		Assert.True(g.Click("OK"));
 		g.Frames(1);
@@ -223,7 +220,7 @@ public class MenuMoreTests
 				ClickAt(g, 0.945f, 0.47f);
 				g.Wait(1.2f);
 				coins = g.OH.specMoney;
-				int field = GUI.Records.FindIndex(r => r.Kind == "TextField");
+				int field = Find("TextField");
 				g.Type(field, "0123456789");
 				Assert.True(g.Click("OK"));
 				Assert.Equal(coins, g.OH.specMoney);

@@ -28,15 +28,10 @@ public class MenuTests
 
 	static string NewPrefs() => Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N"));
 
-	static int Find(Func<GUIRecord, bool> f) => GUI.Records.FindIndex(r => f(r));
-	static int Find(string kind, string text) => Find(r => r.Kind == kind && r.Text == text);
-	static bool Shows(string text) => GUI.Records.Any(r => r.Text == text);
 	const float W = 1024, H = 768;
-	static bool At(GUIRecord r, float x, float y) => Math.Abs(r.Rect.x - x * W) < 0.5f && Math.Abs(r.Rect.y - y * H) < 0.5f;
 	// The controls of that kind placed at (x*width, y*height), in drawing order.
-	static GUIRecord[] At(string kind, float x, float y) => GUI.Records.Where(r => r.Kind == kind && At(r, x, y)).ToArray();
-	static int IndexAt(string kind, float x, float y) => GUI.Records.FindIndex(r => r.Kind == kind && At(r, x, y));
-	static void ClickAt(Game g, float x, float y) { g.Click(IndexAt("Button", x, y)); g.Frames(1); }
+	static GUIRecord[] At(string kind, float x, float y) => GUI.Records.Where(r => r.Kind == kind && IsAt(r, x, y)).ToArray();
+	static void ClickAt(Game g, float x, float y) => ClickNum(g, IndexAt("Button", x, y));
 	static string LabelAt(float x) => GUI.Records.First(r => r.Kind == "Label" && Math.Abs(r.Rect.x - x) < 0.5f).Text;
 	// The first button (or box in its place) after record i.
 	static GUIRecord After(int i, out int at)
@@ -102,11 +97,7 @@ public class MenuTests
 		return null;
 	}
 
-	static void ClickAfter(Game g, string button)
-	{
-		g.Click(GUI.Records.FindIndex(Find("Button", button) + 1, r => r.Kind == "Button"));
-		g.Frames(1);
-	}
+	static void ClickAfter(Game g, string button) => ClickNum(g, GUI.Records.FindIndex(Find("Button", button) + 1, r => r.Kind == "Button"));
 	static string StateAfter(string button) => After(Find("Button", button), out _).Text;
 
 	[Fact]
@@ -168,8 +159,7 @@ public class MenuTests
 	{
 		After(Row(labelStart), out int at);
 		Assert.Equal("Button", GUI.Records[at].Kind);
-		g.Click(at);
-		g.Frames(1);
+		ClickNum(g, at);
 	}
 
 	[Fact]
@@ -204,13 +194,9 @@ public class MenuTests
 	static int Stat(int n) => int.Parse(new System.Net.Http.HttpClient().GetStringAsync("http://" + Engine.HostMap["game.example"] + "/server.php?id=1&requestCode=16").Result.Split('^')[1 + n]);
 	const int Energy10 = 16, EnergyFull = 17, Vip1 = 19, Vip7 = 20, Vip30 = 21;
 
-	static void ClickBefore(Game g, string box)
-	{
-		g.Click(Find("Box", box) - 1);
-		g.Frames(1);
-	}
+	static void ClickBefore(Game g, string box) => ClickNum(g, Find("Box", box) - 1);
 
-	static void EnergyPage(Game g) => g.ClickItem(Find(r => r.Kind == "Toolbar"), 1);
+	static void EnergyPage(Game g) => g.ClickItem(Find("Toolbar"), 1);
 	static bool InBank => Shows("Money Exchange");
 
 	[Fact]
@@ -266,11 +252,7 @@ public class MenuTests
 		ClickAt(g, 0.31f + slot % 6 * 0.63f / 6, 0.2f + slot / 6 * 0.3f / 4);
 	}
 
-	static void BuySelected(Game g)
-	{
-		g.Click(Find(r => r.Kind == "Label" && r.Text.StartsWith("for ")) - 1);
-		g.Frames(1);
-	}
+	static void BuySelected(Game g) => ClickNum(g, Find(r => r.Kind == "Label" && r.Text.StartsWith("for ")) - 1);
 
 	[Fact]
 	public void WeaponsShopBuysAndUpgradesByLevelAndPriceAndTheSpawnHasThem()
@@ -297,7 +279,7 @@ public class MenuTests
 
 			g.OH.level = 2;
 			g.OH.specMoney = 1;
-			g.ClickItem(Find(r => r.Kind == "Toolbar"), 2);
+			g.ClickItem(Find("Toolbar"), 2);
 			Slot(g, MonoGame.weapon_axe);
 			Assert.True(g.Click("Upgrade"));
 			g.Frames(1);

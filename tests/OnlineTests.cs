@@ -34,8 +34,7 @@ public class OnlineTests
 		return -1;
 	}
 
-	static bool Shows(string part) => GUI.Records.Any(r => r.Text != null && r.Text.Contains(part));
-	static bool Connecting => Shows("Идёт соединение");
+	static bool Connecting => ShowsPart("Идёт соединение");
 
 	// A campaign room or level tile i of the 2 x 3 grid.
 	static void Tile(Game g, int i) { g.Click(Btn(0.275f + 0.45f * (i % 2), 0.24f + 0.25f * (i / 2))); g.Wait(0.1f); }
@@ -43,7 +42,7 @@ public class OnlineTests
 	static void WalkToEnd(Game g)
 	{
 		g.Hold(KeyCode.RightArrow, true);
-		for (int i = 0; i < 40 && !Shows("Уровень пройден!"); i++) g.Wait(0.5f);
+		for (int i = 0; i < 40 && !ShowsPart("Уровень пройден!"); i++) g.Wait(0.5f);
 		g.Hold(KeyCode.RightArrow, false);
 	}
 
@@ -95,21 +94,21 @@ public class OnlineTests
 			PhotonNetwork.AddRemoteRoom("MCB^IC^0^Game^0", 8, 8);
 			PhotonNetwork.AddRemoteRoom("MCB^IC^3^Game^1", 1, 8);
 			Go(g, "Игра", "Кампания");
-			for (int i = 1; i < 6; i++) Assert.True(Shows("Нужен " + g.OH.roomsLevelToOpen[i] + " "));
+			for (int i = 1; i < 6; i++) Assert.True(ShowsPart("Нужен " + g.OH.roomsLevelToOpen[i] + " "));
 			Tile(g, 1);
-			Assert.True(Shows("Нужен 2 "), "room 1 needs level 2");
+			Assert.True(ShowsPart("Нужен 2 "), "room 1 needs level 2");
 			g.OH.level = 2;
 			g.Wait(0.1f);
-			Assert.False(Shows("Нужен 2 "));
+			Assert.False(ShowsPart("Нужен 2 "));
 			Tile(g, 1);
-			Assert.False(Shows("Нужен"));
+			Assert.False(ShowsPart("Нужен"));
 			Go(g, "Назад");
 			Tile(g, 0);
 			g.OH.energy = 5;
 			g.OH.timeOfLastUseEnergy = Time.time;
 			Tile(g, 0);
 			Assert.False(Connecting);
-			Assert.True(Shows("У вас мало энергии"));
+			Assert.True(ShowsPart("У вас мало энергии"));
 			Go(g, "Играть");
 			Assert.True(g.OH.isLowEnergy);
 			g.Wait(3);
@@ -196,14 +195,14 @@ public class OnlineTests
 			using (var g = Menu(s, 800022))
 			{
 				Go(g, "Игра", "Сетевая игра");
-				g.ClickItem(GUI.Records.FindIndex(r => r.Kind == "Toolbar"), 1);
-				g.ClickItem(GUI.Records.FindIndex(r => r.Kind == "SelectionGrid"), 0);
+				g.ClickItem(Find("Toolbar"), 1);
+				g.ClickItem(Find("SelectionGrid"), 0);
 				g.Wait(1);
 				var maps = GUI.Records.FindLastIndex(r => r.Kind == "SelectionGrid");
 				Assert.StartsWith("Арена 1  Размер:30|Арена 2", GUI.Records[maps].Text);
 				g.ClickItem(maps, 2);
-				Assert.True(Shows("Карта: Арена 3  Размер:34"));
-				g.Type(GUI.Records.FindIndex(r => r.Kind == "TextField"), "Мой бой");
+				Assert.True(ShowsPart("Карта: Арена 3  Размер:34"));
+				g.Type(Find("TextField"), "Мой бой");
 				Go(g, "Начать!");
 				g.Wait(2);
 				Assert.Equal("MCB^OL^melee^-10002^800022^" + g.OH.CodeRussianName(g.OH.heroName) + "^" + Code("Мой бой"), PhotonNetwork.room.name);
@@ -224,19 +223,19 @@ public class OnlineTests
 			using (var g = Menu(s, 800031))
 			{
 				Go(g, "Игра", "Редактор карт");
-				Assert.True(Shows("требуется 5 уровень. Ваш уровень: 0"));
-				Assert.False(Shows("Создать новую карту"));
+				Assert.True(ShowsPart("требуется 5 уровень. Ваш уровень: 0"));
+				Assert.False(ShowsPart("Создать новую карту"));
 				g.OH.level = 5;
 				g.Wait(0.1f);
-				Assert.True(Shows("Максимальный размер карты: 100"));
-				Assert.True(Shows("У вас не хватает"));
+				Assert.True(ShowsPart("Максимальный размер карты: 100"));
+				Assert.True(ShowsPart("У вас не хватает"));
 				Go(g, "Увеличить до 200 за 10           ");
 				Assert.Equal(0, g.OH.maxMapSizeLevel);
 				g.OH.specMoney = 12;
 				Go(g, "Увеличить до 200 за 10           ");
 				Assert.Equal(1, g.OH.maxMapSizeLevel);
 				Assert.Equal(2, g.OH.specMoney);
-				Assert.True(Shows("Максимальный размер карты: 200"));
+				Assert.True(ShowsPart("Максимальный размер карты: 200"));
 				Go(g, "Создать новую карту");
 				Assert.Equal("EditorScene", Engine.LoadedLevel);
 				Assert.Equal(800031 * 5, g.OH.mapEditorMapId);

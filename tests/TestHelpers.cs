@@ -1,5 +1,5 @@
 // Helpers shared by the test files: requests to the game server stand-in as another player's game sends
-// them, and the PC build booted for a player.
+// them, the PC build booted for a player, and the GUI controls of the last frame.
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -41,5 +41,27 @@ public static class TestHelpers
 		var g = Boot(id, server, seconds);
 		Assert.Equal("MainMenu", Engine.LoadedLevel);
 		return g;
+	}
+
+	// A control with exactly that text; one whose text holds that part.
+	public static bool Shows(string text) => GUI.Records.Any(r => r.Text == text);
+	public static bool ShowsPart(string part) => GUI.Records.Any(r => r.Text != null && r.Text.Contains(part));
+
+	// The number of the first control that fits (-1 if none): by test, kind, kind and text, kind and place.
+	public static int Find(Func<GUIRecord, bool> f) => GUI.Records.FindIndex(r => f(r));
+	public static int Find(string kind) => Find(r => r.Kind == kind);
+	public static int Find(string kind, string text) => Find(r => r.Kind == kind && r.Text == text);
+	public static int Find(string kind, Func<Rect, bool> where) => Find(r => r.Kind == kind && where(r.Rect));
+
+	// A control placed at (x*width, y*height), as the menus place them, to within tolerance pixels.
+	public static bool IsAt(GUIRecord r, float x, float y, float tolerance = 0.5f) =>
+		Math.Abs(r.Rect.x - x * Screen.width) < tolerance && Math.Abs(r.Rect.y - y * Screen.height) < tolerance;
+	public static int IndexAt(string kind, float x, float y, float tolerance = 0.5f) => Find(r => r.Kind == kind && IsAt(r, x, y, tolerance));
+
+	// Press control number n, and a frame more to draw what it opened.
+	public static void ClickNum(Game g, int n)
+	{
+		g.Click(n);
+		g.Frames(1);
 	}
 }
