@@ -17,12 +17,7 @@ public class ClanTests
 		Call(s, id, 2, "f14=" + coins);
 	}
 
-	static void Open(Game g, string page)
-	{
-		Assert.True(g.Click("Кланы"));
-		Assert.True(g.Click(page));
-		g.Wait(1.5f);
-	}
+	static void Open(Game g, string page) => ClickAll(g, 1.5f, "Кланы", page);
 
 	static string Screen => string.Join("\n", GUI.Records.Select(r => r.Text));
 	static int Grid => Find("SelectionGrid");

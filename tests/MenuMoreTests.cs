@@ -40,10 +40,7 @@ public class MenuMoreTests
 
 	static void ClickAt(Game g, float x, float y) { g.Frames(1); int i = At("Button", x, y); Assert.True(i >= 0); g.Click(i); }
 
-	static void Open(Game g, params string[] buttons)
-	{
-		foreach (var b in buttons) { Assert.True(g.Click(b), b); g.Wait(1.2f); }
-	}
+	static void Open(Game g, params string[] buttons) => ClickEach(g, 1.2f, buttons);
 
 	static void WithServer(Action<GameServer> body)
 	{

@@ -40,11 +40,7 @@ public class MenuTests
 		return GUI.Records[at];
 	}
 
-	static void Open(Game g, params string[] buttons)
-	{
-		foreach (var b in buttons) Assert.True(g.Click(b), b);
-		g.Wait(1.2f);
-	}
+	static void Open(Game g, params string[] buttons) => ClickAll(g, 1.2f, buttons);
 
 	[Fact]
 	public void TopBarShowsRefilledEnergyVipCountdownLevelExperienceMoneyCoinsAndWeaponVip()

@@ -17,10 +17,7 @@ public class OnlineTests
 		return PcMenu(id, s, 2);
 	}
 
-	static void Go(Game g, params string[] buttons)
-	{
-		foreach (var b in buttons) { Assert.True(g.Click(b), b); g.Wait(1.1f); }
-	}
+	static void Go(Game g, params string[] buttons) => ClickEach(g, 1.1f, buttons);
 
 	// The button drawn over the point (fractions of the screen).
 	static int Btn(float fx, float fy)

@@ -64,4 +64,16 @@ public static class TestHelpers
 		g.Click(n);
 		g.Frames(1);
 	}
+
+	// Press the buttons with these texts one after another (each must be there), then wait.
+	public static void ClickAll(Game g, float seconds, params string[] buttons)
+	{
+		foreach (var b in buttons) Assert.True(g.Click(b), b);
+		g.Wait(seconds);
+	}
+	// The same, waiting after each.
+	public static void ClickEach(Game g, float seconds, params string[] buttons)
+	{
+		foreach (var b in buttons) ClickAll(g, seconds, b);
+	}
 }
