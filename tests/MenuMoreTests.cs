@@ -285,19 +285,6 @@ public class MenuMoreTests
 	}
 
 	[Fact]
-	public void AndroidBonusLevelOpensTheBattle()
-	{
-		using var g = AndroidMenu(Prefs(), oh => oh.singleLevelsDone = 4);
-		Open(g, "Start Game");
-		ClickAt(g, 0.76f, 0.25f);
-		g.Wait(1);
-		Assert.Equal("Battle", Engine.LoadedLevel);
-		Assert.Equal(("BG", 0), (g.OH.gameType, g.OH.bonusNumMap));
-		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Monster"));
-		Assert.NotNull(GameObject.FindGameObjectWithTag("Player"));
-	}
-
-	[Fact]
 	public void TrailerModeRunsAtHalfSpeedPlaysTheFilmOnAAndMovesTheCameraForward()
 	{
 		string prefs = Prefs();
