@@ -335,7 +335,7 @@ public class BattleTests
 		g.Wait(1);
 		Assert.True(g.Click("Start Game"));
 		g.Wait(2);
-		g.Click(GUI.Records.FindIndex(r => r.Kind == "Button" && r.Rect.x == 0.76f * 1024 && r.Rect.y == 0.25f * 768));
+		g.Click(Find("Button", r => r.x == 0.76f * 1024 && r.y == 0.25f * 768));
 		g.Wait(3);
 		Assert.Equal("BG", g.OH.gameType);
 		Assert.Equal(0, g.OH.bonusNumMap);

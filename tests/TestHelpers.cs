@@ -47,7 +47,7 @@ public static class TestHelpers
 	public static bool Shows(string text) => GUI.Records.Any(r => r.Text == text);
 	public static bool ShowsPart(string part) => GUI.Records.Any(r => r.Text != null && r.Text.Contains(part));
 
-	// The number of the first control that fits (-1 if none): by test, kind, kind and text, kind and place.
+	// The number of the first control that fits (-1 if none): by a test of the record, kind, kind and text, kind and rectangle.
 	public static int Find(Func<GUIRecord, bool> f) => GUI.Records.FindIndex(r => f(r));
 	public static int Find(string kind) => Find(r => r.Kind == kind);
 	public static int Find(string kind, string text) => Find(r => r.Kind == kind && r.Text == text);
