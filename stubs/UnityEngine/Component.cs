@@ -1,5 +1,4 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -11,31 +10,23 @@ namespace UnityEngine
 		public GameObject gameObject => gameObject0;
 		public Transform transform => gameObject0?.transform;
 		public override string name { get => gameObject0?.name; set { if (gameObject0 != null) gameObject0.name = value; } }
-		public string tag { get => gameObject0.tag; set => gameObject0.tag = value; }
 
 		internal virtual void OnAttached() { }
 		internal virtual void OnDetached() { }
 		internal Component CloneRaw() => (Component)MemberwiseClone();
 
-		public Component GetComponent(Type type) => gameObject0.GetComponent(type);
 		public T GetComponent<T>() where T : Component => gameObject0.GetComponent<T>();
-		public Component GetComponent(string type) => gameObject0.GetComponent(type);
 		public T[] GetComponents<T>() where T : Component => gameObject0.GetComponents<T>();
 		public T GetComponentInChildren<T>() where T : Component => gameObject0.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component => gameObject0.GetComponentsInChildren<T>(includeInactive);
-		public bool CompareTag(string t) => gameObject0.tag == t;
 
 		public void SendMessage(string methodName) => gameObject0.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => gameObject0.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => gameObject0.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject0.SendMessage(methodName, value, options);
 
 		public Renderer renderer => gameObject0.renderer;
 		public Animation animation => gameObject0.animation;
 		public AudioSource audio => gameObject0.audio;
 		public Rigidbody rigidbody => gameObject0.rigidbody;
-		public Collider collider => gameObject0.collider;
-		public Camera camera => gameObject0.camera;
 	}
 
 	public class Behaviour : Component
@@ -62,7 +53,5 @@ namespace UnityEngine
 			var routine = Engine.InvokeForRoutine(this, methodName, value);
 			return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
 		}
-		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
 	}
 }

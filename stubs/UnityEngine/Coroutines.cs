@@ -73,10 +73,10 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void Stop(MonoBehaviour owner, string name)
+		internal static void Stop(MonoBehaviour owner)
 		{
 			foreach (var c in running)
-				if (c.owner == (object)owner && (name == null || c.methodName == name)) c.done = true;
+				if (c.owner == (object)owner) c.done = true;
 			running.RemoveAll(c => c.done);
 		}
 

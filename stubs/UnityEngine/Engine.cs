@@ -179,7 +179,7 @@ namespace UnityEngine
 			{
 				if (b.live) { b.live = false; Call(b, "OnDisable"); }
 				if (b.awoken) Call(b, "OnDestroy");
-				if (b is MonoBehaviour mb) Scheduler.Stop(mb, null);
+				if (b is MonoBehaviour mb) Scheduler.Stop(mb);
 			}
 			c.OnDetached();
 			c.destroyed = true;
@@ -255,7 +255,6 @@ namespace UnityEngine
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name) => Scheduler.Start(mb, routine, name);
-		internal static void StopCoroutines(MonoBehaviour mb, string name) => Scheduler.Stop(mb, name);
 
 		internal static void Write(string line)
 		{

@@ -11,12 +11,7 @@ namespace UnityEngine
 		internal bool activeSelf0 = true, keep, isPrefab;
 		Transform tr;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool prefab)
 		{
 			this.name = name;
@@ -42,7 +37,6 @@ namespace UnityEngine
 			activeSelf0 = value;
 			Engine.RefreshTree(this);
 		}
-		public bool CompareTag(string t) => tag == t;
 
 		public Component AddComponent(Type type)
 		{
@@ -61,11 +55,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
-		public Component GetComponent(string type)
-		{
-			foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 		public Component[] GetComponents(Type type) => components.FindAll(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
 		public T[] GetComponents<T>() where T : Component => Array.ConvertAll(GetComponents(typeof(T)), c => (T)c);
 
@@ -93,8 +82,6 @@ namespace UnityEngine
 		public Animation animation => GetComponent<Animation>();
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
-		public Collider collider => GetComponent<Collider>();
-		public Camera camera => GetComponent<Camera>();
 
 		public static GameObject Find(string name)
 		{
@@ -117,7 +104,6 @@ namespace UnityEngine
 			foreach (var go in Engine.SceneObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			var res = new List<GameObject>();

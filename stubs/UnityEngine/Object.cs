@@ -25,12 +25,10 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Object u ? this == u : (o == null && IsNull(this));
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		public override string ToString() => (name ?? "") + " (" + GetType().Name + ")";
-		public int GetInstanceID() => GetHashCode();
 
-		public static Object Instantiate(Object original) => Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
 
-		static Object Clone(Object original, Vector3? pos, Quaternion? rot)
+		static Object Clone(Object original, Vector3 pos, Quaternion rot)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -38,8 +36,8 @@ namespace UnityEngine
 			var map = new Dictionary<object, object>();
 			GameObject copy = CopyTree(src, null, map);
 			copy.name = src.name + "(Clone)";
-			copy.transform.localPosition = pos ?? src.transform.position;
-			copy.transform.localRotation = rot ?? src.transform.rotation;
+			copy.transform.localPosition = pos;
+			copy.transform.localRotation = rot;
 			copy.transform.localScale = src.transform.localScale;
 			foreach (var pair in map)
 				if (pair.Value is Component c && !(c is Transform)) Remap(c, map);
@@ -103,7 +101,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			Engine.QueueDestroy(obj, Time.time + t);
 		}
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
