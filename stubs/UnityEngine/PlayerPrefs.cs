@@ -11,15 +11,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> values = new Dictionary<string, string>();
 		static string FilePath => Engine.PlayerPrefsFolder == null ? null : Path.Combine(Engine.PlayerPrefsFolder, "playerprefs.txt");
 
-		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) ? v : defaultValue;
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i) ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
 		public static void SetString(string key, string value) { values[key] = value ?? ""; Save(); }
 		public static void SetInt(string key, int value) => SetString(key, value.ToString(CultureInfo.InvariantCulture));
-		public static void SetFloat(string key, float value) => SetString(key, value.ToString("R", CultureInfo.InvariantCulture));
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 
 		public static void Save()
 		{
