@@ -4,7 +4,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static void LoadLevel(string name) => Engine.pendingLevel = name;
-		public static string loadedLevelName => Engine.LoadedLevel;
 		public static void Quit() => Engine.QuitRequested = true;
 		public static bool isEditor => false;
 		public static bool isWebPlayer => Engine.IsWebPlayer;

@@ -102,7 +102,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		Dictionary<int, string> playing = new Dictionary<int, string>();
 
 		// a clone gets its own states
 		internal override void OnAttached()
@@ -110,7 +109,6 @@ namespace UnityEngine
 			var old = states;
 			states = new Dictionary<string, AnimationState>();
 			foreach (var s in old.Values) states[s.name] = new AnimationState { name = s.name, speed = s.speed, layer = s.layer, mixing = new List<Transform>(s.mixing) };
-			playing = new Dictionary<int, string>(playing);
 		}
 
 		public AnimationState this[string name]
@@ -122,10 +120,8 @@ namespace UnityEngine
 			}
 		}
 
-		// playing a clip stops the others of its layer
-		public bool Play(string name) { playing[this[name].layer] = name; return true; }
+		public bool Play(string name) => true;
 		public void CrossFade(string name, float fadeLength) => Play(name);
-		public bool IsPlaying(string name) => playing.TryGetValue(this[name].layer, out var n) && n == name;
 	}
 
 	public class AudioClip : Object { }

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public static float Step = 0.02f;
 		public static List<string> Log = new List<string>();
-		public static event Action<string> Logged;
 		public static Dictionary<string, string> HostMap = new Dictionary<string, string>();
 		public static Action<string, object[]> ExternalCall;
 		public static Action<string> ExternalEval;
@@ -256,11 +255,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name) => Scheduler.Start(mb, routine, name);
 
-		internal static void Write(string line)
-		{
-			Log.Add(line);
-			Logged?.Invoke(line);
-		}
+		internal static void Write(string line) => Log.Add(line);
 		internal static void LogException(string where, Exception e)
 		{
 			string stack = e.StackTrace?.Split('\n')[0].Trim() ?? "";

@@ -10,7 +10,7 @@ namespace UnityEngine
 		public Rect Rect;
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { ScaleToFit }
 
 	public static class GUI
 	{
@@ -117,9 +117,7 @@ namespace UnityEngine
 
 	public class GUISkin : Object { }
 
-	public class GUIStyle { }
-
-	public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, Repaint = 7, Layout = 8 }
+	public enum EventType { KeyDown = 3, Repaint = 7 }
 
 	public class Event
 	{
@@ -137,7 +135,7 @@ namespace UnityEngine
 		public override bool Equals(object o)
 		{
 			if (!(o is Event e) || e.type != type) return false;
-			return (type != EventType.KeyDown && type != EventType.KeyUp) || e.keyCode == keyCode;
+			return type != EventType.KeyDown || e.keyCode == keyCode;
 		}
 		public override int GetHashCode() => (int)type * 1000 + (int)keyCode;
 	}

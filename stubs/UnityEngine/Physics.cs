@@ -54,7 +54,7 @@ namespace UnityEngine
 	}
 
 	[Flags]
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
+	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedBelow = 4 }
 
 	public class CharacterController : Collider
 	{
@@ -99,7 +99,7 @@ namespace UnityEngine
 		static void Set(ref Vector3 v, int axis, float f) { if (axis == 0) v.x = f; else if (axis == 1) v.y = f; else v.z = f; }
 	}
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1 }
 
 	public class Rigidbody : Component
 	{
@@ -113,8 +113,6 @@ namespace UnityEngine
 		Vector3 Change(Vector3 f, ForceMode mode) => mode switch
 		{
 			ForceMode.Impulse => f / mass,
-			ForceMode.VelocityChange => f,
-			ForceMode.Acceleration => f * Engine.Step,
 			_ => f / mass * Engine.Step,
 		};
 	}
@@ -125,8 +123,6 @@ namespace UnityEngine
 		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider != null ? collider.transform : null;
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 	}
 
 	public static class Physics

@@ -4,6 +4,5 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static Object Load(string path) => Engine.FindPrefab(path);
-		public static Object Load(string path, System.Type type) => Engine.FindPrefab(path);
 	}
 }

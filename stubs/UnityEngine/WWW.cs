@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public enum AudioType { UNKNOWN, MPEG, OGGVORBIS, WAV }
+	public enum AudioType { MPEG }
 
 	public sealed class WWW
 	{
@@ -42,7 +42,6 @@ namespace UnityEngine
 
 		public bool isDone => task.IsCompleted;
 		public string error => isDone ? err : null;
-		public byte[] bytes => isDone ? data ?? new byte[0] : new byte[0];
 		public string text => isDone && data != null ? System.Text.Encoding.UTF8.GetString(data) : "";
 		public Texture2D texture => new Texture2D(2, 2);
 		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) => new AudioClip();
