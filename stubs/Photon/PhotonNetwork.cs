@@ -206,7 +206,6 @@ public static class PhotonNetwork
 		Leave(s);
 		Later(() =>
 		{
-			Send("OnLeftRoom");
 			if (s.connected && s.room == null) Send("OnReceivedRoomList");
 		});
 	}

@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others, MasterClient }
+public enum PhotonTargets { All }
 
 public class PhotonMessageInfo
 {
@@ -45,7 +45,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
 			Debug.LogWarning("Could not execute RPC " + methodName + ". Possible reasons: not connected or not in a room");
 			return;
 		}
-		if (target == PhotonTargets.Others || (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient)) return;
 		var info = new PhotonMessageInfo(PhotonNetwork.player, Time.time, this);
 		bool found = false;
 		foreach (var mb in GetComponents<UnityEngine.MonoBehaviour>())
