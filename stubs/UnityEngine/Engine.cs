@@ -24,17 +24,12 @@ namespace UnityEngine
 
 		static string prefsFolder;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		static readonly List<string> sceneOrder = new List<string>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
 		internal static string pendingLevel;
 
-		public static void RegisterScene(string name, Action build)
-		{
-			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
-			scenes[name] = build;
-		}
+		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 		public static GameObject NewPrefab(string name) => new GameObject(name, true);
 		public static void RegisterPrefab(string name, GameObject prefab) => prefabs[name] = prefab;
 		internal static GameObject FindPrefab(string name) => prefabs.TryGetValue(name, out var p) ? p : null;
@@ -113,8 +108,6 @@ namespace UnityEngine
 			foreach (var go in objects.ToArray())
 				if (go.transform.parent == null && !go.keep && go.InScene) DestroyNow(go);
 			BuildScene(name);
-			int index = sceneOrder.IndexOf(name);
-			foreach (var b in Scripts()) CallIfAny(b, "OnLevelWasLoaded", index);
 		}
 
 		internal static IEnumerable<GameObject> SceneObjects()
@@ -202,10 +195,6 @@ namespace UnityEngine
 			if (!(b is MonoBehaviour mb)) return;
 			foreach (var m in Methods(b.GetType(), name))
 				if (m.GetParameters().Length == 0) { Invoke(mb, m, null); return; }
-		}
-		static void CallIfAny(MonoBehaviour mb, string name, object arg)
-		{
-			foreach (var m in Methods(mb.GetType(), name)) { Invoke(mb, m, m.GetParameters().Length == 1 ? new[] { arg } : null); return; }
 		}
 
 		static void Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
