@@ -19,8 +19,6 @@ namespace UnityEngine
 		static readonly HashSet<string> held = new HashSet<string>(), pressed = new HashSet<string>();
 		static HashSet<string> now = new HashSet<string>(), prev = new HashSet<string>();
 
-		public static Vector3 mousePosition => Vector3.zero;
-
 		public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
 		public static bool GetButton(string name) => now.Contains("b:" + name);
 		public static bool GetKeyDown(KeyCode k) => Down(k.ToString());
