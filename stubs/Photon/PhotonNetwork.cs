@@ -222,7 +222,7 @@ public static class PhotonNetwork
 		if (!s.offline && s.room == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room."); return null; }
 		var prefab = Resources.Load(prefabName) as GameObject;
 		if (prefab == null) { Debug.LogError("PhotonNetwork error: Could not Instantiate the prefab [" + prefabName + "]."); return null; }
-		var views = prefab.GetComponentsInChildren<PhotonView>(true);
+		var views = prefab.GetComponentsInChildren<PhotonView>();
 		if (views.Length == 0) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Prefab must have a PhotonView component."); return null; }
 		// As PUN does: the prefab's views carry the new ids while it is copied, so Awake sees them.
 		foreach (var v in views) { v.viewID = s.player.ID * 1000 + ++s.lastViewId; v.ownerId = s.player.ID; }

@@ -18,7 +18,7 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component => gameObject0.GetComponent<T>();
 		public T[] GetComponents<T>() where T : Component => gameObject0.GetComponents<T>();
 		public T GetComponentInChildren<T>() where T : Component => gameObject0.GetComponentInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component => gameObject0.GetComponentsInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>() where T : Component => gameObject0.GetComponentsInChildren<T>();
 
 		public void SendMessage(string methodName) => gameObject0.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => gameObject0.SendMessage(methodName, value);

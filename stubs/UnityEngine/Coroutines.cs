@@ -63,12 +63,6 @@ namespace UnityEngine
 		{
 			var c = new Coroutine { owner = owner, routine = routine, methodName = name };
 			if (routine == null || !owner) { c.done = true; return c; }
-			if (!owner.gameObject.activeInHierarchy)
-			{
-				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
-				c.done = true;
-				return c;
-			}
 			if (c.Advance()) running.Add(c);
 			return c;
 		}
@@ -87,7 +81,7 @@ namespace UnityEngine
 			foreach (var c in running.ToArray())
 			{
 				if (c.done) continue;
-				if (!c.owner || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
+				if (!c.owner) { c.done = true; continue; }
 				if (c.lastFrame == Time.frameCount || !c.Ready()) continue;
 				c.Advance();
 			}

@@ -130,9 +130,9 @@ namespace UnityEngine
 		{
 			var go = b.gameObject;
 			if (building) return;
-			bool activeNow = !b.destroyed && go.InScene && go.activeInHierarchy;
+			bool activeNow = !b.destroyed && go.InScene;
 			if (activeNow && !b.awoken) { b.awoken = true; Call(b, "Awake"); }
-			bool shouldLive = activeNow && b.enabled && !b.destroyed;
+			bool shouldLive = activeNow && b.enabled;
 			if (shouldLive == b.live) return;
 			b.live = shouldLive;
 			Call(b, shouldLive ? "OnEnable" : "OnDisable");

@@ -8,7 +8,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelf0 = true, keep, isPrefab;
+		internal bool keep, isPrefab;
 		Transform tr;
 
 		public GameObject(string name) : this(name, false) { }
@@ -28,15 +28,6 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		internal bool InScene => !destroyed && !tr.root.gameObject.isPrefab;
 
-		public bool activeSelf => activeSelf0;
-		public bool activeInHierarchy => activeSelf0 && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
-		public bool active { get => activeInHierarchy; set => SetActive(value); }
-		public void SetActive(bool value)
-		{
-			if (activeSelf0 == value) return;
-			activeSelf0 = value;
-			Engine.RefreshTree(this);
-		}
 
 		public Component AddComponent(Type type)
 		{
@@ -60,22 +51,21 @@ namespace UnityEngine
 
 		public Component GetComponentInChildren(Type type)
 		{
-			var all = GetComponentsInChildren(type, false);
+			var all = GetComponentsInChildren(type);
 			return all.Length > 0 ? all[0] : null;
 		}
 		public T GetComponentInChildren<T>() where T : Component => (T)GetComponentInChildren(typeof(T));
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		public Component[] GetComponentsInChildren(Type type)
 		{
 			var res = new List<Component>();
-			Collect(this, type, includeInactive, res);
+			Collect(this, type, res);
 			return res.ToArray();
 		}
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component => Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)c);
-		static void Collect(GameObject go, Type type, bool inactive, List<Component> res)
+		public T[] GetComponentsInChildren<T>() where T : Component => Array.ConvertAll(GetComponentsInChildren(typeof(T)), c => (T)c);
+		static void Collect(GameObject go, Type type, List<Component> res)
 		{
-			if (!inactive && !go.activeInHierarchy) return;
 			foreach (var c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) res.Add(c);
-			foreach (Transform ch in go.tr) Collect(ch.gameObject, type, inactive, res);
+			foreach (Transform ch in go.tr) Collect(ch.gameObject, type, res);
 		}
 
 		public Renderer renderer => GetComponent<Renderer>();
@@ -89,25 +79,25 @@ namespace UnityEngine
 			{
 				string[] p = name.TrimStart('/').Split('/', 2);
 				foreach (var go in Engine.SceneObjects())
-					if (go.tr.parent == null && go.name == p[0] && go.activeInHierarchy)
+					if (go.tr.parent == null && go.name == p[0])
 					{
 						var t = go.tr.Find(p[1]);
-						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+						if (t != null) return t.gameObject;
 					}
 				return null;
 			}
-			foreach (var go in Engine.SceneObjects()) if (go.name == name && go.activeInHierarchy) return go;
+			foreach (var go in Engine.SceneObjects()) if (go.name == name) return go;
 			return null;
 		}
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			foreach (var go in Engine.SceneObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
+			foreach (var go in Engine.SceneObjects()) if (go.tag == tag) return go;
 			return null;
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			var res = new List<GameObject>();
-			foreach (var go in Engine.SceneObjects()) if (go.tag == tag && go.activeInHierarchy) res.Add(go);
+			foreach (var go in Engine.SceneObjects()) if (go.tag == tag) res.Add(go);
 			return res.ToArray();
 		}
 
@@ -117,7 +107,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool answered = false;
-			if (!destroyed && activeInHierarchy)
+			if (!destroyed)
 				foreach (var c in components.ToArray())
 					if (c is MonoBehaviour mb && !c.destroyed && Engine.CallMessage(mb, methodName, value)) answered = true;
 			if (!answered && options == SendMessageOptions.RequireReceiver)

@@ -52,7 +52,7 @@ namespace UnityEngine
 			var go = new GameObject(src.name);
 			map[src] = go;
 			map[src.transform] = go.transform;
-			go.tag = src.tag; go.layer = src.layer; go.activeSelf0 = src.activeSelf;
+			go.tag = src.tag; go.layer = src.layer;
 			go.transform.SetParentRaw(parent);
 			go.transform.localPosition = src.transform.localPosition;
 			go.transform.localRotation = src.transform.localRotation;
@@ -117,7 +117,6 @@ namespace UnityEngine
 			var res = new List<Object>();
 			foreach (var go in Engine.SceneObjects())
 			{
-				if (!go.activeInHierarchy) continue;
 				if (type.IsAssignableFrom(typeof(GameObject))) res.Add(go);
 				foreach (var c in go.components) if (type.IsInstanceOfType(c)) res.Add(c);
 			}

@@ -12,7 +12,7 @@ namespace UnityEngine
 		internal override void OnAttached() => Physics.colliders.Add(this);
 		internal override void OnDetached() => Physics.colliders.Remove(this);
 
-		internal bool Live => !destroyed && enabled && gameObject != null && gameObject.InScene && gameObject.activeInHierarchy;
+		internal bool Live => !destroyed && enabled && gameObject != null && gameObject.InScene;
 		internal virtual Vector3 LocalCenter => Vector3.zero;
 		internal virtual Vector3 Extents => Vector3.zero;
 
