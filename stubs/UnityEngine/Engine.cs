@@ -242,8 +242,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name) => Scheduler.Start(mb, routine, name);
-
 		internal static void Write(string line) => Log.Add(line);
 		internal static void LogException(string where, Exception e)
 		{

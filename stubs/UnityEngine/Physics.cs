@@ -95,7 +95,7 @@ namespace UnityEngine
 			return flags;
 		}
 
-		static float Get(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
+		internal static float Get(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
 		static void Set(ref Vector3 v, int axis, float f) { if (axis == 0) v.x = f; else if (axis == 1) v.y = f; else v.z = f; }
 	}
 
@@ -154,8 +154,8 @@ namespace UnityEngine
 				bool miss = false;
 				for (int a = 0; a < 3 && !miss; a++)
 				{
-					float oa = a == 0 ? o.x : a == 1 ? o.y : o.z, da = a == 0 ? d.x : a == 1 ? d.y : d.z;
-					float lo = a == 0 ? min.x : a == 1 ? min.y : min.z, hi = a == 0 ? max.x : a == 1 ? max.y : max.z;
+					float oa = CharacterController.Get(o, a), da = CharacterController.Get(d, a);
+					float lo = CharacterController.Get(min, a), hi = CharacterController.Get(max, a);
 					if (MathF.Abs(da) < 1e-8f) { miss = oa < lo || oa > hi; continue; }
 					float t1 = (lo - oa) / da, t2 = (hi - oa) / da;
 					if (t1 > t2) (t1, t2) = (t2, t1);
