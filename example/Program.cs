@@ -19,7 +19,6 @@ int logSeen = 0, pageSeen = 0;
 string scene = null;
 void Flush()
 {
-	if (Engine.Log.Count < logSeen) logSeen = 0;
 	for (; logSeen < Engine.Log.Count; logSeen++) Console.WriteLine("log: " + Engine.Log[logSeen]);
 	for (; pageSeen < game.PageCalls.Count; pageSeen++) Console.WriteLine("page: " + game.PageCalls[pageSeen]);
 	if (scene != Engine.LoadedLevel) Console.WriteLine("scene: " + (scene = Engine.LoadedLevel));

@@ -4,9 +4,8 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random(1);
-		static int seed0 = 1;
 
-		public static int seed { get => seed0; set { seed0 = value; rng = new System.Random(value); } }
+		public static int seed { set => rng = new System.Random(value); }
 		public static float value => (float)rng.NextDouble();
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static float Range(float min, float max) => min + (max - min) * value;
