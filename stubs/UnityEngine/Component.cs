@@ -24,9 +24,9 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) => gameObject0.SendMessage(methodName, value);
 
 		public Renderer renderer => gameObject0.renderer;
-		public Animation animation => gameObject0.animation;
-		public AudioSource audio => gameObject0.audio;
-		public Rigidbody rigidbody => gameObject0.rigidbody;
+		public Animation animation => GetComponent<Animation>();
+		public AudioSource audio => GetComponent<AudioSource>();
+		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 	}
 
 	public class Behaviour : Component

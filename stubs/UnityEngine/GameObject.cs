@@ -69,9 +69,6 @@ namespace UnityEngine
 		}
 
 		public Renderer renderer => GetComponent<Renderer>();
-		public Animation animation => GetComponent<Animation>();
-		public AudioSource audio => GetComponent<AudioSource>();
-		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 
 		public static GameObject Find(string name)
 		{
