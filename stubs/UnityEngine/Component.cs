@@ -31,14 +31,8 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool enabled0 = true;
 		internal bool awoken, started, live;
 
-		public bool enabled
-		{
-			get => enabled0;
-			set { if (enabled0 == value) return; enabled0 = value; Engine.Refresh(this); }
-		}
 		internal void ResetState() { awoken = started = live = false; destroyed = false; }
 	}
 

@@ -3,15 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Texture : Object
-	{
-		public int width { get; protected set; }
-		public int height { get; protected set; }
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public class Shader : Object
@@ -22,15 +18,14 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		public Shader shader;
 		public Texture mainTexture;
 		public Vector2 mainTextureScale = new Vector2(1, 1);
 		public Vector2 mainTextureOffset;
 
-		public Material(Shader shader) { this.shader = shader; name = ""; }
+		public Material(Shader shader) { name = ""; }
 		public Material(Material source)
 		{
-			name = source.name; shader = source.shader; mainTexture = source.mainTexture;
+			name = source.name; mainTexture = source.mainTexture;
 			mainTextureScale = source.mainTextureScale; mainTextureOffset = source.mainTextureOffset;
 			colors = new Dictionary<string, Color>(source.colors);
 		}
@@ -92,11 +87,10 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		internal List<Transform> mixing = new List<Transform>();
 		public string name;
 		public float speed = 1f;
 		public int layer;
-		public void AddMixingTransform(Transform mix) => mixing.Add(mix);
+		public void AddMixingTransform(Transform mix) { }
 	}
 
 	public class Animation : Behaviour
@@ -108,7 +102,7 @@ namespace UnityEngine
 		{
 			var old = states;
 			states = new Dictionary<string, AnimationState>();
-			foreach (var s in old.Values) states[s.name] = new AnimationState { name = s.name, speed = s.speed, layer = s.layer, mixing = new List<Transform>(s.mixing) };
+			foreach (var s in old.Values) states[s.name] = new AnimationState { name = s.name, speed = s.speed, layer = s.layer };
 		}
 
 		public AnimationState this[string name]

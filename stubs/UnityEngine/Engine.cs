@@ -132,10 +132,9 @@ namespace UnityEngine
 			if (building) return;
 			bool activeNow = !b.destroyed && go.InScene;
 			if (activeNow && !b.awoken) { b.awoken = true; Call(b, "Awake"); }
-			bool shouldLive = activeNow && b.enabled;
-			if (shouldLive == b.live) return;
-			b.live = shouldLive;
-			Call(b, shouldLive ? "OnEnable" : "OnDisable");
+			if (activeNow == b.live) return;
+			b.live = activeNow;
+			Call(b, activeNow ? "OnEnable" : "OnDisable");
 		}
 		internal static void RefreshTree(GameObject go)
 		{

@@ -103,17 +103,15 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public float mass = 1f;
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode);
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += Change(torque, mode);
+		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
 
 		Vector3 Change(Vector3 f, ForceMode mode) => mode switch
 		{
-			ForceMode.Impulse => f / mass,
-			_ => f / mass * Engine.Step,
+			ForceMode.Impulse => f,
+			_ => f * Engine.Step,
 		};
 	}
 
@@ -121,7 +119,6 @@ namespace UnityEngine
 	{
 		public Vector3 point;
 		public Vector3 normal;
-		public float distance;
 		public Collider collider;
 	}
 
@@ -168,7 +165,7 @@ namespace UnityEngine
 				var n = Vector3.zero;
 				if (hitAxis == 0) n.x = d.x > 0 ? -1 : 1; else if (hitAxis == 1) n.y = d.y > 0 ? -1 : 1; else n.z = d.z > 0 ? -1 : 1;
 				best = tmin; found = true;
-				hitInfo = new RaycastHit { point = ray.GetPoint(tmin), normal = n, distance = tmin, collider = c };
+				hitInfo = new RaycastHit { point = ray.GetPoint(tmin), normal = n, collider = c };
 			}
 			return found;
 		}

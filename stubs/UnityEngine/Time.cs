@@ -7,7 +7,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance()
@@ -15,12 +14,11 @@ namespace UnityEngine
 			deltaTime = Engine.Step * timeScale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
-			realtimeSinceStartup += Engine.Step;
 			frameCount++;
 		}
 		internal static void Reset()
 		{
-			time = deltaTime = timeSinceLevelLoad = realtimeSinceStartup = 0;
+			time = deltaTime = timeSinceLevelLoad = 0;
 			timeScale = 1f;
 			frameCount = 0;
 		}

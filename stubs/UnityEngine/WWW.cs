@@ -15,11 +15,8 @@ namespace UnityEngine
 		string err;
 		internal bool waited;
 
-		public string url { get; }
-
 		public WWW(string url)
 		{
-			this.url = url;
 			task = Fetch(url);
 		}
 
