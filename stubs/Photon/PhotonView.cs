@@ -10,13 +10,7 @@ public enum PhotonTargets { All }
 
 public class PhotonMessageInfo
 {
-	public readonly PhotonPlayer sender;
-	public readonly double timestamp;
-	public readonly PhotonView photonView;
-	internal PhotonMessageInfo(PhotonPlayer sender, double timestamp, PhotonView view)
-	{
-		this.sender = sender; this.timestamp = timestamp; photonView = view;
-	}
+	internal PhotonMessageInfo() { }
 }
 
 // Nothing is sent in a one-player world (PUN does not serialize views while the player is alone).
@@ -45,7 +39,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 			Debug.LogWarning("Could not execute RPC " + methodName + ". Possible reasons: not connected or not in a room");
 			return;
 		}
-		var info = new PhotonMessageInfo(PhotonNetwork.player, Time.time, this);
+		var info = new PhotonMessageInfo();
 		bool found = false;
 		foreach (var mb in GetComponents<UnityEngine.MonoBehaviour>())
 		{
