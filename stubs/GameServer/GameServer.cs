@@ -128,11 +128,13 @@ public class GameServer
 
 	// ---- VK API ----
 
+	const string XmlList = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<response list=\"true\">";
+
 	static string[] VkName(int id) => VkNames.TryGetValue(id, out var n) ? n : new[] { "Player", id.ToString() };
 
 	string Profiles(string uids)
 	{
-		var sb = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<response list=\"true\">");
+		var sb = new StringBuilder(XmlList);
 		foreach (string u in (uids ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
 		{
 			int id = Int(u);
@@ -147,7 +149,7 @@ public class GameServer
 	// Every other player of this server counts as a friend who plays the game.
 	string AppFriends(int id)
 	{
-		var sb = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<response list=\"true\">");
+		var sb = new StringBuilder(XmlList);
 		foreach (int uid in players.Keys.Where(k => k != id).OrderBy(k => k)) sb.Append("<uid>" + uid + "</uid>");
 		return sb.Append("</response>").ToString();
 	}
