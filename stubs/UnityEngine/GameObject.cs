@@ -1,4 +1,4 @@
-// Stand-in for Unity's GameObject: components, tags, activity, finds, SendMessage.
+// Stand-in for Unity's GameObject: components, tags, finds, SendMessage.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
