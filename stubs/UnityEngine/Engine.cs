@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public static float Step = 0.02f;
 		public static List<string> Log = new List<string>();
-		public static event Action<string> Logged;
 		public static Dictionary<string, string> HostMap = new Dictionary<string, string>();
 		public static Action<string, object[]> ExternalCall;
 		public static Action<string> ExternalEval;
@@ -25,17 +24,12 @@ namespace UnityEngine
 
 		static string prefsFolder;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		static readonly List<string> sceneOrder = new List<string>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
 		internal static string pendingLevel;
 
-		public static void RegisterScene(string name, Action build)
-		{
-			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
-			scenes[name] = build;
-		}
+		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 		public static GameObject NewPrefab(string name) => new GameObject(name, true);
 		public static void RegisterPrefab(string name, GameObject prefab) => prefabs[name] = prefab;
 		internal static GameObject FindPrefab(string name) => prefabs.TryGetValue(name, out var p) ? p : null;
@@ -114,8 +108,6 @@ namespace UnityEngine
 			foreach (var go in objects.ToArray())
 				if (go.transform.parent == null && !go.keep && go.InScene) DestroyNow(go);
 			BuildScene(name);
-			int index = sceneOrder.IndexOf(name);
-			foreach (var b in Scripts()) CallIfAny(b, "OnLevelWasLoaded", index);
 		}
 
 		internal static IEnumerable<GameObject> SceneObjects()
@@ -138,12 +130,11 @@ namespace UnityEngine
 		{
 			var go = b.gameObject;
 			if (building) return;
-			bool activeNow = !b.destroyed && go.InScene && go.activeInHierarchy;
+			bool activeNow = !b.destroyed && go.InScene;
 			if (activeNow && !b.awoken) { b.awoken = true; Call(b, "Awake"); }
-			bool shouldLive = activeNow && b.enabled && !b.destroyed;
-			if (shouldLive == b.live) return;
-			b.live = shouldLive;
-			Call(b, shouldLive ? "OnEnable" : "OnDisable");
+			if (activeNow == b.live) return;
+			b.live = activeNow;
+			Call(b, activeNow ? "OnEnable" : "OnDisable");
 		}
 		internal static void RefreshTree(GameObject go)
 		{
@@ -179,7 +170,7 @@ namespace UnityEngine
 			{
 				if (b.live) { b.live = false; Call(b, "OnDisable"); }
 				if (b.awoken) Call(b, "OnDestroy");
-				if (b is MonoBehaviour mb) Scheduler.Stop(mb, null);
+				if (b is MonoBehaviour mb) Scheduler.Stop(mb);
 			}
 			c.OnDetached();
 			c.destroyed = true;
@@ -203,10 +194,6 @@ namespace UnityEngine
 			if (!(b is MonoBehaviour mb)) return;
 			foreach (var m in Methods(b.GetType(), name))
 				if (m.GetParameters().Length == 0) { Invoke(mb, m, null); return; }
-		}
-		static void CallIfAny(MonoBehaviour mb, string name, object arg)
-		{
-			foreach (var m in Methods(mb.GetType(), name)) { Invoke(mb, m, m.GetParameters().Length == 1 ? new[] { arg } : null); return; }
 		}
 
 		static void Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
@@ -254,14 +241,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name) => Scheduler.Start(mb, routine, name);
-		internal static void StopCoroutines(MonoBehaviour mb, string name) => Scheduler.Stop(mb, name);
-
-		internal static void Write(string line)
-		{
-			Log.Add(line);
-			Logged?.Invoke(line);
-		}
+		internal static void Write(string line) => Log.Add(line);
 		internal static void LogException(string where, Exception e)
 		{
 			string stack = e.StackTrace?.Split('\n')[0].Trim() ?? "";

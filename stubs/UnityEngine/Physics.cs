@@ -12,7 +12,7 @@ namespace UnityEngine
 		internal override void OnAttached() => Physics.colliders.Add(this);
 		internal override void OnDetached() => Physics.colliders.Remove(this);
 
-		internal bool Live => !destroyed && enabled && gameObject != null && gameObject.InScene && gameObject.activeInHierarchy;
+		internal bool Live => !destroyed && enabled && gameObject != null && gameObject.InScene;
 		internal virtual Vector3 LocalCenter => Vector3.zero;
 		internal virtual Vector3 Extents => Vector3.zero;
 
@@ -54,7 +54,7 @@ namespace UnityEngine
 	}
 
 	[Flags]
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
+	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedBelow = 4 }
 
 	public class CharacterController : Collider
 	{
@@ -95,27 +95,23 @@ namespace UnityEngine
 			return flags;
 		}
 
-		static float Get(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
+		internal static float Get(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
 		static void Set(ref Vector3 v, int axis, float f) { if (axis == 0) v.x = f; else if (axis == 1) v.y = f; else v.z = f; }
 	}
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1 }
 
 	public class Rigidbody : Component
 	{
-		public float mass = 1f;
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode);
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += Change(torque, mode);
+		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
 
 		Vector3 Change(Vector3 f, ForceMode mode) => mode switch
 		{
-			ForceMode.Impulse => f / mass,
-			ForceMode.VelocityChange => f,
-			ForceMode.Acceleration => f * Engine.Step,
-			_ => f / mass * Engine.Step,
+			ForceMode.Impulse => f,
+			_ => f * Engine.Step,
 		};
 	}
 
@@ -123,10 +119,7 @@ namespace UnityEngine
 	{
 		public Vector3 point;
 		public Vector3 normal;
-		public float distance;
 		public Collider collider;
-		public Transform transform => collider != null ? collider.transform : null;
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 	}
 
 	public static class Physics
@@ -158,8 +151,8 @@ namespace UnityEngine
 				bool miss = false;
 				for (int a = 0; a < 3 && !miss; a++)
 				{
-					float oa = a == 0 ? o.x : a == 1 ? o.y : o.z, da = a == 0 ? d.x : a == 1 ? d.y : d.z;
-					float lo = a == 0 ? min.x : a == 1 ? min.y : min.z, hi = a == 0 ? max.x : a == 1 ? max.y : max.z;
+					float oa = CharacterController.Get(o, a), da = CharacterController.Get(d, a);
+					float lo = CharacterController.Get(min, a), hi = CharacterController.Get(max, a);
 					if (MathF.Abs(da) < 1e-8f) { miss = oa < lo || oa > hi; continue; }
 					float t1 = (lo - oa) / da, t2 = (hi - oa) / da;
 					if (t1 > t2) (t1, t2) = (t2, t1);
@@ -172,7 +165,7 @@ namespace UnityEngine
 				var n = Vector3.zero;
 				if (hitAxis == 0) n.x = d.x > 0 ? -1 : 1; else if (hitAxis == 1) n.y = d.y > 0 ? -1 : 1; else n.z = d.z > 0 ? -1 : 1;
 				best = tmin; found = true;
-				hitInfo = new RaycastHit { point = ray.GetPoint(tmin), normal = n, distance = tmin, collider = c };
+				hitInfo = new RaycastHit { point = ray.GetPoint(tmin), normal = n, collider = c };
 			}
 			return found;
 		}
