@@ -25,7 +25,7 @@ void Flush()
 }
 game.Wait(1);
 Flush();
-Console.WriteLine("commands: screen, click TEXT|N, item N I, type N TEXT, key NAME, hold NAME on|off, axis NAME VALUE, touch X Y [X2 Y2 [SECONDS]], wait SECONDS, quit");
+Console.WriteLine("commands: screen, click TEXT|N, item N I, type N TEXT, key NAME, hold NAME on|off, axis NAME VALUE, touch X Y [X2 Y2 [SECONDS]], room NAME PLAYERS MAX, wait SECONDS, quit");
 string line;
 while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 {
@@ -53,6 +53,10 @@ while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 				var t = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 				float x = float.Parse(t[1], inv), y = float.Parse(t[2], inv);
 				game.Touch(x, y, t.Length > 4 ? float.Parse(t[3], inv) : x, t.Length > 4 ? float.Parse(t[4], inv) : y, t.Length > 5 ? float.Parse(t[5], inv) : 0.1f);
+				break;
+			case "room":
+				var r = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				PhotonNetwork.AddRemoteRoom(r[1], int.Parse(r[2]), int.Parse(r[3]));
 				break;
 			case "wait": game.Wait(float.Parse(p[1], inv)); break;
 			case "quit": Flush(); return 0;

@@ -33,7 +33,8 @@ public static class Scenes
 		Engine.RegisterScene("MainMenu", () => { MainMenu(); if (game.Trailer) new GameObject("Trailer").AddComponent<trailerMenu>(); });
 		Engine.RegisterScene("InitCharacter", Training);
 		Engine.RegisterScene("Battle", Battle);
-		Engine.RegisterScene("EditorScene", () => Debug.Log("EditorScene opened (the map editor's script is not in this code)"));
+		Engine.RegisterScene("EditorScene", () => Debug.Log("EditorScene opened (the map editor's script is not in this code): mapEditorMode " +
+			game.OH.mapEditorMode + ", mapEditorMapId " + game.OH.mapEditorMapId + ", mapEditorMapNum " + game.OH.mapEditorMapNum));
 	}
 
 	static Camera MainCamera(Vector3 position, bool follow)
