@@ -1,8 +1,11 @@
-// Stand-in for the game's PHP server and VK's API: an HTTP server on a loopback port that keeps, for its
-// run only, players, maps, clans, clan messages and stats, and answers the game's requests from them.
+// Stand-in for the game's PHP server and VK's API: an HTTP server on a loopback port that keeps players,
+// maps, clans, clan messages and stats, and answers the game's requests from them. Given a data folder, it
+// keeps them in the file server.txt there across runs; without one, for its run only.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -39,16 +42,22 @@ public class GameServer
 	readonly Dictionary<int, Clan> clans = new Dictionary<int, Clan>();
 	readonly int[] stats = new int[Stats.Length];
 	int nextClanId = 1;
+	readonly string file;   // the data file, or null
+	string saved;   // its text as last read or written
 	HttpListener listener;
 	int port;
 	Thread thread;
 
-	public GameServer()
+	public GameServer(string dataDir = null)
 	{
 		for (int k = 0; k < 24; k++)
 			AddMap(-1000 - k, 0, "Уровень " + (k + 1), 20 + 2 * k, Room(20 + 2 * k, 8, k % 5, "R,2,2,0;T,1," + (18 + 2 * k) + ",1,0,100,0000,-1,-10000,-10000;" + (k > 0 ? "M,-1," + (12 + k) + ",2,0,1,1;" : "")));
 		for (int j = 0; j < 10; j++)
 			AddMap(-10000 - j, 0, "Арена " + (j + 1), 30 + 2 * j, Room(30 + 2 * j, 10, j % 5, "P,8,4,12,4,0,1,10,0;P," + (18 + 2 * j) + ",4," + (22 + 2 * j) + ",4,0,1,11,0;R,2,2,0;D,3,2;D," + (26 + 2 * j) + ",2;D,10,6;D," + (20 + 2 * j) + ",6;"));
+		if (dataDir == null) return;
+		Directory.CreateDirectory(dataDir);
+		file = Path.Combine(dataDir, "server.txt");
+		if (File.Exists(file)) Load(saved = File.ReadAllText(file));
 	}
 
 	// Walls, ceiling, back and floor of a w by h room, then its objects.
@@ -108,6 +117,7 @@ public class GameServer
 					else if (path == "/method/getProfiles.xml") { body = Profiles(q["uids"]); type = "text/xml; charset=utf-8"; }
 					else if (path == "/method/friends.getAppUsers.xml") { body = AppFriends(Int(q["uid"])); type = "text/xml; charset=utf-8"; }
 					else { status = 404; body = "Not found"; }
+					Save();
 				}
 			}
 			catch (Exception e) { status = 500; body = e.Message; }
@@ -388,11 +398,60 @@ public class GameServer
 		return "0";
 	}
 
+	// ---- the data file ----
+
+	// One record a line, '^'-separated: "player^new^id^f3^..^f33" (the profile row's places), "map^id^author^size^plays^name^text"
+	// (players' maps), "clan^id^head^exp^kills^name^members(;)^upgrades(;)^message^..", "stats^n^.." (Stats order), "nextclan^id".
+	string Dump()
+	{
+		var sb = new StringBuilder();
+		foreach (var p in players.Values.OrderBy(p => p.Id)) sb.Append(Line(new object[] { "player", p.New ? 1 : 0, p.Id }.Concat(p.F.Skip(FName))));
+		foreach (var m in maps.Values.Where(m => m.Id > 0).OrderBy(m => m.Id)) sb.Append(Line(new object[] { "map", m.Id, m.Author, m.Size, m.Plays, m.Name, m.Text }));
+		foreach (var c in clans.Values.OrderBy(c => c.Id))
+			sb.Append(Line(new object[] { "clan", c.Id, c.Head, c.Exp, c.Kills, c.Name, string.Join(";", c.Members.Select(n => Inv(n))), string.Join(";", c.Upgrades.Select(n => Inv(n))) }.Concat(c.Messages)));
+		sb.Append(Line(new object[] { "stats" }.Concat(stats.Cast<object>())));
+		return sb.Append(Line(new object[] { "nextclan", nextClanId })).ToString();
+	}
+
+	static string Line(IEnumerable<object> fields) => string.Join("^", fields.Select(Inv)) + "\n";
+	static string Inv(object o) => Convert.ToString(o, CultureInfo.InvariantCulture);
+
+	void Save()
+	{
+		if (file == null) return;
+		string text = Dump();
+		if (text != saved) File.WriteAllText(file, saved = text);
+	}
+
+	void Load(string text)
+	{
+		foreach (string line in text.Split('\n', StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] f = line.TrimEnd('\r').Split('^');
+			switch (f[0])
+			{
+				case "player":
+					var p = players[Int(f[2])] = new Player { Id = Int(f[2]), New = f[1] == "1" };
+					Array.Copy(f, FName, p.F, FName, Math.Min(f.Length, NFields) - FName);
+					break;
+				case "map": maps[Int(f[1])] = new Map { Id = Int(f[1]), Author = Int(f[2]), Size = Int(f[3]), Plays = Int(f[4]), Name = f[5], Text = f[6] }; break;
+				case "clan":
+					var c = clans[Int(f[1])] = new Clan { Id = Int(f[1]), Head = Int(f[2]), Exp = Int(f[3]), Kills = Int(f[4]), Name = f[5] };
+					c.Members.AddRange(f[6].Split(';', StringSplitOptions.RemoveEmptyEntries).Select(Int));
+					c.Upgrades.AddRange(f[7].Split(';', StringSplitOptions.RemoveEmptyEntries).Select(Int));
+					c.Messages.AddRange(f.Skip(8));
+					break;
+				case "stats": for (int i = 0; i < stats.Length && i + 1 < f.Length; i++) stats[i] = Int(f[i + 1]); break;
+				case "nextclan": nextClanId = Int(f[1]); break;
+			}
+		}
+	}
+
 	// ---- helpers ----
 
 	static int Int(string s) => int.TryParse(s, out int v) ? v : 0;
 
-	static string Clean(string s) => (s ?? "").Replace("^", "");
+	static string Clean(string s) => (s ?? "").Replace("^", "").Replace("\r", "").Replace("\n", "");
 
 	/// <summary>The game's name coding: lowercase hex of the UTF-8 bytes (OH.CodeRussianName).</summary>
 	static string Code(string s) => Convert.ToHexString(Encoding.UTF8.GetBytes(s)).ToLowerInvariant();
