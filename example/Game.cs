@@ -35,9 +35,10 @@ public class Game : IDisposable
 	}
 
 	// A server passed in (not yet started) is started here once, reused by later games, and left running.
-	public static Game PC(int viewerId, GameServer server = null)
+	// Without one, the game's own server keeps its data in dataDir across runs (for this run only if none).
+	public static Game PC(int viewerId, GameServer server = null, string dataDir = null)
 	{
-		var g = new Game { Platform = 0, ViewerId = viewerId, Server = server ?? new GameServer(), ownServer = server == null };
+		var g = new Game { Platform = 0, ViewerId = viewerId, Server = server ?? new GameServer(dataDir), ownServer = server == null };
 		if (!Ports.TryGetValue(g.Server, out int port)) Ports[g.Server] = port = g.Server.Start();
 		Engine.HostMap.Clear();
 		Engine.HostMap["game.example"] = Engine.HostMap["games.example"] = Engine.HostMap["api.vkontakte.ru"] = "127.0.0.1:" + port;

@@ -1,4 +1,4 @@
-// The host's command line: `android [prefsDir]` or `pc VIEWER_ID`, then one command a line on
+// The host's command line: `android [prefsDir]` or `pc VIEWER_ID [dataDir]`, then one command a line on
 // standard input; prints the new log lines and page calls after each. A last argument `trailer` puts the menu in trailer mode.
 using System;
 using System.Globalization;
@@ -9,11 +9,11 @@ bool trailer = Array.IndexOf(args, "trailer") > 0;
 if (trailer) args = Array.FindAll(args, a => a != "trailer");
 if (args.Length == 0 || (args[0] != "android" && args[0] != "pc") || (args[0] == "pc" && args.Length < 2))
 {
-	Console.WriteLine("usage: android [prefsDir] | pc VIEWER_ID, then optionally trailer");
+	Console.WriteLine("usage: android [prefsDir] | pc VIEWER_ID [dataDir], then optionally trailer");
 	return 1;
 }
 var inv = CultureInfo.InvariantCulture;
-using var game = args[0] == "pc" ? Game.PC(int.Parse(args[1])) : Game.Android(args.Length > 1 ? args[1] : null);
+using var game = args[0] == "pc" ? Game.PC(int.Parse(args[1]), null, args.Length > 2 ? args[2] : null) : Game.Android(args.Length > 1 ? args[1] : null);
 game.Trailer = trailer;
 int logSeen = 0, pageSeen = 0;
 string scene = null;
