@@ -263,6 +263,11 @@ class Prefabs
 		trigger.AddComponent<TriggerScript>();
 		for (int i = 0; i < oh.triggersGO.Length; i++) oh.triggersGO[i] = trigger;
 		oh.monstersGO = new[] { Monster0, Monster1, Monster2 };
+		// A pick-up (key, fuel, anti-acid, anti-lava): a trigger box the hero walks into.
+		var item = Look(New("Item", IgnoreRaycast));
+		Box(item, Vector3.one, true);
+		item.AddComponent<ItemScript>();
+		oh.itemGO = item;
 
 		for (int i = 0; i < oh.bullets.Length; i++) oh.bullets[i] = Bullet("Bullet" + i, ShotDistance[i], i == 3, Sound);
 		Array.Copy(Models("WeaponModelI_", 10), oh.weaponsGO1, 10);

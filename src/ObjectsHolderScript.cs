@@ -110,6 +110,7 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 	public GameObject[] bullets=new GameObject[10], weaponsGO1=new GameObject[10], weaponsGO2=new GameObject[10], weaponsGO3=new GameObject[10];
 	public GameObject[] itemsHeadGO=new GameObject[4], itemsBodyGO=new GameObject[4], itemsLegsGO=new GameObject[4]; // [0] null = nothing worn
 	public GameObject panelGO, respawnGO; // map loader: PanelScript; PlayerRespawnScript
+	public GameObject itemGO; // map loader: ItemScript (a trigger box)
 	public GameObject[] triggersGO=new GameObject[13], monstersGO=new GameObject[0]; // by triggerType / monsterType
 
 	string message="";
@@ -345,7 +346,7 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 	static int I(string s) {return int.Parse(s,CultureInfo.InvariantCulture);}
 	static bool[] Bits(string s) {bool[] b=new bool[s.Length]; for (int i=0;i<s.Length;i++) b[i]=s[i]=='1'; return b;}
 
-	// Builds a level from the map text (see the contract): panels, triggers, monsters, spawn points
+	// Builds a level from the map text (see the contract): panels, triggers, monsters, spawn points, pick-ups
 	public void LoadMap(string mapText) {
 		string[] recs=mapText.Split(';');
 		for (int r=0;r<recs.Length;r++) {
@@ -385,6 +386,9 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 				if (f[0]=="D") {s.tag="dmRespawn"; continue;}
 				s.SendMessage("SetPointType",I(f[3]));
 				if (I(f[3])==0) s.tag="Respawn";
+			} else if (f[0]=="I") {
+				GameObject it=Instantiate(itemGO,new Vector3(F(f[2]),F(f[3]),0),Quaternion.identity) as GameObject;
+				it.GetComponent<ItemScript>().itemType=I(f[1]);
 			}
 		}
 	}
