@@ -355,6 +355,38 @@ public class BattleTests
 		Assert.False(Shows("Exit to Menu"));
 	}
 
+	// Issue 14: the built-in level Lift and Gate from the Android menu; its door wants the red key lying before it.
+	[Fact]
+	public void LiftAndGateDoorOpensOnlyOnceTheRedKeyIsPickedUp()
+	{
+		using var g = Game.Android();
+		g.Wait(0.5f);
+		g.OH.singleLevelsDone = 17;
+		Application.LoadLevel("MainMenu");
+		g.Wait(1);
+		ClickAll(g, 2, "Start Game");
+		ClickAll(g, 3, "Lift and Gate");
+		var h = Hero;
+		Assert.Single(Object.FindObjectsOfType<ItemScript>());
+
+		Put(g, 18.5f, 7);
+		int log = Engine.Log.Count;
+		Tap(g, JumpX, OpenY);
+		g.Wait(1);
+		Assert.Equal(new[] { "Message: Нужен красный ключ" }, Engine.Log.Skip(log).Where(l => l.StartsWith("Message")));
+		Assert.Equal(F(7, 8, 9, 10, 11), CubesY(12));
+
+		Put(g, 16, 7);
+		Assert.Equal(new[] { true, false, false, false }, h.keys);
+		Assert.Empty(Object.FindObjectsOfType<ItemScript>());
+		Put(g, 18.5f, 7);
+		log = Engine.Log.Count;
+		Tap(g, JumpX, OpenY);
+		g.Wait(1);
+		Assert.DoesNotContain(Engine.Log.Skip(log), l => l.StartsWith("Message"));
+		Assert.Equal(F(11, 11, 11, 11, 11), CubesY(12));
+	}
+
 	static float Offset(GameObject sw) => sw.GetComponent<Renderer>().material.mainTextureOffset.x;
 
 	[Fact]
