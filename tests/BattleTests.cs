@@ -40,6 +40,18 @@ public class BattleTests
 		return Level(g, map, shop);
 	}
 
+	// The Android menu's list of levels, with that many campaign levels done.
+	static Game LevelList(int levelsDone)
+	{
+		var g = Game.Android();
+		g.Wait(0.5f);
+		g.OH.singleLevelsDone = levelsDone;
+		Application.LoadLevel("MainMenu");
+		g.Wait(1);
+		ClickAll(g, 2, "Start Game");
+		return g;
+	}
+
 	static void Press(Game g, KeyCode k) { g.Key(k); g.Frames(2); }
 
 	static void Tap(Game g, float x, float y) => g.Touch(x, y, x, y, 0.02f);
@@ -327,14 +339,8 @@ public class BattleTests
 	[Fact]
 	public void BonusLevelExitOpensOnlyWhenAllMonstersAreDead()
 	{
-		using var g = Game.Android();
-		g.Wait(0.5f);
-		g.OH.singleLevelsDone = 4;
+		using var g = LevelList(4);
 		foreach (int i in new[] { 3, 15 }) g.OH.shop[i] = 1;
-		Application.LoadLevel("MainMenu");
-		g.Wait(1);
-		Assert.True(g.Click("Start Game"));
-		g.Wait(2);
 		g.Click(Find("Button", r => r.x == 0.76f * 1024 && r.y == 0.25f * 768));
 		g.Wait(3);
 		Assert.Equal("BG", g.OH.gameType);
@@ -359,12 +365,7 @@ public class BattleTests
 	[Fact]
 	public void LiftAndGateDoorOpensOnlyOnceTheRedKeyIsPickedUp()
 	{
-		using var g = Game.Android();
-		g.Wait(0.5f);
-		g.OH.singleLevelsDone = 17;
-		Application.LoadLevel("MainMenu");
-		g.Wait(1);
-		ClickAll(g, 2, "Start Game");
+		using var g = LevelList(17);
 		ClickAll(g, 3, "Lift and Gate");
 		var h = Hero;
 		Assert.Single(Object.FindObjectsOfType<ItemScript>());
