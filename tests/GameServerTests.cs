@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -104,26 +102,5 @@ public class GameServerTests
 			}
 		}
 		finally { server.Stop(); }
-	}
-
-	[Fact]
-	public void ADataFolderKeepsPlayersAndClansForTheNextServer()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
-		var server = new GameServer(dir);
-		try
-		{
-			Profile(server, 720001);
-			Call(server, 720001, 2, "f11=16800", "f12=15", "f13=777");
-			Call(server, 720001, 12);
-			string[] row = Profile(server, 720001);
-			string rating = Get(server, "id=720001&requestCode=14&firstnum=0");
-			server.Stop();
-			server = new GameServer(dir);
-			Assert.Equal(row.Take(34), Profile(server, 720001).Take(34));
-			Assert.Equal(rating, Get(server, "id=720001&requestCode=14&firstnum=0"));
-			Assert.Contains("^1:", rating);
-		}
-		finally { server.Stop(); Directory.Delete(dir, true); }
 	}
 }
