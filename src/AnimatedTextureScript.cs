@@ -15,7 +15,7 @@ public class AnimatedTextureScript : MonoBehaviour {
 	void Update () 
     {
         // Elapsed time in whole frames, e.g. 1.2 s at frameTime 0.5 is step 2.
-        int currFrame = Mathf.FloorToInt((Time.time - timeBegin) / frameTime) % (frames.Length - 1);
+        int currFrame = Mathf.FloorToInt((Time.time - timeBegin) / frameTime) % frames.Length;
         // The texture is reassigned only when the index changes.
         if (lastFrame != currFrame)
         {

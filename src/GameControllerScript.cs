@@ -226,6 +226,7 @@ public class GameControllerScript : Photon.MonoBehaviour {
 			OH.money+=OH.levelUpMoney;
 			
 			OH.energy+=OH.levelUpEnergy;
+			if(OH.energy>OH.maxEnergy+OH.clanEnergyBonus) OH.energy=OH.maxEnergy+OH.clanEnergyBonus;
 			newLevelStr=OH.Lang(lang0[Random.Range(0,lang0.Length)],lang1[Random.Range(0,lang0.Length)])+"\n\n"+OH.Lang("Вы достигли", "New level!")+" "+OH.level+"           !\n\n+"+OH.levelUpMoney+"             !";
 			if(OH.platformType==0) newLevelStr+="    +"+OH.levelUpEnergy+"             !";
 			OH.expPoints+=bonusExpPoints; // бонусные очки опыта за новый уровень

@@ -219,11 +219,11 @@ public class LoadParametersScript : MonoBehaviour {
 		yield return newWWW;
 		string Response=Regex.Replace(newWWW.text, @"(<)([0-9]+)", "$1El$2" );;
 		XmlDocument xmlDoc=new XmlDocument();
-		xmlDoc.LoadXml(Response);
+		if (newWWW.error==null) {xmlDoc.LoadXml(Response);}
 		
 		XmlNodeList xmlNodeFirstName=xmlDoc.GetElementsByTagName("first_name");
 		XmlNodeList xmlNodeLastName=xmlDoc.GetElementsByTagName("last_name");
-		OH.playerName=System.Convert.ToString(xmlNodeLastName[0].InnerXml)+" "+System.Convert.ToString(xmlNodeFirstName[0].InnerXml);
+		if (xmlNodeLastName.Count>0 && xmlNodeFirstName.Count>0) OH.playerName=System.Convert.ToString(xmlNodeLastName[0].InnerXml)+" "+System.Convert.ToString(xmlNodeFirstName[0].InnerXml);
 		OH.printLog("My name is "+OH.playerName);
 		
 		string requestStr=OH.phpServer+"?"+"id="+OH.playerId+
@@ -241,7 +241,7 @@ public class LoadParametersScript : MonoBehaviour {
 			testSig+=strs[i];
 		}
 		testSig+=strs[strs.Length-1];
-		if (OH.GetMD5(testSig)!=strs[strs.Length-2]) {
+		if (strs.Length<2 || OH.GetMD5(testSig)!=strs[strs.Length-2]) {
 			print("chiter?");
 		} else {
 		OH.heroName=OH.DecodeRussianName(strs[3]);

@@ -1618,7 +1618,7 @@ public partial class MainMenuScript : MonoBehaviour
 					GUI.skin = OH.skin;
 					GUI.Label(new Rect(0.83f*ww,0.77f*hh,0.4f*ww,0.08f*hh),"+35");
 					GUI.DrawTexture(new Rect(0.87f*ww,0.77f*hh,0.04f*ww,0.04f*hh),OH.smallSpecMoneyTex,ScaleMode.ScaleToFit);
-				} else if(OH.platformType==0) {
+				} else if(OH.platformType==0 && isWaitingForPayment) {
 					GUI.Box(new Rect(0.35f*ww,0.4f*hh,0.4f*ww,0.08f*hh),"Ждём ответа от сервера...");
 				}
 				}

@@ -41,8 +41,8 @@ public partial class MainMenuScript : MonoBehaviour {
 			char[] dc = {'^'};
 			string [] strs = newWWW.text.Split(dc);
 			
-			System.IO.FileStream file = System.IO.File.Create(dirPath+"/"+k+".txt");
 			Byte[] info = new UTF8Encoding(true).GetBytes(strs[5]);
+			System.IO.FileStream file = System.IO.File.Create(dirPath+"/"+k+".txt");
 			file.Write(info, 0, info.Length);
 			file.Close();
 		}
@@ -78,8 +78,8 @@ public partial class MainMenuScript : MonoBehaviour {
 			char[] dc = {'^'};
 			string [] strs = newWWW.text.Split(dc);
 			
-			System.IO.FileStream file = System.IO.File.Create(dirPath+"/"+k+".txt");
 			Byte[] info = new UTF8Encoding(true).GetBytes(strs[5]);
+			System.IO.FileStream file = System.IO.File.Create(dirPath+"/"+k+".txt");
 			file.Write(info, 0, info.Length);
 			file.Close();
 		}
@@ -107,7 +107,7 @@ public partial class MainMenuScript : MonoBehaviour {
 				char[] dc = {'^'};
 				print(rooms[k].name);
 				string [] strs = rooms[k].name.Split(dc);
-				numsDimentions[k] = Convert.ToInt32(strs[4]);
+				numsDimentions[k] = strs.Length > 4 ? Convert.ToInt32(strs[4]) : -1;
 				if((strs[0] == "MCB") && (strs[1] == "IC") && (strs[2] == string.Empty+numMap) && (strs[3] == "Game") && (rooms[k].playerCount < maxPlayersOnline)){
 					icLevelLobbyTryToJoin = numMap;
 					PhotonNetwork.JoinRoom(rooms[k].name);
@@ -250,7 +250,7 @@ public partial class MainMenuScript : MonoBehaviour {
 				OH.timeOfLastUseEnergy = Time.time;
 				OH.UpdateEnergy();
 			}
-			if (OH.gameType == "OL" && chosenMap > 0 && chosenMap < mapsListId.Length) {
+			if (OH.gameType == "OL" && chosenMap >= 0 && chosenMap < mapsListId.Length) {
 				OH.onlineMapId = mapsListId[chosenMap];
 			}
 			StartCoroutine(MoveToGameScene());

@@ -264,7 +264,7 @@ public partial class MainMenuScript : UnityEngine.MonoBehaviour
 			testSig += strs[k];
 		}
 		testSig += strs[strs.Length - 1];
-		if (this.OH.GetMD5(testSig) != strs[strs.Length - 2])
+		if (strs.Length < 2 || this.OH.GetMD5(testSig) != strs[strs.Length - 2])
 		{
 			UnityEngine.MonoBehaviour.print("chiter?");
 		}
@@ -307,7 +307,7 @@ public partial class MainMenuScript : UnityEngine.MonoBehaviour
 			testSig += strs[k];
 		}
 		testSig += strs[strs.Length - 1];
-		if (this.OH.GetMD5(testSig) != strs[strs.Length - 2])
+		if (strs.Length < 2 || this.OH.GetMD5(testSig) != strs[strs.Length - 2])
 		{
 			UnityEngine.MonoBehaviour.print("chiter?");
 		}

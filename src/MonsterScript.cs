@@ -327,7 +327,7 @@ public class MonsterScript : MonoBehaviour {
 								PlayerScript ps = hit.collider.gameObject.GetComponent<PlayerScript>();
 								if(ps != null){
 									monsterInfo.targetId=ps.id;
-									target=p.gameObject;
+									target=ps.gameObject;
 									monsterInfo.active=true;
 									if(awakeSound!=null)
 										Instantiate (awakeSound, transform.position, transform.rotation);
@@ -524,17 +524,16 @@ public class MonsterScript : MonoBehaviour {
 				
 				}else if(typeMonster == 2){ // rude People - ziffed Pik nemnogo
 				
-					// The dart cycle starts a new attack once the pause time has passed. Until the
-					// first hit or timeout sets the pause end, this restarts the attack timer
-					// every frame.
-					if(Time.time-endNoPikTime>0){
+					// The dart cycle starts a new attack once the pause time has passed; the attack
+					// ends at its first hit or when its time is up.
+					if(!isPiking && Time.time-endNoPikTime>0){
 						isPiking=true;
 						endPikTime = Time.time+meanPikTime+Random.Range(-meanPikTime/2,meanPikTime);
 					}
 					
 
 						
-						
+					if(target != null){
 						if(isPiking){
 							if(Vector3.Distance(transform.position, target.transform.position) < 2.5){
 								print ("Hit! "+id+" "+monsterInfo.targetId);
@@ -573,6 +572,9 @@ public class MonsterScript : MonoBehaviour {
 								dreifVec.y=Mathf.Abs(dreifVec.y);
 								endDreifTime = Time.time+meanDeltaDreifTime+Random.Range(-meanDeltaDreifTime/2,meanDeltaDreifTime);
 						}
+					}else{
+						monsterInfo.active=false;
+					}
 				
 				}
 				

@@ -316,14 +316,12 @@ public class PanelScript : MonoBehaviour {
 	}
 	
 	public void EditorDelete(){
-		// Stops at the first trigger aimed at this panel; any further triggers with the same
-		// target stay.
+		// Every trigger aimed at this panel goes with it.
 		foreach(GameObject trigger in GameObject.FindGameObjectsWithTag("Trigger")){//все клапаны мира
 			//если у клапана в targetObjectId содержится id этого объекта-панели
 			TriggerScript ts = trigger.GetComponent<TriggerScript>();
 			if(ts.targetObjectId==id){
 				ts.gameObject.SendMessage("EditorDelete", SendMessageOptions.DontRequireReceiver);
-				break;
 			}
 		}
 		// Children are destroyed explicitly before the panel itself.

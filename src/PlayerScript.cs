@@ -802,7 +802,7 @@ public class PlayerScript : Photon.MonoBehaviour {
 			}
 		}
 
-		GameObject ball = Instantiate(OH.bullets[activeWeapon], new Vector3(shootPoint.transform.position.x, shootPoint.transform.position.y, 0), Quaternion.Euler(-aimAngle+90, 90*Mathf.Sign(transform.rotation.eulerAngles.y - 180), 0)) as GameObject;
+		GameObject ball = Instantiate(OH.bullets[_weapon%30], new Vector3(shootPoint.transform.position.x, shootPoint.transform.position.y, 0), Quaternion.Euler(-aimAngle+90, 90*Mathf.Sign(transform.rotation.eulerAngles.y - 180), 0)) as GameObject;
 
 		DamageMessage dm = new DamageMessage();
 		dm.damage = damage;

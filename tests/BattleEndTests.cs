@@ -180,9 +180,11 @@ public class BattleEndTests
 
 		g.OH.StartVIP(1);
 		g.OH.experience = 80;
+		g.OH.energy = g.OH.maxEnergy;
 		Hero.points = 40;
 		Next(g, "Выйти");
 		Assert.True(ShowsPart("Вы достигли 1") && ShowsPart("+100") && ShowsPart("+20"));
+		Assert.Equal(g.OH.maxEnergy, g.OH.energy);
 		Next(g, "Дальше!");
 		Assert.Contains("PostOnWallLevelUp(710002)", g.PageCalls);
 		g.Wait(3);
@@ -211,8 +213,10 @@ public class BattleEndTests
 		g.OH.level = 10;
 		int spec = g.OH.specMoney;
 		Assert.True(ShowsPart("Killed: 0  Last: 1    Points: 0    Time last: 8"));
+		// 60 kills in about 90 s: over one in two seconds, kills and points are divided by (int)(2 x the rate), here 1.
+		Hero.kills = 60;
 		g.Wait(g.OH.MH.bonusLevelTime[0] + 3);
-		Assert.True(ShowsPart("Time is over!") && ShowsPart("Time bonus: 50%"));
+		Assert.True(ShowsPart("Time is over!") && ShowsPart("Time bonus: 50%") && ShowsPart("(60 killed) !!!"));
 		Assert.Equal((spec, 0), (g.OH.specMoney, g.OH.rooms[0]));
 
 		Play(g, Room + Exit + Zombie, "BG");
@@ -279,6 +283,7 @@ public class BattleEndTests
 			if (seen.LastOrDefault() != torch.renderer.material.mainTexture) seen.Add(torch.renderer.material.mainTexture);
 		Assert.InRange(seen.Count, 4, 5);
 		Assert.All(seen, t => Assert.Contains(t, torch.frames));
+		Assert.Equal(torch.frames.Length, seen.Distinct().Count());
 		var ufo = Object.FindObjectOfType<UFOrotate>().transform;
 		var up = ufo.TransformDirection(Vector3.up);
 		g.Wait(0.5f);

@@ -309,6 +309,22 @@ public class BattleTests
 		Assert.True(hits >= 2);
 		Assert.True(Hp <= 100 - 10 * hits);
 		Assert.True(drifted, "drifts up after a hit");
+
+		// The hero shut in a cage: the dart runs out of time and the darter drifts; the hero gone, it stops.
+		Level(g, Room + "R,10,2,0;M,-2,3,6,2,0,1;P,40,1,40,5,0,0,20,0;P,50,1,50,5,0,0,21,0;P,41,5,49,5,0,0,22,0;");
+		darter = Monster(-2);
+		Put(g, 45, 2);
+		int log0 = Engine.Log.Count;
+		float low = 100;
+		drifted = false;
+		for (int i = 0; i < 750 && !drifted; i++, g.Frames(1))
+			drifted = darter.transform.position.y > (low = Mathf.Min(low, darter.transform.position.y)) + 0.5f;
+		Assert.True(drifted && darter.monsterInfo.active, "drifts when the dart's time is up");
+		Assert.DoesNotContain(Engine.Log.Skip(log0), l => l.StartsWith("Hit!"));
+		Object.Destroy(Hero.gameObject);
+		g.Wait(0.5f);
+		Assert.False(darter.monsterInfo.active);
+		Assert.DoesNotContain(Engine.Log.Skip(log0), l => l.StartsWith("Exception"));
 	}
 
 	[Fact]

@@ -31,6 +31,20 @@ public class GameServerTests
 				Assert.Contains("chiter?", Engine.Log);
 				Assert.Equal(Game.FirstScene, Engine.LoadedLevel);
 			}
+			server.SpoilProfileSignature = false;
+			// VK's API out of reach: no name, the profile still opens the menu; the game server out of reach: stops as above.
+			using (var g = Game.PC(700001, server))
+			{
+				Engine.HostMap["api.vkontakte.ru"] = "127.0.0.1:1";
+				g.Wait(3);
+				Assert.Equal(("MainMenu", ""), (Engine.LoadedLevel, g.OH.playerName));
+			}
+			using (var g = Game.PC(700001, server))
+			{
+				Engine.HostMap["game.example"] = "127.0.0.1:1";
+				g.Wait(3);
+				Assert.Contains("chiter?", Engine.Log);
+			}
 		}
 		finally { server.Stop(); }
 	}

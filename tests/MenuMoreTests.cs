@@ -56,6 +56,7 @@ public class MenuMoreTests
 			using (var g = PcMenu(710001, server))
 			{
 				Open(g, "Банк");
+				Assert.False(Shows("Ждём ответа от сервера..."));
 				g.OH.money = 3300; g.OH.specMoney = 111;
 				string[] ex = GUI.Records.Where(r => r.Text.StartsWith("Поменять")).Select(r => r.Text).ToArray();
 				Assert.Equal(5, ex.Length);

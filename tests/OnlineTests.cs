@@ -50,6 +50,7 @@ public class OnlineTests
 		try
 		{
 			using var g = Menu(s, 800001);
+			PhotonNetwork.AddRemoteRoom("MCB^clanchat^7", 2, 255);
 			PhotonNetwork.AddRemoteRoom("MCB^IC^0^Game^0", 3, 8);
 			Go(g, "Игра", "Кампания");
 			Tile(g, 0);
