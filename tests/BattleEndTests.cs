@@ -1,4 +1,4 @@
-// Issue 6, jobs 5-7: death and respawn, the end of a level, the effects in play; played through the Battle scene.
+// Death and respawn, the end of a level, the effects in play; played through the Battle scene.
 using System.Linq;
 using Host;
 using UnityEngine;

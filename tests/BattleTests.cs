@@ -1,4 +1,4 @@
-// Issue 6, jobs 1-4: moving, weapons, monsters and triggers in small levels played through the Battle scene.
+// Moving, weapons, monsters and triggers in small levels played through the Battle scene.
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -377,7 +377,7 @@ public class BattleTests
 		Assert.False(Shows("Exit to Menu"));
 	}
 
-	// Issue 14: the built-in level Lift and Gate from the Android menu; its door wants the red key lying before it.
+	// The built-in level Lift and Gate from the Android menu; its door wants the red key lying before it.
 	[Fact]
 	public void LiftAndGateDoorOpensOnlyOnceTheRedKeyIsPickedUp()
 	{

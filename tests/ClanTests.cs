@@ -1,4 +1,4 @@
-// Issue 9: my clan, the clan rating and the admin page, through the PC menu and the game server stand-in.
+// My clan, the clan rating and the admin page, through the PC menu and the game server stand-in.
 using System;
 using System.IO;
 using System.Linq;

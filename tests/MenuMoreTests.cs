@@ -1,4 +1,4 @@
-// Issue 7, jobs 6-10: the bank, promotions, the 4-hour bonus, help and prize codes, the menu's own
+// The bank, promotions, the 4-hour bonus, help and prize codes, the menu's own
 // buttons, the Android campaign and the trailer mode, through the host's own scenes.
 using System;
 using System.IO;

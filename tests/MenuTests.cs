@@ -1,4 +1,4 @@
-// Issue 7, jobs 1-5: the main menu's top bar, hero outfit, hero stats, energy and VIP, weapons shop.
+// The main menu's top bar, hero outfit, hero stats, energy and VIP, weapons shop.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 8: the PC build's campaign, quick battle, network game and map editor through the Photon and game server stand-ins.
+// The PC build's campaign, quick battle, network game and map editor through the Photon and game server stand-ins.
 using System;
 using System.Linq;
 using Host;

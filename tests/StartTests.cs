@@ -1,4 +1,4 @@
-// Issue 4: the Android start and the training, played through the host's own scenes.
+// The Android start and the training, played through the host's own scenes.
 using System;
 using System.IO;
 using System.Linq;
