@@ -9,7 +9,7 @@ namespace Host;
 public class Game : IDisposable
 {
 	public const string FirstScene = "Start";
-	public int Platform { get; private set; }   // 0 PC (the page), 1 Android
+	public int Platform { get; private set; }   // MonoGame.platform_PC (the page) or platform_Android
 	public int ViewerId { get; private set; }
 	public bool Trailer { get; set; }   // the menu scene gets trailerMenu (the trailer recording mode)
 	public GameServer Server { get; private set; }
@@ -27,7 +27,7 @@ public class Game : IDisposable
 
 	public static Game Android(string prefsFolder = null)
 	{
-		var g = new Game { Platform = 1 };
+		var g = new Game { Platform = MonoGame.platform_Android };
 		Engine.IsWebPlayer = false;
 		Engine.HostMap.Clear();
 		g.Boot(prefsFolder);
@@ -38,7 +38,7 @@ public class Game : IDisposable
 	// Without one, the game's own server keeps its data in dataDir across runs (for this run only if none).
 	public static Game PC(int viewerId, GameServer server = null, string dataDir = null)
 	{
-		var g = new Game { Platform = 0, ViewerId = viewerId, Server = server ?? new GameServer(dataDir), ownServer = server == null };
+		var g = new Game { Platform = MonoGame.platform_PC, ViewerId = viewerId, Server = server ?? new GameServer(dataDir), ownServer = server == null };
 		if (!Ports.TryGetValue(g.Server, out int port)) Ports[g.Server] = port = g.Server.Start();
 		Engine.HostMap.Clear();
 		Engine.HostMap["game.example"] = Engine.HostMap["games.example"] = Engine.HostMap["api.vkontakte.ru"] = "127.0.0.1:" + port;

@@ -228,7 +228,7 @@ public class GameControllerScript : Photon.MonoBehaviour {
 			OH.energy+=OH.levelUpEnergy;
 			if(OH.energy>OH.maxEnergy+OH.clanEnergyBonus) OH.energy=OH.maxEnergy+OH.clanEnergyBonus;
 			newLevelStr=OH.Lang(lang0[Random.Range(0,lang0.Length)],lang1[Random.Range(0,lang0.Length)])+"\n\n"+OH.Lang("Вы достигли", "New level!")+" "+OH.level+"           !\n\n+"+OH.levelUpMoney+"             !";
-			if(OH.platformType==0) newLevelStr+="    +"+OH.levelUpEnergy+"             !";
+			if(OH.platformType==MonoGame.platform_PC) newLevelStr+="    +"+OH.levelUpEnergy+"             !";
 			OH.expPoints+=bonusExpPoints; // бонусные очки опыта за новый уровень
 		}
 		
@@ -328,13 +328,13 @@ public class GameControllerScript : Photon.MonoBehaviour {
 					GUI.Box(new Rect(sw*0.33f, sh*0.42f, sw*0.345f, sh*0.3f), newLevelStr);
 					GUI.skin=OH.skin;
 					GUI.DrawTexture(new Rect(sw*0.5025f+30, sh*0.42f+30, 55, 59), OH.levelTex);
-					if(OH.platformType==0){
+					if(OH.platformType==MonoGame.platform_PC){
 						GUI.DrawTexture(new Rect(sw*0.5025f-60, sh*0.42f+80, 55, 59), OH.moneyTex);
 						GUI.DrawTexture(new Rect(sw*0.5025f+55, sh*0.42f+80, 55, 59), OH.flashTex);
 						if(GUI.Button(new Rect(sw*0.37f,sh*0.6f, sw*0.265f, sh*0.1f),OH.Lang("Дальше!", "Next!"))){
 							if(isBonusDoneFirstTime) endGameShow = 2;
 							else endGameShow=0;
-							if(OH.platformType==0) Application.ExternalCall("PostOnWallLevelUp", OH.playerId); // level up to VK
+							if(OH.platformType==MonoGame.platform_PC) Application.ExternalCall("PostOnWallLevelUp", OH.playerId); // level up to VK
 						}
 					}
 					else {
@@ -369,14 +369,14 @@ public class GameControllerScript : Photon.MonoBehaviour {
 						OH.SaveLevelDoneAndToMainMenu(5,0);
 					}
 					if(GUI.Button(new Rect(sw*0.33f, sh*0.63f, sw*0.345f, sh*0.09f), OH.Lang("Дальше в бой!", "Next battle!"))){
-						if(OH.platformType==0) PhotonNetwork.LeaveRoom();
+						if(OH.platformType==MonoGame.platform_PC) PhotonNetwork.LeaveRoom();
 						if(OH.gameType=="IC") OH.SaveLevelDoneAndToMainMenu(1,0);
 						else if(OH.gameType=="SC") OH.SaveLevelDoneAndToMainMenu(2,0);
 						else if(OH.gameType=="OL") OH.SaveLevelDoneAndToMainMenu(4,0);
 						else if(OH.gameType=="BR") OH.SaveLevelDoneAndToMainMenu(4,0);
 						else if(OH.gameType=="BG") OH.SaveLevelDoneAndToMainMenu(2,0);
 					}
-					if(itemBuyAdvice!=-1 && OH.platformType==0){ //Нет совета = -1
+					if(itemBuyAdvice!=-1 && OH.platformType==MonoGame.platform_PC){ //Нет совета = -1
 						//sale screenshot
 						GUI.Box(new Rect(sw*0.15f, sh*0.75f, sw*0.7f, sh*0.24f), string.Empty);
 						GUI.Box(new Rect(sw*0.15f, sh*0.75f, sw*0.7f, sh*0.24f), string.Empty);
@@ -417,7 +417,7 @@ public class GameControllerScript : Photon.MonoBehaviour {
 			if(GUI.Button(new Rect(sw*0.85f, sh*0f, sw*0.15f, sh*0.05f), OH.Lang("Выйти", "Exit to Menu"))){
 				EndGame(1);
 			}
-			if(OH.platformType==0) GUI.Box(new Rect(sw*0f, sh*0f, sw*0.15f, sh*0.05f), "Чат-Enter");
+			if(OH.platformType==MonoGame.platform_PC) GUI.Box(new Rect(sw*0f, sh*0f, sw*0.15f, sh*0.05f), "Чат-Enter");
 			if(ps!=null){
 				string strKillCounter = OH.Lang("Убито: ", "Killed: ")+ps.kills;
 				string strRemainsCounter = OH.Lang("Осталось: ", "Last: ")+(numMonsters-ps.kills);
@@ -429,11 +429,11 @@ public class GameControllerScript : Photon.MonoBehaviour {
 				gameInfoString+=strKillCounter;
 				if(OH.gameType=="BG") gameInfoString+="  "+strRemainsCounter;
 				gameInfoString+="    "+strPointsCounter;
-				if(OH.platformType==0) gameInfoString+="    "+strEnergyCounter;
-				if(OH.platformType==0 || (OH.platformType==1&&OH.gameType=="BG")) gameInfoString+="    "+strRandomMatchTimer;
+				if(OH.platformType==MonoGame.platform_PC) gameInfoString+="    "+strEnergyCounter;
+				if(OH.platformType==MonoGame.platform_PC || (OH.platformType==MonoGame.platform_Android&&OH.gameType=="BG")) gameInfoString+="    "+strRandomMatchTimer;
 				GUI.Box(new Rect(sw*0.2f, sh*0f, sw*0.6f, sh*0.05f), gameInfoString);
 			}
-			if(showRating && OH.platformType==0){
+			if(showRating && OH.platformType==MonoGame.platform_PC){
 				GUI.Box(new Rect(sw*0.2f, sh*0.2f, sw*0.6f, sh*0.05f*(ratingPS.Length+1)), string.Empty);
 				GUI.Label(new Rect(sw*0.21f, sh*0.2f, sw*0.6f, sw*0.05f), "Имя");
 				GUI.Label(new Rect(sw*0.45f, sh*0.2f, sw*0.6f, sw*0.05f), "id");
@@ -446,7 +446,7 @@ public class GameControllerScript : Photon.MonoBehaviour {
 					GUI.Label(new Rect(sw*0.65f, sh*0.25f+sh*0.05f*i, sw*0.6f, sh*0.05f), string.Empty+ratingPS[i].GetComponent<PlayerScript>().deadTimes);
 				}
 			}
-			if(OH.platformType==1){
+			if(OH.platformType==MonoGame.platform_Android){
 				GUI.skin = OH.emptySkin;
 				if(Time.timeScale==0.0f){//pause mode
 					if(GUI.Button(new Rect(0, 0, 62, 63), OH.playGameTex)) Time.timeScale=1.0f;
@@ -457,10 +457,10 @@ public class GameControllerScript : Photon.MonoBehaviour {
 	}
 	
 	void Update () {
-		if(!endGame && OH.platformType==0 || (OH.platformType==1 && OH.gameType=="BG")){
+		if(!endGame && OH.platformType==MonoGame.platform_PC || (OH.platformType==MonoGame.platform_Android && OH.gameType=="BG")){
 			if(Time.time > OH.timeOfEndRandomBattle) EndGame(3); //Окончание случайного боя
 		}
-		if(OH.platformType==0){
+		if(OH.platformType==MonoGame.platform_PC){
 			if(Input.GetKeyDown(KeyCode.Tab)){
 				showRating = true;
 				UpdateRating();

@@ -8,10 +8,10 @@ public class LoadParametersScript : MonoBehaviour {
 	void Start () {
 		Application.runInBackground=true;
 	OH=GameObject.FindGameObjectWithTag("ObjectsHolder").GetComponent<ObjectsHolderScript>();
-	if (OH.platformType==0) {
+	if (OH.platformType==MonoGame.platform_PC) {
 		OH.printLog("Connecting to Photon");
 		PhotonNetwork.ConnectUsingSettings("1.0");
-	} else if (OH.platformType==1) {
+	} else if (OH.platformType==MonoGame.platform_Android) {
 		PhotonNetwork.offlineMode=true;
 		LoadDataFromLocal();
 	}
@@ -163,7 +163,7 @@ public class LoadParametersScript : MonoBehaviour {
 		
 		if (PlayerPrefs.GetInt("firsttime", 0)==0) {
 		PlayerPrefs.SetInt("firsttime", 1);
-		if (OH.platformType==0) {
+		if (OH.platformType==MonoGame.platform_PC) {
 			PhotonNetwork.Disconnect();
 			PhotonNetwork.offlineMode=true;
 		}
@@ -209,7 +209,7 @@ public class LoadParametersScript : MonoBehaviour {
 	}
 	
 	void GetUserData() {
-		if (OH.platformType==0) {StartCoroutine("GetUserDataFromDatabase");}		
+		if (OH.platformType==MonoGame.platform_PC) {StartCoroutine("GetUserDataFromDatabase");}		
 	}	
 	
 	

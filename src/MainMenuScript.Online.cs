@@ -179,7 +179,7 @@ public partial class MainMenuScript : MonoBehaviour {
 		//Входа не произошло, создадим уровень
 		OH.onlineMapId = OH.GetBattleRandomMap();
 		OH.gameType = "BR";
-		PhotonNetwork.CreateRoom("MCB^BR^melee^"+OH.onlineMapId + "^"+OH.playerId + "^" + OH.CodeRussianName(OH.heroName) + "^ ", true, true, 8);
+		PhotonNetwork.CreateRoom("MCB^BR^melee^"+OH.onlineMapId + "^"+OH.playerId + "^" + OH.CodeRussianName(OH.heroName) + "^ ", true, true, maxPlayersOnline);
 	}
 	
 	private void ConnectToOnlineCampainLobby(){ //Вход в комнату с IC, для дальнейшего перехода в определенный уровень

@@ -19,7 +19,7 @@ public partial class MainMenuScript : MonoBehaviour
 		GUI.skin = OH.skinSmalerFont;
 		
 		
-		if(OH.platformType==0){
+		if(OH.platformType==MonoGame.platform_PC){
 		
 		if(!OH.isVIP){
 		GUI.DrawTexture(new Rect(0.05f*ww,0.03f*hh,290,36),OH.energyFieldTex);
@@ -62,7 +62,7 @@ public partial class MainMenuScript : MonoBehaviour
 		GUI.DrawTexture(new Rect(0.83f*ww,0.03f*hh,48,37),OH.specMoneyTex);
 		GUI.Label(new Rect(0.84f*ww+50,0.04f*hh,118,31),""+OH.specMoney);
 		
-		if(OH.platformType==0)
+		if(OH.platformType==MonoGame.platform_PC)
 		if(OH.weaponVIPEndTime-Time.time>0){
 			int VIPday = Mathf.FloorToInt((OH.weaponVIPEndTime-Time.time)/86400);
 			int VIPhour = Mathf.FloorToInt((OH.weaponVIPEndTime-Time.time)/3600);
@@ -93,7 +93,7 @@ public partial class MainMenuScript : MonoBehaviour
 		{
 			if(Time.time-menuLerpTime>1){
 				
-				if(OH.platformType==0){
+				if(OH.platformType==MonoGame.platform_PC){
 				GUI.DrawTexture(new Rect(0.05f*ww,0.1f*hh,0.9f*ww,0.2f*hh),OH.akciaFrame);
 				GUI.DrawTexture(new Rect(0.05f*ww,0.1f*hh,0.9f*ww,0.2f*hh),OH.akciaTex[akciaNum]);
 				GUI.skin = OH.akciaLeftSkin;
@@ -129,7 +129,7 @@ public partial class MainMenuScript : MonoBehaviour
 						menuType = -1;
 					}
 					
-					if(OH.platformType==1){
+					if(OH.platformType==MonoGame.platform_Android){
 							oldMODE = MODE;
 							MODE = 2;
 							menuLerpTime = Time.time;
@@ -156,7 +156,7 @@ public partial class MainMenuScript : MonoBehaviour
 							menuLerpTime = Time.time;
 							menuType = -1;
 				}
-				if(OH.platformType==0){
+				if(OH.platformType==MonoGame.platform_PC){
 				if(GUI.Button (new Rect(0.05f*ww,0.6f*hh,0.4f*ww,0.09f*hh),"Кланы"))
 				{
 					if(menuType!=3){
@@ -194,7 +194,7 @@ public partial class MainMenuScript : MonoBehaviour
 					menuType = -1;
 				}
 				
-				if(OH.platformType==0){
+				if(OH.platformType==MonoGame.platform_PC){
 				if(GUI.Button (new Rect(0.5f*ww,0.5f*hh,0.4f*ww,0.09f*hh),OH.Lang("Редактор карт","Editor")))
 				{
 					MODE = 3;
@@ -240,7 +240,7 @@ public partial class MainMenuScript : MonoBehaviour
 							menuLerpTime = Time.time;
 							menuType = -1;
 					}
-					if(OH.platformType==0)
+					if(OH.platformType==MonoGame.platform_PC)
 					if(GUI.Button (new Rect(0.5f*ww,0.7f*hh,0.4f*ww,0.09f*hh),OH.Lang("Энергия","Energy")))
 					{
 						MODE = 5;
@@ -252,7 +252,7 @@ public partial class MainMenuScript : MonoBehaviour
 				} else if(menuType==3){
 				
 				
-				if(OH.platformType==0){
+				if(OH.platformType==MonoGame.platform_PC){
 					if(GUI.Button (new Rect(0.5f*ww,0.4f*hh,0.4f*ww,0.09f*hh),"Мой клан"))
 					{
 						oldMODE = MODE;
@@ -292,7 +292,7 @@ public partial class MainMenuScript : MonoBehaviour
 						menuLerpTime = Time.time;
 				}
 				
-				if(OH.platformType==0){
+				if(OH.platformType==MonoGame.platform_PC){
 				GUI.skin = OH.skinSmalerFont;
 				GUI.Label(new Rect(0.88f*ww,0.8f*hh,0.12f*ww,0.05f*hh),"Онлайн:"+PhotonNetwork.countOfPlayers);
 					
@@ -691,7 +691,7 @@ public partial class MainMenuScript : MonoBehaviour
 							OH.gameType = "OL";
 							OH.onlineMapId = mapsListId[chosenMap];
 							OH.SendStat("startdeathmatch");
-							PhotonNetwork.CreateRoom("MCB^OL^melee^"+mapsListId[chosenMap]+"^"+OH.playerId+"^"+OH.CodeRussianName(OH.heroName)+"^"+OH.CodeRussianName(newMapName),true,true,8);
+							PhotonNetwork.CreateRoom("MCB^OL^melee^"+mapsListId[chosenMap]+"^"+OH.playerId+"^"+OH.CodeRussianName(OH.heroName)+"^"+OH.CodeRussianName(newMapName),true,true,maxPlayersOnline);
 
 						}
 					}
@@ -830,9 +830,9 @@ public partial class MainMenuScript : MonoBehaviour
 				
 				GUI.Box(new Rect(0.3f*ww,0.1f*hh,0.65f*ww,0.75f*hh),"");
 				
-				if(OH.platformType==0)
+				if(OH.platformType==MonoGame.platform_PC)
 				charPagePanelType = GUI.Toolbar(new Rect(0.3f*ww,0.1f*hh,0.65f*ww,0.09f*hh), charPagePanelType, charPagePanel);
-				else if(OH.platformType==1)
+				else if(OH.platformType==MonoGame.platform_Android)
 				charPagePanelType = GUI.Toolbar(new Rect(0.3f*ww,0.1f*hh,0.65f*ww,0.09f*hh), charPagePanelType, charPagePanelEng);
 		
 				if(charPagePanelType==0)
@@ -1197,7 +1197,7 @@ public partial class MainMenuScript : MonoBehaviour
 	    			
 	    			GUI.skin = OH.skin;
 				} else if(charPagePanelType==1) {
-				if(OH.platformType==0){
+				if(OH.platformType==MonoGame.platform_PC){
 				if(GUI.Button(new Rect(0.35f*ww,0.19f*hh,0.2f*ww,0.31f*hh),""))
 				{
 					if(OH.money>=50){
@@ -1265,7 +1265,7 @@ public partial class MainMenuScript : MonoBehaviour
 					OH.MessagesPrint("НЕ ХВАТАЕТ!");
 					}
 				}
-				} else 	if(OH.platformType==1){
+				} else 	if(OH.platformType==MonoGame.platform_Android){
 					GUI.Box(new Rect(0.35f*ww,0.45f*hh,0.2f*ww,0.05f*hh),OH.Lang("Недоступно для Android","Not available on Android"));
 				}
 				} else if(charPagePanelType==2) {
@@ -1402,7 +1402,7 @@ public partial class MainMenuScript : MonoBehaviour
 				
 				} else if(charPagePanelType==3) {
 				
-				if(OH.platformType==0){
+				if(OH.platformType==MonoGame.platform_PC){
 				GUI.Box(new Rect(0.31f*ww,0.2f*hh,0.63f*ww,0.25f*hh),"Money Exchange");
 			
 				if(GUI.Button(new Rect(0.32f*ww,0.25f*hh,0.3f*ww,0.05f*hh),OH.Lang("Поменять","Change")+" 1                "+OH.Lang("на","for")+" "+OH.specToMoney+"          ."))
@@ -1465,7 +1465,7 @@ public partial class MainMenuScript : MonoBehaviour
 				GUI.DrawTexture(new Rect(0.79f*ww,0.3f*hh,0.04f*ww,0.04f*hh),OH.smallMoneyTex);
 				GUI.DrawTexture(new Rect(0.885f*ww,0.3f*hh,0.04f*ww,0.04f*hh),OH.smallSpecMoneyTex);
 				} else 
-				if(OH.platformType==1){
+				if(OH.platformType==MonoGame.platform_Android){
 				GUI.Box(new Rect(0.31f*ww,0.2f*hh,0.63f*ww,0.25f*hh),"Money Exchange");
 			
 				GUI.skin = OH.changeMoney1;
@@ -1526,7 +1526,7 @@ public partial class MainMenuScript : MonoBehaviour
 				}
 				
 				if(!isWaitingForPayment)
-				if(OH.platformType==0)
+				if(OH.platformType==MonoGame.platform_PC)
 				{
 					// 5
 					if(GUI.Button(new Rect(0.42f*ww,0.48f*hh,0.4f*ww,0.08f*hh),"Получить 1           за 1 голос"))
@@ -1581,7 +1581,7 @@ public partial class MainMenuScript : MonoBehaviour
 					GUI.DrawTexture(new Rect(0.595f*ww,0.77f*hh,0.04f*ww,0.04f*hh),OH.smallSpecMoneyTex);
 				}
 				
-				if(OH.platformType==1){
+				if(OH.platformType==MonoGame.platform_Android){
 								
 					GUI.skin = OH.buyMonetsSkin1;
 					if(GUI.Button(new Rect(0.42f*ww,0.48f*hh,0.4f*ww,0.08f*hh),""))
@@ -1618,7 +1618,7 @@ public partial class MainMenuScript : MonoBehaviour
 					GUI.skin = OH.skin;
 					GUI.Label(new Rect(0.83f*ww,0.77f*hh,0.4f*ww,0.08f*hh),"+35");
 					GUI.DrawTexture(new Rect(0.87f*ww,0.77f*hh,0.04f*ww,0.04f*hh),OH.smallSpecMoneyTex,ScaleMode.ScaleToFit);
-				} else if(OH.platformType==0 && isWaitingForPayment) {
+				} else if(OH.platformType==MonoGame.platform_PC && isWaitingForPayment) {
 					GUI.Box(new Rect(0.35f*ww,0.4f*hh,0.4f*ww,0.08f*hh),"Ждём ответа от сервера...");
 				}
 				}
@@ -1707,7 +1707,7 @@ public partial class MainMenuScript : MonoBehaviour
 				Application.LoadLevel("InitCharacter");
 			}
 			
-			if(OH.platformType==1){
+			if(OH.platformType==MonoGame.platform_Android){
 				GUI.Label(new Rect(0.15f*ww,0.35f*hh,0.2f*ww,0.1f*hh),"Enter your ID: ");
 				prizIdStr = GUI.TextField(new Rect(0.35f*ww,0.35f*hh,0.3f*ww,0.1f*hh),prizIdStr,10);
 				if(OH.prizIDnum>=2) prizIdStr = "";
@@ -1719,7 +1719,7 @@ public partial class MainMenuScript : MonoBehaviour
 				}
 				if(prizIdStrCode.Length!=0)
 				GUI.Label(new Rect(0.15f*ww,0.45f*hh,0.4f*ww,0.1f*hh),"Your code: "+prizIdStrCode);
-			} else if(OH.platformType==0&&OH.hasAndroidBonus==0){
+			} else if(OH.platformType==MonoGame.platform_PC&&OH.hasAndroidBonus==0){
 				GUI.Label(new Rect(0.15f*ww,0.35f*hh,0.7f*ww,0.2f*hh),"!!!+10 монет всем!!! Ваш id: "+OH.playerId+". Введите его в Android-версию игры (ищите на Goole Play - Angry Zombies Killers), нажав там вопросительный знак. Полученный код введите сюда: ");
 				prizIdStr = GUI.TextField(new Rect(0.35f*ww,0.55f*hh,0.3f*ww,0.1f*hh),prizIdStr,10);
 				if(GUI.Button(new Rect(0.65f*ww,0.55f*hh,0.2f*ww,0.1f*hh),"OK")){
@@ -2019,7 +2019,7 @@ public partial class MainMenuScript : MonoBehaviour
 					}
 				}
 				
-					if(OH.platformType==0){
+					if(OH.platformType==MonoGame.platform_PC){
 					int numFriendsBut = Mathf.FloorToInt((ww-68)/63);
 					float dxFriendsBut = (ww - numFriendsBut*63)/2f;
 					GUI.skin = OH.leftButFriendsGUI;
@@ -2184,7 +2184,7 @@ public partial class MainMenuScript : MonoBehaviour
 		}
 		
 		GUI.skin = OH.photoGUI;
-		if(OH.platformType==0)
+		if(OH.platformType==MonoGame.platform_PC)
 		if(	GUI.Button(new Rect(0.95f*ww,0.2f*hh,35,35),""))
 		{
 		}
@@ -2198,7 +2198,7 @@ public partial class MainMenuScript : MonoBehaviour
 		GUI.DrawTexture(new Rect(0.95f*ww,0.27f*hh,35,35),OH.muteKrest);
 		
 		
-		if(OH.platformType==0){
+		if(OH.platformType==MonoGame.platform_PC){
 		
 		GUI.skin = OH.fullScreenGUI;
 		if(	GUI.Button(new Rect(0.95f*ww,0.41f*hh,35,35),""))
@@ -2215,7 +2215,7 @@ public partial class MainMenuScript : MonoBehaviour
 			menuLerpTime = Time.time;
 		}
 		
-		if(OH.platformType==0){
+		if(OH.platformType==MonoGame.platform_PC){
 		GUI.skin = OH.emptySkin;
 		if(GUI.Button(new Rect(0.945f*ww,0.47f*hh,44,51),OH.androidTex))
 		{

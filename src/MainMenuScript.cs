@@ -203,7 +203,7 @@ public partial class MainMenuScript : UnityEngine.MonoBehaviour
 		this.mapsListName = new string[0];
 		this.mapsListPrice = new int[0];
 		this.mapsListId = new int[0];
-		if (this.OH.platformType == 0)
+		if (this.OH.platformType == MonoGame.platform_PC)
 		{
 			this.OH.FillFriendsRating();
 			if (this.OH.clanId > 0)

@@ -24,7 +24,7 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 	}
 	
 	void Send(int requestCode, params string[] pars) {
-		if (platformType!=0) return;
+		if (platformType!=MonoGame.platform_PC) return;
 		StartCoroutine(ServerRequest(ServerUrl(requestCode, pars)));
 	}
 	
@@ -76,7 +76,7 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 	}
 	
 	public void FillFriendsRating() {
-		if (platformType==0) StartCoroutine(_FillFriendsRating());
+		if (platformType==MonoGame.platform_PC) StartCoroutine(_FillFriendsRating());
 	}
 	
 	// VK gives the friends who play; the game server their levels ("0^id:level^...").
@@ -125,7 +125,7 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 	}
 	
 	public void LoadMyClan() {
-		if (platformType==0 && clanId>0) StartCoroutine(_LoadMyClan());
+		if (platformType==MonoGame.platform_PC && clanId>0) StartCoroutine(_LoadMyClan());
 	}
 	
 	// "0^id^name^exp^kills^head^id:level;..^upgrades;..^messages"
@@ -194,11 +194,11 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 	}
 	
 	public void UpdateClanChat() {
-		if (platformType==0 && clanId>0) StartCoroutine(ClanChatRequest(ServerUrl(15, "idclan="+clanId)));
+		if (platformType==MonoGame.platform_PC && clanId>0) StartCoroutine(ClanChatRequest(ServerUrl(15, "idclan="+clanId)));
 	}
 	
 	public void SendClanChatMessage(string msg) {
-		if (platformType==0 && clanId>0) StartCoroutine(ClanChatRequest(ServerUrl(17, "idclan="+clanId, "msg="+CodeRussianName(msg))));
+		if (platformType==MonoGame.platform_PC && clanId>0) StartCoroutine(ClanChatRequest(ServerUrl(17, "idclan="+clanId, "msg="+CodeRussianName(msg))));
 	}
 	
 	IEnumerator ClanChatRequest(string requestStr) {
@@ -215,7 +215,7 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 	}
 	
 	void ClanSend(int requestCode, params string[] pars) {
-		if (platformType!=0 || clanId<=0) return;
+		if (platformType!=MonoGame.platform_PC || clanId<=0) return;
 		string[] all=new string[pars.Length+1];
 		all[0]="idclan="+clanId;
 		pars.CopyTo(all, 1);

@@ -144,8 +144,8 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 
 	string Desc(int slot, int lvl) {
 		if (slot<4) return Lang("В начале боя: ","At spawn: ")+initBullets[slot]*(1<<(lvl-1))+Lang(" (макс. "," (max ")+maxBullets[slot]+")";
-		if (slot<7) return Lang("Уровень ","Level ")+lvl;
-		int w=slot-7;
+		if (slot<MonoGame.weapon_axe) return Lang("Уровень ","Level ")+lvl;
+		int w=slot-MonoGame.weapon_axe;
 		string s=Lang("Урон ","Damage ")+(int)(weaponDamage[w]*weaponStrengthLevel[lvl])+Lang(", выстрел раз в ",", a shot every ")+weaponShotDeltaTime[w].ToString(CultureInfo.InvariantCulture)+Lang(" с"," s");
 		for (int b=0;b<4;b++) if (weaponUsedBullets[w,b]>0) s+=", "+Lang(weaponsName1[b],weaponsName1Eng[b])+" x"+weaponUsedBullets[w,b];
 		return s;
@@ -174,7 +174,7 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 	}
 
 	public string Lang(string ru, string en) {
-		return platformType==0 ? ru : en;
+		return platformType==MonoGame.platform_PC ? ru : en;
 	}
 
 	static string Hex(byte[] b) {
@@ -239,7 +239,7 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 			shopCode+=(i>0 ? ":" : "")+shop[i];
 		}
 		for (int w=0;w<weaponParams.Length;w++) {
-			int lvl=shop[w+7];
+			int lvl=shop[w+MonoGame.weapon_axe];
 			weaponParams[w]=lvl>0 ? w+30*weaponLevelToNum[lvl] : -1;
 		}
 	}
@@ -300,7 +300,7 @@ public partial class ObjectsHolderScript : MonoBehaviour {
 
 	public void SaveCharParams() {
 		CodeShop();
-		if (platformType==0) {
+		if (platformType==MonoGame.platform_PC) {
 			StartCoroutine(SaveCharParamsToServer());
 			return;
 		}

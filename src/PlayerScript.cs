@@ -208,7 +208,7 @@ public class PlayerScript : Photon.MonoBehaviour {
 		controller = gameObject.GetComponent<CharacterController>();
 		isWeapon = new bool[OH.weaponParams.Length];
 
-		for(int i=MonoGame.weapon_axe;i<17;i++)
+		for(int i=MonoGame.weapon_axe;i<=MonoGame.weapon_crossbow;i++)
 		{
 			if(OH.shop[i] > 0) isWeapon[i-MonoGame.weapon_axe] = true;
 			else isWeapon[i-MonoGame.weapon_axe] = false;

@@ -32,7 +32,7 @@ public class TrainingScript : MonoBehaviour {
 			// Removes the previous voice-over first so two never overlap. trainingSounds needs an
 			// entry for every tip index.
 			if (trainingSound!=null) Destroy(trainingSound);
-			if (OH.platformType==0) trainingSound=Instantiate(trainingSounds[numTip],Vector3.zero,Quaternion.identity) as GameObject;
+			if (OH.platformType==MonoGame.platform_PC) trainingSound=Instantiate(trainingSounds[numTip],Vector3.zero,Quaternion.identity) as GameObject;
 		}
 	}
 	
@@ -63,7 +63,7 @@ public class TrainingScript : MonoBehaviour {
 	
 	void EndGame(int exitType) {		
 		OH.SendStat("endtrain");
-		if (OH.platformType==0) {
+		if (OH.platformType==MonoGame.platform_PC) {
 			// Only platform 0 reconnects to Photon before returning to the menu.
 			PhotonNetwork.ConnectUsingSettings();
 			PhotonNetwork.offlineMode=false;

@@ -153,7 +153,7 @@ public class BattleTests
 		try
 		{
 			// owned: ammunition 0,1; axe, pistol, double shotgun, sniper (no arrows for it)
-			using var g = Pc(s, 710001, Room + "R,2,2,0;M,-1,10,1,0,0,0;T,2,60,1,1,001,0000,-1,66,2;", new[] { 0, 1, 7, 9, 10, 15 });
+			using var g = Pc(s, 710001, Room + "R,2,2,0;M,-1,10,1,0,0,0;T,2,60,1,1,001,0000,-1,66,2;", new[] { 0, 1, MonoGame.weapon_axe, MonoGame.weapon_pistol, MonoGame.weapon_doubleShotgun, MonoGame.weapon_sniper });
 			var h = Hero;
 			var m = Monster(-1);
 			g.Hold(KeyCode.RightArrow, true);
@@ -249,7 +249,7 @@ public class BattleTests
 	[Fact]
 	public void ButtonsPickTheSniperKillIntoARagdollForPointsRespawnAfterDelay()
 	{
-		using var g = Android(Room + "R,30,2,0;M,-1,3,1,0,0,2;", new[] { 3, 7, 15 });
+		using var g = Android(Room + "R,30,2,0;M,-1,3,1,0,0,2;", new[] { 3, MonoGame.weapon_axe, MonoGame.weapon_sniper });
 		PlayerScript h = Hero;
 		MonsterScript m = Monster(-1);
 		Assert.Equal(1, h.activeWeapon);
@@ -356,7 +356,7 @@ public class BattleTests
 	public void BonusLevelExitOpensOnlyWhenAllMonstersAreDead()
 	{
 		using var g = LevelList(4);
-		foreach (int i in new[] { 3, 15 }) g.OH.shop[i] = 1;
+		foreach (int i in new[] { 3, MonoGame.weapon_sniper }) g.OH.shop[i] = 1;
 		g.Click(Find("Button", r => r.x == 0.76f * 1024 && r.y == 0.25f * 768));
 		g.Wait(3);
 		Assert.Equal("BG", g.OH.gameType);

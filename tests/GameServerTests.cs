@@ -67,7 +67,7 @@ public class GameServerTests
 				g.Wait(0.5f);
 				Assert.Equal(110, g.OH.maxHealth);
 				g.OH.StartVIPWeapon(1);
-				g.OH.shop[7] = 2;
+				g.OH.shop[MonoGame.weapon_axe] = 2;
 				g.OH.SaveCharParams();
 				g.Wait(0.5f);
 			}
@@ -76,7 +76,7 @@ public class GameServerTests
 				Assert.Equal("MainMenu", Engine.LoadedLevel);
 				Assert.Equal(110, g.OH.maxHealth);
 				Assert.True(g.OH.money < 100);
-				Assert.Equal(2, g.OH.shop[7]);
+				Assert.Equal(2, g.OH.shop[MonoGame.weapon_axe]);
 				Assert.Equal(1, g.OH.weaponVIPtype);
 				Assert.InRange(g.OH.weaponVIPEndTime - Time.time, 604700, 604810);
 			}

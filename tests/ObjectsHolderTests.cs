@@ -13,7 +13,7 @@ public class ObjectsHolderTests
 	}
 
 	// A world of its own: the ObjectsHolder (Android unless said), plus what `more` builds in the same scene.
-	static ObjectsHolderScript World(int platform = 1, string prefs = null, System.Action more = null)
+	static ObjectsHolderScript World(int platform = MonoGame.platform_Android, string prefs = null, System.Action more = null)
 	{
 		ObjectsHolderScript oh = null;
 		Engine.PlayerPrefsFolder = prefs ?? TempDir();
@@ -34,7 +34,7 @@ public class ObjectsHolderTests
 	[Fact]
 	public void NamesCodeWithoutDelimitersAndComeBack()
 	{
-		var oh = World(0);
+		var oh = World(MonoGame.platform_PC);
 		foreach (string name in new[] { "Иван Иванов", "a^b&c=d:e*f;g,h", "", "Zoë 42" })
 		{
 			string coded = oh.CodeRussianName(name);
@@ -45,7 +45,7 @@ public class ObjectsHolderTests
 		Assert.Equal("Player", oh.DecodeRussianName("Player"));
 		Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", oh.GetMD5(""));
 		Assert.Equal("Выйти", oh.Lang("Выйти", "Exit"));
-		oh.platformType = 1;
+		oh.platformType = MonoGame.platform_Android;
 		Assert.Equal("Exit", oh.Lang("Выйти", "Exit"));
 	}
 
@@ -84,7 +84,7 @@ public class ObjectsHolderTests
 		Assert.Equal(10, oh.weaponParams.Length);
 		Assert.Equal(-1, oh.weaponParams[0]);
 		Assert.Equal(2, oh.weaponParams[MonoGame.weapon_pistol - MonoGame.weapon_axe]);
-		Assert.Equal(7 + 60, oh.weaponParams[MonoGame.weapon_minigun - MonoGame.weapon_axe]);
+		Assert.Equal(MonoGame.weapon_minigun - MonoGame.weapon_axe + 30 * 2, oh.weaponParams[MonoGame.weapon_minigun - MonoGame.weapon_axe]);
 
 		int slot = MonoGame.weapon_rifle;
 		oh.specMoney = oh.shopPrice[slot] - 1;
@@ -101,7 +101,7 @@ public class ObjectsHolderTests
 	public void AndroidProfileSavedAndReadBackByLoadParameters()
 	{
 		string dir = TempDir();
-		var oh = World(1, dir);
+		var oh = World(MonoGame.platform_Android, dir);
 		oh.maxHealth = 130; oh.maxArmor = 110; oh.speed = 12; oh.reduceDamage = 4; oh.maxFuel = 24;
 		oh.experience = 500; oh.level = 3; oh.money = 777; oh.specMoney = 9; oh.expPoints = 2;
 		oh.singleLevelsDone = 5; oh.prizIDnum = 1;
@@ -111,7 +111,7 @@ public class ObjectsHolderTests
 		oh.playerItemsHead[2] = true; oh.playerItemNumHead = 2;
 		oh.ChangeSkin();
 
-		var back = World(1, dir, () => new GameObject("LoadParams").AddComponent<LoadParametersScript>());
+		var back = World(MonoGame.platform_Android, dir, () => new GameObject("LoadParams").AddComponent<LoadParametersScript>());
 		Assert.Equal(100, back.maxHealth);
 		Engine.RunFrame();
 		Engine.RunFrame();
@@ -183,7 +183,7 @@ public class ObjectsHolderTests
 	[Fact]
 	public void LoadMapBuildsTaggedObjects()
 	{
-		var oh = World(1, null, () =>
+		var oh = World(MonoGame.platform_Android, null, () =>
 		{
 			var o = GameObject.FindGameObjectWithTag("ObjectsHolder").GetComponent<ObjectsHolderScript>();
 			o.panelGO = Prefab<PanelScript>("Panel");
