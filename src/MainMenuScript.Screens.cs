@@ -24,8 +24,8 @@ public partial class MainMenuScript : MonoBehaviour
 		if(!OH.isVIP){
 		GUI.DrawTexture(new Rect(0.05f*ww,0.03f*hh,290,36),OH.energyFieldTex);
 		int energyInt = Mathf.Min(OH.maxEnergy,OH.energy + (int)((OH.energyInHour+OH.clanEnergyBonus)*(Time.time - OH.timeOfLastUseEnergy)/3600));
-		float lvl = (float)energyInt/(float)(OH.maxEnergy);
-		GUI.DrawTexture(new Rect(0.05f*ww,0.03f*hh,290*lvl,36),OH.energyFieldBlueTex);
+		float energyFill = (float)energyInt/(float)(OH.maxEnergy);
+		GUI.DrawTexture(new Rect(0.05f*ww,0.03f*hh,290*energyFill,36),OH.energyFieldBlueTex);
 		GUI.DrawTexture(new Rect(0.05f*ww,0.03f*hh,290,36),OH.energyFieldFrameTex);
 		GUI.DrawTexture(new Rect(0.05f*ww,0.01f*hh,47,63),OH.flashTex);
 		GUI.skin = OH.skin;
@@ -49,8 +49,8 @@ public partial class MainMenuScript : MonoBehaviour
 				
 		GUI.skin = OH.skin;
 		GUI.DrawTexture(new Rect(0.52f*ww,0.04f*hh,118,31),OH.fieldTex);
-		float expp = (OH.experience-(Mathf.Pow(1.3f,OH.level)-1)*333.3333f)/((Mathf.Pow(1.3f,(OH.level+1))-1)*333.3333f-(Mathf.Pow(1.3f,OH.level)-1)*333.3333f);
-		GUI.DrawTexture(new Rect(0.52f*ww,0.04f*hh,118*expp,31),OH.fieldExpTex);
+		float expProgress = (OH.experience-(Mathf.Pow(1.3f,OH.level)-1)*333.3333f)/((Mathf.Pow(1.3f,(OH.level+1))-1)*333.3333f-(Mathf.Pow(1.3f,OH.level)-1)*333.3333f);
+		GUI.DrawTexture(new Rect(0.52f*ww,0.04f*hh,118*expProgress,31),OH.fieldExpTex);
 		GUI.DrawTexture(new Rect(0.51f*ww,0.01f*hh,55,59),OH.levelTex);
 		GUI.Label(new Rect(0.52f*ww+50,0.04f*hh,118,31),"" + OH.level);
 		
@@ -343,16 +343,16 @@ public partial class MainMenuScript : MonoBehaviour
 
 				if(friendInfoTex!=null)
 				GUI.DrawTexture(new Rect(0.5f*ww-32,0.35f*hh,64,64),friendInfoTex);
-				string strsti = "";
-				strsti = strsti + "Имя: " + friendInfoName;
-				strsti = strsti + "\nid: " + friendInfoId;
-				strsti = strsti + "\n\nУровень: " + friendInfoLevel;
+				string infoText = "";
+				infoText = infoText + "Имя: " + friendInfoName;
+				infoText = infoText + "\nid: " + friendInfoId;
+				infoText = infoText + "\n\nУровень: " + friendInfoLevel;
 				
-				strsti = strsti + "\n\nМакс. здоровье: " + friendInfoMaxHealth;
-				strsti = strsti + "\nМакс. защита: " + friendInfoMaxArmor;
-				strsti = strsti + "\nСкорость: " + friendInfoSpeed;
+				infoText = infoText + "\n\nМакс. здоровье: " + friendInfoMaxHealth;
+				infoText = infoText + "\nМакс. защита: " + friendInfoMaxArmor;
+				infoText = infoText + "\nСкорость: " + friendInfoSpeed;
 				
-					GUI.Label(new Rect(0.35f*ww,0.45f*hh,0.4f*ww,0.3f*hh),strsti);
+					GUI.Label(new Rect(0.35f*ww,0.45f*hh,0.4f*ww,0.3f*hh),infoText);
 			
 					if(GUI.Button (new Rect(0.4f*ww,0.7f*hh,0.2f*ww,0.05f*hh),"Закрыть"))
 					{
@@ -623,36 +623,32 @@ public partial class MainMenuScript : MonoBehaviour
 					}
 				}
 					
-					RoomInfo[] rli = PhotonNetwork.GetRoomList();
-					int numRoomInfo = 0;
-	   				for(int i=0;i<rli.Length;i++)
+					RoomInfo[] roomList = PhotonNetwork.GetRoomList();
+					int numShownRooms = 0;
+	   				for(int i=0;i<roomList.Length;i++)
 	   				{
-					string[] roomName = rli[i].name.Split ('^');
+					string[] roomName = roomList[i].name.Split ('^');
 					if(roomName[0]=="MCB" && roomName[1]=="OL" && roomName[2]=="melee"){
 					
-					int mapIdRoom = System.Convert.ToInt32(roomName[4]);
-					int numPlay = System.Convert.ToInt32(roomName[3]);
-					print(numPlay);
-					string friendChatFirstRoom = OH.DecodeRussianName(roomName[5]);
-					string friendChatSecondRoom = OH.DecodeRussianName(roomName[6]);
+					int creatorId = System.Convert.ToInt32(roomName[4]);
+					int roomMapId = System.Convert.ToInt32(roomName[3]);
+					print(roomMapId);
+					string creatorName = OH.DecodeRussianName(roomName[5]);
+					string gameName = OH.DecodeRussianName(roomName[6]);
 					
-					bool isNeedRoom = false;
-					
-					if(numPlay>=-10010 && numPlay<=-10000) isNeedRoom = true;
-					
-					if(isNeedRoom){
+					if(roomMapId>=-10010 && roomMapId<=-10000){
 							GUI.skin = OH.skinSmalerFont;
-							if(GUI.Button(new Rect(0.1f*ww,0.3f*hh+0.06f*hh*numRoomInfo,0.8f*ww,0.05f*hh),friendChatSecondRoom+"    Создал:"+friendChatFirstRoom + "   "+rli[i].playerCount + "/" + rli[i].maxPlayers))
-							if(rli[i].playerCount<rli[i].maxPlayers){
+							if(GUI.Button(new Rect(0.1f*ww,0.3f*hh+0.06f*hh*numShownRooms,0.8f*ww,0.05f*hh),gameName+"    Создал:"+creatorName + "   "+roomList[i].playerCount + "/" + roomList[i].maxPlayers))
+							if(roomList[i].playerCount<roomList[i].maxPlayers){
 							tryingToConnect = true;
 							OH.timeOfEndRandomBattle = Time.time+600;
 						
 							OH.gameType = "OL";
-							OH.onlineMapId = numPlay;
+							OH.onlineMapId = roomMapId;
 							OH.SendStat("begindeathmatch");
-							PhotonNetwork.JoinRoom(rli[i].name);
+							PhotonNetwork.JoinRoom(roomList[i].name);
 							}
-						numRoomInfo++;
+						numShownRooms++;
 					}
 					}
 					}
@@ -843,12 +839,12 @@ public partial class MainMenuScript : MonoBehaviour
 					
 					GUI.Label(new Rect(0.31f*ww,0.25f*hh,0.25f*ww,0.05f*hh),OH.Lang("Макс. здоровье: ","Max. health: ") + OH.maxHealth);
 					
-					int maxHealthStars = (OH.maxHealth-100)/10;
+					int statStars = (OH.maxHealth-100)/10;
 					for (int i = 0; i < 7 ; i++ )
 	    			{
-	    				if(i<maxHealthStars&&i<4)
+	    				if(i<statStars&&i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.25f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGrey);
-						else if(i<maxHealthStars)
+						else if(i<statStars)
 	    				GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.25f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGold);
 	    				else if(i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.25f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmpty);
@@ -856,9 +852,9 @@ public partial class MainMenuScript : MonoBehaviour
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.25f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmptyGold);
 	    			}
 	    			int nPrice;
-	    			if(maxHealthStars<7){
-	    				nPrice = OH.propPrices[maxHealthStars];
-	    				if(maxHealthStars<4){
+	    			if(statStars<7){
+	    				nPrice = OH.propPrices[statStars];
+	    				if(statStars<4){
 	    				if(nPrice<=OH.money){
 	    				if(GUI.Button(new Rect(0.72f*ww,0.25f*hh,0.2f*ww,0.05f*hh),"+10 ( "+ nPrice +"           )"))
 	    				{
@@ -890,21 +886,21 @@ public partial class MainMenuScript : MonoBehaviour
 	    			
 					GUI.Label(new Rect(0.31f*ww,0.3f*hh,0.25f*ww,0.05f*hh),OH.Lang("Макс. броня: ","Max. armor: ") + OH.maxArmor);
 					
-					maxHealthStars = (OH.maxArmor-100)/10;
+					statStars = (OH.maxArmor-100)/10;
 					for (int i = 0; i < 7 ; i++ )
 	    			{
-	    				if(i<maxHealthStars&&i<4)
+	    				if(i<statStars&&i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.3f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGrey);
-						else if(i<maxHealthStars)
+						else if(i<statStars)
 	    				GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.3f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGold);
 	    				else if(i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.3f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmpty);
 						else
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.3f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmptyGold);
 	    			}
-	    			if(maxHealthStars<7){
-	    				nPrice = OH.propPrices[maxHealthStars];
-	    				if(maxHealthStars<4){
+	    			if(statStars<7){
+	    				nPrice = OH.propPrices[statStars];
+	    				if(statStars<4){
 	    				if(nPrice<=OH.money){
 	    				if(GUI.Button(new Rect(0.72f*ww,0.3f*hh,0.2f*ww,0.05f*hh),"+10 ( "+ nPrice +"           )")){
 	    					OH.money -= nPrice;
@@ -934,21 +930,21 @@ public partial class MainMenuScript : MonoBehaviour
 	    			
 					GUI.Label(new Rect(0.31f*ww,0.35f*hh,0.25f*ww,0.05f*hh),OH.Lang("Скорость: ","Speed: ") + OH.speed);
 					
-					maxHealthStars = (OH.speed-10)/1;
+					statStars = (OH.speed-10)/1;
 					for (int i = 0; i < 7 ; i++ )
 	    			{
-	    				if(i<maxHealthStars&&i<4)
+	    				if(i<statStars&&i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.35f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGrey);
-						else if(i<maxHealthStars)
+						else if(i<statStars)
 	    				GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.35f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGold);
 	    				else if(i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.35f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmpty);
 						else
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.35f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmptyGold);
 	    			}
-	    			if(maxHealthStars<7){
-	    				nPrice = OH.propPrices[maxHealthStars];
-	    				if(maxHealthStars<4){
+	    			if(statStars<7){
+	    				nPrice = OH.propPrices[statStars];
+	    				if(statStars<4){
 	    				if(nPrice<=OH.money){
 	    				if(GUI.Button(new Rect(0.72f*ww,0.35f*hh,0.2f*ww,0.05f*hh),"+1 ( "+ nPrice +"           )")){
 	    					OH.money -= nPrice;
@@ -978,21 +974,21 @@ public partial class MainMenuScript : MonoBehaviour
 	    			
 	    			GUI.Label(new Rect(0.31f*ww,0.4f*hh,0.25f*ww,0.05f*hh),OH.Lang("Уменьшение урона: ","Reduce damage: ") + OH.reduceDamage+"%");
 					
-					maxHealthStars = OH.reduceDamage/2;
+					statStars = OH.reduceDamage/2;
 					for (int i = 0; i < 7 ; i++ )
 	    			{
-	    				if(i<maxHealthStars&&i<4)
+	    				if(i<statStars&&i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.4f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGrey);
-						else if(i<maxHealthStars)
+						else if(i<statStars)
 	    				GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.4f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGold);
 	    				else if(i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.4f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmpty);
 						else
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.4f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmptyGold);
 	    			}
-	    			if(maxHealthStars<7){
-	    				nPrice = OH.propPrices[maxHealthStars];
-	    				if(maxHealthStars<4){
+	    			if(statStars<7){
+	    				nPrice = OH.propPrices[statStars];
+	    				if(statStars<4){
 	    				if(nPrice<=OH.money){
 	    				if(GUI.Button(new Rect(0.72f*ww,0.4f*hh,0.2f*ww,0.05f*hh),"+2 ( "+ nPrice +"           )")){
 	    					OH.money -= nPrice;
@@ -1022,21 +1018,21 @@ public partial class MainMenuScript : MonoBehaviour
 	    			
 					GUI.Label(new Rect(0.31f*ww,0.5f*hh,0.25f*ww,0.05f*hh),OH.Lang("Макс. воздуха: ","Max. air: ") + OH.maxAir);
 					
-					maxHealthStars = (OH.maxAir-100)/10;
+					statStars = (OH.maxAir-100)/10;
 					for (int i = 0; i < 7 ; i++ )
 	    			{
-	    				if(i<maxHealthStars&&i<4)
+	    				if(i<statStars&&i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.5f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGrey);
-						else if(i<maxHealthStars)
+						else if(i<statStars)
 	    				GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.5f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGold);
 	    				else if(i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.5f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmpty);
 						else
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.5f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmptyGold);
 	    			}
-	    			if(maxHealthStars<7){
-	    				nPrice = OH.propPrices[maxHealthStars];
-	    				if(maxHealthStars<4){
+	    			if(statStars<7){
+	    				nPrice = OH.propPrices[statStars];
+	    				if(statStars<4){
 	    				if(nPrice<=OH.money){
 	    				if(GUI.Button(new Rect(0.72f*ww,0.5f*hh,0.2f*ww,0.05f*hh),"+10 ( "+ nPrice +"           )")){
 	    					OH.money -= nPrice;
@@ -1066,21 +1062,21 @@ public partial class MainMenuScript : MonoBehaviour
 	    			
 	    			GUI.Label(new Rect(0.31f*ww,0.55f*hh,0.25f*ww,0.05f*hh),OH.Lang("Защита от кислоты: ","Acid armor: ") + OH.maxAntiAcid);
 					
-					maxHealthStars = (OH.maxAntiAcid-100)/10;
+					statStars = (OH.maxAntiAcid-100)/10;
 					for (int i = 0; i < 7 ; i++ )
 	    			{
-	    				if(i<maxHealthStars&&i<4)
+	    				if(i<statStars&&i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.55f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGrey);
-						else if(i<maxHealthStars)
+						else if(i<statStars)
 	    				GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.55f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGold);
 	    				else if(i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.55f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmpty);
 						else
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.55f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmptyGold);
 	    			}
-	    			if(maxHealthStars<7){
-	    				nPrice = OH.propPrices[maxHealthStars];
-	    				if(maxHealthStars<4){
+	    			if(statStars<7){
+	    				nPrice = OH.propPrices[statStars];
+	    				if(statStars<4){
 	    				if(nPrice<=OH.money){
 	    				if(GUI.Button(new Rect(0.72f*ww,0.55f*hh,0.2f*ww,0.05f*hh),"+10 ( "+ nPrice +"           )")){
 	    					OH.money -= nPrice;
@@ -1110,21 +1106,21 @@ public partial class MainMenuScript : MonoBehaviour
 	    			
 	    			GUI.Label(new Rect(0.31f*ww,0.6f*hh,0.25f*ww,0.05f*hh),OH.Lang("Защита от лавы: ","Lava armor: ") + OH.maxAntiLava);
 					
-					maxHealthStars = (OH.maxAntiLava-100)/10;
+					statStars = (OH.maxAntiLava-100)/10;
 					for (int i = 0; i < 7 ; i++ )
 	    			{
-	    				if(i<maxHealthStars&&i<4)
+	    				if(i<statStars&&i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.6f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGrey);
-						else if(i<maxHealthStars)
+						else if(i<statStars)
 	    				GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.6f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGold);
 	    				else if(i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.6f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmpty);
 						else
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.6f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmptyGold);
 	    			}
-	    			if(maxHealthStars<7){
-	    				nPrice = OH.propPrices[maxHealthStars];
-	    				if(maxHealthStars<4){
+	    			if(statStars<7){
+	    				nPrice = OH.propPrices[statStars];
+	    				if(statStars<4){
 	    				if(nPrice<=OH.money){
 	    				if(GUI.Button(new Rect(0.72f*ww,0.6f*hh,0.2f*ww,0.05f*hh),"+10 ( "+ nPrice +"           )")){
 	    					OH.money -= nPrice;
@@ -1154,21 +1150,21 @@ public partial class MainMenuScript : MonoBehaviour
 	    			
 	    			GUI.Label(new Rect(0.31f*ww,0.65f*hh,0.25f*ww,0.05f*hh),OH.Lang("Макс. топлива: ","Max. fuel: ") + OH.maxFuel);
 					
-					maxHealthStars = (OH.maxFuel-10)/2;
+					statStars = (OH.maxFuel-10)/2;
 					for (int i = 0; i < 7 ; i++ )
 	    			{
-	    				if(i<maxHealthStars&&i<4)
+	    				if(i<statStars&&i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.65f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGrey);
-						else if(i<maxHealthStars)
+						else if(i<statStars)
 	    				GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.65f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starGold);
 	    				else if(i<4)
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.65f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmpty);
 						else
 						GUI.DrawTexture(new Rect(0.53f*ww+0.027f*ww*i,0.65f*hh+0.005f*hh,0.027f*ww,0.027f*hh),OH.starEmptyGold);
 	    			}
-	    			if(maxHealthStars<7){
-	    				nPrice = OH.propPrices[maxHealthStars];
-	    				if(maxHealthStars<4){
+	    			if(statStars<7){
+	    				nPrice = OH.propPrices[statStars];
+	    				if(statStars<4){
 	    				if(nPrice<=OH.money){
 	    				if(GUI.Button(new Rect(0.72f*ww,0.65f*hh,0.2f*ww,0.05f*hh),"+2 ( "+ nPrice +"           )")){
 	    					OH.money -= nPrice;
@@ -1272,24 +1268,24 @@ public partial class MainMenuScript : MonoBehaviour
 				GUI.skin = OH.skin;
 				GUI.skin = OH.skinSmalerFont;
 				
-				float ng = 6;
-				float mg = 4;
+				float shopCols = 6;
+				float shopRows = 4;
 				for (int m = 0; m < OH.shop.Length ; m++ )
 	    		{
-	           		float ngf = (m)%ng;
-					float mgf = Mathf.FloorToInt((m)/ng);
+	           		float col = (m)%shopCols;
+					float row = Mathf.FloorToInt((m)/shopCols);
 					
 					if(OH.shop[m]==0||OH.shop[m]==1){
-					if(GUI.Button(new Rect(0.31f*ww+ngf*0.63f/ng*ww,0.2f*hh+mgf*0.3f/mg*hh,0.63f/ng*ww,0.3f/mg*hh),OH.weaponsTex1[m]))
+					if(GUI.Button(new Rect(0.31f*ww+col*0.63f/shopCols*ww,0.2f*hh+row*0.3f/shopRows*hh,0.63f/shopCols*ww,0.3f/shopRows*hh),OH.weaponsTex1[m]))
 					{
 						shopSelected = m;
 					}
 					}
-					if(OH.shop[m]==2) if(GUI.Button(new Rect(0.31f*ww+ngf*0.63f/ng*ww,0.2f*hh+mgf*0.3f/mg*hh,0.63f/ng*ww,0.3f/mg*hh),OH.weaponsTex2[m]))
+					if(OH.shop[m]==2) if(GUI.Button(new Rect(0.31f*ww+col*0.63f/shopCols*ww,0.2f*hh+row*0.3f/shopRows*hh,0.63f/shopCols*ww,0.3f/shopRows*hh),OH.weaponsTex2[m]))
 					{
 						shopSelected = m;
 					}
-					if(OH.shop[m]==3) if(GUI.Button(new Rect(0.31f*ww+ngf*0.63f/ng*ww,0.2f*hh+mgf*0.3f/mg*hh,0.63f/ng*ww,0.3f/mg*hh),OH.weaponsTex3[m]))
+					if(OH.shop[m]==3) if(GUI.Button(new Rect(0.31f*ww+col*0.63f/shopCols*ww,0.2f*hh+row*0.3f/shopRows*hh,0.63f/shopCols*ww,0.3f/shopRows*hh),OH.weaponsTex3[m]))
 					{
 						shopSelected = m;
 					}
@@ -1766,14 +1762,14 @@ public partial class MainMenuScript : MonoBehaviour
 			}
 			}
 			if(numBonusCardSelected>=0){
-				int bonusNum = 0;
-				if(numBonus>=0 && numBonus<20) bonusNum = 5;
-				if(numBonus>=20 && numBonus<40) bonusNum = 10;
-				if(numBonus>=40 && numBonus<60) bonusNum = 20;
-				if(numBonus>=60 && numBonus<80) bonusNum = 40;
-				if(numBonus>=80 && numBonus<100) bonusNum = 1;
+				int bonusAmount = 0;
+				if(numBonus>=0 && numBonus<20) bonusAmount = 5;
+				if(numBonus>=20 && numBonus<40) bonusAmount = 10;
+				if(numBonus>=40 && numBonus<60) bonusAmount = 20;
+				if(numBonus>=60 && numBonus<80) bonusAmount = 40;
+				if(numBonus>=80 && numBonus<100) bonusAmount = 1;
 				
-				GUI.Label(new Rect(0.3f*ww,0.8f*hh,0.3f*ww,0.05f*hh),"Ваш бонус: "+bonusNum);
+				GUI.Label(new Rect(0.3f*ww,0.8f*hh,0.3f*ww,0.05f*hh),"Ваш бонус: "+bonusAmount);
 				if(numBonus<80) GUI.DrawTexture(new Rect(0.5f*ww,0.8f*hh,40,30),OH.moneyTex);
 				else GUI.DrawTexture(new Rect(0.5f*ww,0.8f*hh,25,20),OH.specMoneyTex);
 				
@@ -1830,12 +1826,12 @@ public partial class MainMenuScript : MonoBehaviour
         			}
 					GUI.skin = OH.skinSmalerFont;
 					chatText = GUI.TextField(new Rect(0.35f*ww,0.3f*hh,0.35f*ww,0.05f*hh),chatText,64);
-					char[] delimiter003 = {'^',':','_','%','?','@','/','\\',';','*','\"','|'};
-					string[] tpa003 = chatText.Split(delimiter003);
+					char[] forbiddenChars = {'^',':','_','%','?','@','/','\\',';','*','\"','|'};
+					string[] chatParts = chatText.Split(forbiddenChars);
 					chatText = "";
-					for (int i = 0;i<tpa003.Length;i++){
+					for (int i = 0;i<chatParts.Length;i++){
 								if (i != 0) {chatText += "";}
-								chatText += tpa003[i];
+								chatText += chatParts[i];
 					}
 					
 					if(GUI.Button(new Rect(0.7f*ww,0.3f*hh,0.15f*ww,0.05f*hh),"Чат - Enter"))
@@ -1914,12 +1910,12 @@ public partial class MainMenuScript : MonoBehaviour
 					if(OH.playerId==OH.clanHeaderId)
 				{
 						OH.clanName = GUI.TextField(new Rect(0.25f*ww,0.3f*hh,0.4f*ww,0.05f*hh),OH.clanName,20);
-						char[] delimiter002 = {'^',':','_','%','?','@','/','\\',';','*','\"','|'};
-						string[] tpa002 = OH.clanName.Split(delimiter002);
+						char[] forbiddenChars = {'^',':','_','%','?','@','/','\\',';','*','\"','|'};
+						string[] nameParts = OH.clanName.Split(forbiddenChars);
 						OH.clanName = "";
-						for (int i = 0;i<tpa002.Length;i++){
+						for (int i = 0;i<nameParts.Length;i++){
 								if (i != 0) {OH.clanName += "";}
-								OH.clanName += tpa002[i];
+								OH.clanName += nameParts[i];
 						}
 						GUI.skin = OH.skinSmalerFont;
 						if(GUI.Button(new Rect(0.75f*ww,0.3f*hh,0.15f*ww,0.05f*hh),"Применить"))
@@ -1929,7 +1925,7 @@ public partial class MainMenuScript : MonoBehaviour
 						}
 						
 						GUI.Box(new Rect(0.25f*ww,0.4f*hh,0.65f*ww,0.31f*hh),"Запросы на вступление");
-						char[] delimiter02 = {':'};
+						char[] fieldDelimiter = {':'};
 						int numMessageRow = 0;
 						for (int i = 0;i<OH.clanMessages.Length;i++){
 							if(numMessageRow<3)
@@ -1937,18 +1933,18 @@ public partial class MainMenuScript : MonoBehaviour
 								if(OH.clanMessages[i].Length!=0){
 									if(OH.clanMessagesType[i]==0)
 									{
-										string[] tpa = OH.clanMessages[i].Split(delimiter02);
-										GUI.Box(new Rect(0.26f*ww,0.45f*hh+numMessageRow*0.07f*hh,0.4f*ww,0.05f*hh),OH.DecodeRussianName(tpa[2])+" Уровень:"+System.Convert.ToInt32(tpa[3]));
+										string[] requestFields = OH.clanMessages[i].Split(fieldDelimiter);
+										GUI.Box(new Rect(0.26f*ww,0.45f*hh+numMessageRow*0.07f*hh,0.4f*ww,0.05f*hh),OH.DecodeRussianName(requestFields[2])+" Уровень:"+System.Convert.ToInt32(requestFields[3]));
 									
 										if(OH.clanMembersId.Length<OH.clanMaxMembers && GUI.Button(new Rect(0.67f*ww,0.45f*hh+numMessageRow*0.07f*hh,0.1f*ww,0.05f*hh),"Принять"))
 										{
 												OH.clanMessages[i] = "";
-												OH.AcceptPlayerInClan(System.Convert.ToInt32(tpa[1]));
+												OH.AcceptPlayerInClan(System.Convert.ToInt32(requestFields[1]));
 										}
 										if(GUI.Button(new Rect(0.78f*ww,0.45f*hh+numMessageRow*0.07f*hh,0.1f*ww,0.05f*hh),"Отказать"))
 										{
 												OH.clanMessages[i] = "";
-												OH.DeclinePlayerInClan(System.Convert.ToInt32(tpa[1]));
+												OH.DeclinePlayerInClan(System.Convert.ToInt32(requestFields[1]));
 										}
 										numMessageRow ++;
 									}
@@ -2067,16 +2063,16 @@ public partial class MainMenuScript : MonoBehaviour
 
 					if(friendInfoTex!=null)
 					GUI.DrawTexture(new Rect(0.5f*ww-32,0.35f*hh,64,64),friendInfoTex);
-					string strsti = "";
-					strsti = strsti + "Имя: " + friendInfoName;
-					strsti = strsti + "\nid: " + friendInfoId;
-					strsti = strsti + "\n\nУровень: " + friendInfoLevel;
+					string infoText = "";
+					infoText = infoText + "Имя: " + friendInfoName;
+					infoText = infoText + "\nid: " + friendInfoId;
+					infoText = infoText + "\n\nУровень: " + friendInfoLevel;
 					
-					strsti = strsti + "\n\nМакс. здоровье: " + friendInfoMaxHealth;
-					strsti = strsti + "\nМакс. защита: " + friendInfoMaxArmor;
-					strsti = strsti + "\nСкорость: " + friendInfoSpeed;
+					infoText = infoText + "\n\nМакс. здоровье: " + friendInfoMaxHealth;
+					infoText = infoText + "\nМакс. защита: " + friendInfoMaxArmor;
+					infoText = infoText + "\nСкорость: " + friendInfoSpeed;
 					
-						GUI.Label(new Rect(0.35f*ww,0.45f*hh,0.4f*ww,0.3f*hh),strsti);
+						GUI.Label(new Rect(0.35f*ww,0.45f*hh,0.4f*ww,0.3f*hh),infoText);
 				
 						if(GUI.Button(new Rect(0.4f*ww,0.7f*hh,0.2f*ww,0.05f*hh),"Закрыть"))
 						{
@@ -2137,11 +2133,11 @@ public partial class MainMenuScript : MonoBehaviour
 				}
 			} else {
 				GUI.Box(new Rect(0.2f*ww,0.3f*hh,0.6f*ww,0.5f*hh),clanListName[showClanNum]);
-				string strsti = "Участников/максимум: "+clanListNumMembers[showClanNum]+"/"+clanListMaxMembers[showClanNum];
-				strsti = strsti + "\nОпыта: " + clanListExp[showClanNum];
-				strsti = strsti + "\nУбито: " + clanListKills[showClanNum];
-				strsti = strsti + "\nВложено монет: " + clanListMoney[showClanNum];
-				GUI.Label(new Rect(0.3f*ww,0.4f*hh,0.4f*ww,0.3f*hh),strsti);
+				string infoText = "Участников/максимум: "+clanListNumMembers[showClanNum]+"/"+clanListMaxMembers[showClanNum];
+				infoText = infoText + "\nОпыта: " + clanListExp[showClanNum];
+				infoText = infoText + "\nУбито: " + clanListKills[showClanNum];
+				infoText = infoText + "\nВложено монет: " + clanListMoney[showClanNum];
+				GUI.Label(new Rect(0.3f*ww,0.4f*hh,0.4f*ww,0.3f*hh),infoText);
 				
 				if(GUI.Button(new Rect(0.25f*ww,0.7f*hh,0.18f*ww,0.08f*hh),"Назад"))
 				{
