@@ -38,8 +38,8 @@ public class MonsterScript : MonoBehaviour {
 	public float meanPikTime=3f;	
 	public float meanNoPikTime=3f;		
 	public float meanDeltaDreifTime=1f;	
-	float lastBeginShotTime;
-	float lastEndShotTime;
+	float endShootTime;
+	float endNoShootTime;
 
 	float lastHitTime=0f; 
 	float lastShotTime=0f; 
@@ -401,16 +401,16 @@ public class MonsterScript : MonoBehaviour {
 								// Shooting alternates between bursts and pauses, each with a
 								// random length from mean/2 to 2×mean. Within a burst, shots are
 								// at least shotDeltaTime apart.
-								if(Time.time-lastEndShotTime>0){
+								if(Time.time-endNoShootTime>0){
 									monsterInfo.isShooting = true;
 									shooting=true;
-									lastBeginShotTime=Time.time+meanShootTime+Random.Range(-meanShootTime/2,meanShootTime); ;
+									endShootTime=Time.time+meanShootTime+Random.Range(-meanShootTime/2,meanShootTime);
 								}
 							}else{
-								if(Time.time-lastBeginShotTime>0){	
+								if(Time.time-endShootTime>0){	
 									monsterInfo.isShooting = false;
 									shooting=false;
-									lastEndShotTime=Time.time+meanNoShootTime+Random.Range(-meanNoShootTime/2,meanNoShootTime); ;
+									endNoShootTime=Time.time+meanNoShootTime+Random.Range(-meanNoShootTime/2,meanNoShootTime);
 								}else if(Time.time-lastShotTime>shotDeltaTime){
 									transform.rotation = Quaternion.LookRotation(new Vector3(target.transform.position.x-transform.position.x , 0,0));
 									lastShotTime=Time.time;
@@ -482,16 +482,16 @@ public class MonsterScript : MonoBehaviour {
 						
 						if(shootGO!=null && fighting == false){
 							if(shooting == false){
-								if(Time.time-lastEndShotTime>0){
+								if(Time.time-endNoShootTime>0){
 									monsterInfo.isShooting = true;
 									shooting=true;
-									lastBeginShotTime=Time.time+meanShootTime+Random.Range(-meanShootTime/2,meanShootTime); ;
+									endShootTime=Time.time+meanShootTime+Random.Range(-meanShootTime/2,meanShootTime);
 								}
 							}else{
-								if(Time.time-lastBeginShotTime>0){	
+								if(Time.time-endShootTime>0){	
 									monsterInfo.isShooting = false;
 									shooting=false;
-									lastEndShotTime=Time.time+meanNoShootTime+Random.Range(-meanNoShootTime/2,meanNoShootTime); ;
+									endNoShootTime=Time.time+meanNoShootTime+Random.Range(-meanNoShootTime/2,meanNoShootTime);
 								}else if(Time.time-lastShotTime>shotDeltaTime){
 									lastShotTime=Time.time;
 									NO.MonsterShot(id, target.transform.position);

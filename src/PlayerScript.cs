@@ -162,7 +162,7 @@ public class PlayerScript : Photon.MonoBehaviour {
 		if(PhotonNetwork.offlineMode || photonView.isMine)
 		{
 			dead = true;
-			Renderer[] renderers = (Renderer[])GetComponentsInChildren<Renderer>();
+			Renderer[] renderers = GetComponentsInChildren<Renderer>();
 			for (int i = 0; i < renderers.Length; i++) {
 				renderers[i].enabled = false;
 			}
@@ -924,60 +924,60 @@ public class PlayerScript : Photon.MonoBehaviour {
 
 			GUI.skin = OH.skin;
 
-			Vector2 zero = new Vector2(scrW*0.5f-200, scrH - 42);
+			Vector2 hudPos = new Vector2(scrW*0.5f-200, scrH - 42);
 
-			GUI.Box(new Rect(zero.x, zero.y-5, 420, 55), string.Empty);
+			GUI.Box(new Rect(hudPos.x, hudPos.y-5, 420, 55), string.Empty);
 
 			for(int i=0;i<isWeapon.Length;i++)
 			{
 				if(activeWeapon == i){
-					GUI.DrawTexture(new Rect(zero.x + 31*i + 8, zero.y-4, 27, 4), OH.chosenWeaponTex);
+					GUI.DrawTexture(new Rect(hudPos.x + 31*i + 8, hudPos.y-4, 27, 4), OH.chosenWeaponTex);
 				}else{
-					if(isWeapon[i]) GUI.DrawTexture(new Rect(zero.x + 31*i + 8, zero.y-4, 27, 4), OH.isWeaponTex);
-					else GUI.DrawTexture(new Rect(zero.x + 31*i + 8, zero.y-4, 27, 4), OH.noWeaponTex);
+					if(isWeapon[i]) GUI.DrawTexture(new Rect(hudPos.x + 31*i + 8, hudPos.y-4, 27, 4), OH.isWeaponTex);
+					else GUI.DrawTexture(new Rect(hudPos.x + 31*i + 8, hudPos.y-4, 27, 4), OH.noWeaponTex);
 				}
 			}
 		
-			GUI.DrawTexture(new Rect(zero.x + 5, zero.y + 5, 32, 32), OH.healthTex);
-			GUI.Label(new Rect(zero.x + 37, zero.y + 5, 48, 32), string.Empty + playerProps.health);
+			GUI.DrawTexture(new Rect(hudPos.x + 5, hudPos.y + 5, 32, 32), OH.healthTex);
+			GUI.Label(new Rect(hudPos.x + 37, hudPos.y + 5, 48, 32), string.Empty + playerProps.health);
 
-			GUI.DrawTexture(new Rect(zero.x + 85, zero.y + 5, 32, 32), OH.armorTex);
-			GUI.Label(new Rect(zero.x + 117, zero.y + 5, 48, 32), string.Empty + playerProps.armor);
+			GUI.DrawTexture(new Rect(hudPos.x + 85, hudPos.y + 5, 32, 32), OH.armorTex);
+			GUI.Label(new Rect(hudPos.x + 117, hudPos.y + 5, 48, 32), string.Empty + playerProps.armor);
 
 			GUI.skin = OH.skinSmalerFont;
-			GUI.DrawTexture(new Rect(zero.x + 165, zero.y + 1, 25, 17), OH.bulletsTex[0]);
-			GUI.Label(new Rect(zero.x + 165 + 32, zero.y, 32, 32), string.Empty + bullets[0]);
+			GUI.DrawTexture(new Rect(hudPos.x + 165, hudPos.y + 1, 25, 17), OH.bulletsTex[0]);
+			GUI.Label(new Rect(hudPos.x + 165 + 32, hudPos.y, 32, 32), string.Empty + bullets[0]);
 		
-			GUI.DrawTexture(new Rect(zero.x + 165 + 56, zero.y + 1, 25, 17), OH.bulletsTex[1]);
-			GUI.Label(new Rect(zero.x + 165 + 56 + 32, zero.y, 32, 32), string.Empty + bullets[1]);
+			GUI.DrawTexture(new Rect(hudPos.x + 165 + 56, hudPos.y + 1, 25, 17), OH.bulletsTex[1]);
+			GUI.Label(new Rect(hudPos.x + 165 + 56 + 32, hudPos.y, 32, 32), string.Empty + bullets[1]);
 
-			GUI.DrawTexture(new Rect(zero.x + 165, zero.y + 22, 25, 17), OH.bulletsTex[2]);
-			GUI.Label(new Rect(zero.x + 165 + 32, zero.y + 22, 32, 32), string.Empty + bullets[2]);
+			GUI.DrawTexture(new Rect(hudPos.x + 165, hudPos.y + 22, 25, 17), OH.bulletsTex[2]);
+			GUI.Label(new Rect(hudPos.x + 165 + 32, hudPos.y + 22, 32, 32), string.Empty + bullets[2]);
 			
-			GUI.DrawTexture(new Rect(zero.x + 165 + 56, zero.y + 22, 25, 17), OH.bulletsTex[3]);
-			GUI.Label(new Rect(zero.x + 165 + 56 + 32, zero.y + 22, 32, 32), string.Empty + bullets[3]);
+			GUI.DrawTexture(new Rect(hudPos.x + 165 + 56, hudPos.y + 22, 25, 17), OH.bulletsTex[3]);
+			GUI.Label(new Rect(hudPos.x + 165 + 56 + 32, hudPos.y + 22, 32, 32), string.Empty + bullets[3]);
 
-			if(keys[0]) GUI.DrawTexture(new Rect(zero.x + 283, zero.y + 3, 25, 17), OH.keysTex[0]);
-			else GUI.DrawTexture(new Rect(zero.x + 283, zero.y + 3, 25, 17), OH.keysTex[4]);
+			if(keys[0]) GUI.DrawTexture(new Rect(hudPos.x + 283, hudPos.y + 3, 25, 17), OH.keysTex[0]);
+			else GUI.DrawTexture(new Rect(hudPos.x + 283, hudPos.y + 3, 25, 17), OH.keysTex[4]);
 
-			if(keys[1]) GUI.DrawTexture(new Rect(zero.x + 315, zero.y + 3, 25, 17), OH.keysTex[1]);
-			else GUI.DrawTexture(new Rect(zero.x + 315, zero.y + 3, 25, 17), OH.keysTex[4]);
+			if(keys[1]) GUI.DrawTexture(new Rect(hudPos.x + 315, hudPos.y + 3, 25, 17), OH.keysTex[1]);
+			else GUI.DrawTexture(new Rect(hudPos.x + 315, hudPos.y + 3, 25, 17), OH.keysTex[4]);
 
-			if(keys[2]) GUI.DrawTexture(new Rect(zero.x + 283, zero.y + 22, 25, 17), OH.keysTex[2]);
-			else GUI.DrawTexture(new Rect(zero.x + 283, zero.y + 22, 25, 17), OH.keysTex[4]);
+			if(keys[2]) GUI.DrawTexture(new Rect(hudPos.x + 283, hudPos.y + 22, 25, 17), OH.keysTex[2]);
+			else GUI.DrawTexture(new Rect(hudPos.x + 283, hudPos.y + 22, 25, 17), OH.keysTex[4]);
 
-			if(keys[3]) GUI.DrawTexture(new Rect(zero.x + 315, zero.y + 22, 25, 17), OH.keysTex[3]);
-			else GUI.DrawTexture(new Rect(zero.x + 315, zero.y + 22, 25, 17), OH.keysTex[4]);
+			if(keys[3]) GUI.DrawTexture(new Rect(hudPos.x + 315, hudPos.y + 22, 25, 17), OH.keysTex[3]);
+			else GUI.DrawTexture(new Rect(hudPos.x + 315, hudPos.y + 22, 25, 17), OH.keysTex[4]);
 
 			float airProgress = air/maxAir;
 			float antiAcidProgress = antiAcid/maxAntiAcid;
 			float antiLavaProgress = antiLava/maxAntiLava;
 			float fuelProgress = fuel/maxFuel;
 
-			GUI.DrawTexture(new Rect(zero.x + 350, zero.y + 2, 64f*airProgress, 9), OH.airLevel);
-			GUI.DrawTexture(new Rect(zero.x + 350, zero.y + 12, 64f*antiAcidProgress, 9), OH.antiAcidLevel);
-			GUI.DrawTexture(new Rect(zero.x + 350, zero.y + 22, 64f*antiLavaProgress, 9), OH.antiLavaLevel);
-			GUI.DrawTexture(new Rect(zero.x + 350, zero.y + 32, 64f*fuelProgress, 9), OH.fuelLevel);
+			GUI.DrawTexture(new Rect(hudPos.x + 350, hudPos.y + 2, 64f*airProgress, 9), OH.airLevel);
+			GUI.DrawTexture(new Rect(hudPos.x + 350, hudPos.y + 12, 64f*antiAcidProgress, 9), OH.antiAcidLevel);
+			GUI.DrawTexture(new Rect(hudPos.x + 350, hudPos.y + 22, 64f*antiLavaProgress, 9), OH.antiLavaLevel);
+			GUI.DrawTexture(new Rect(hudPos.x + 350, hudPos.y + 32, 64f*fuelProgress, 9), OH.fuelLevel);
 
 			if(noControl){
 				GUI.SetNextControlName("chatMessage");
@@ -1004,8 +1004,8 @@ public class PlayerScript : Photon.MonoBehaviour {
 				}
 			}
 
-			Vector3 tempVec = mainCamera.WorldToScreenPoint(transform.position);
-			if(playerClanId != -1 && clanTex != null) GUI.DrawTexture(new Rect(tempVec.x - 8, scrH - tempVec.y - 0.17f*scrH, 16, 16), clanTex);
+			Vector3 screenPos = mainCamera.WorldToScreenPoint(transform.position);
+			if(playerClanId != -1 && clanTex != null) GUI.DrawTexture(new Rect(screenPos.x - 8, scrH - screenPos.y - 0.17f*scrH, 16, 16), clanTex);
 
 			//Управление
 			if(OH.platformType == MonoGame.platform_Android)
@@ -1019,15 +1019,14 @@ public class PlayerScript : Photon.MonoBehaviour {
 				GUI.DrawTexture(tapNextWeaponRect, OH.tapNextWeaponRect);
 			}
 
-			float k = Mathf.Max(0, Mathf.Min(painAlpha, 1));
-			GUI.color = new Color(1, 0, 0, k);
+			GUI.color = new Color(1, 0, 0, Mathf.Max(0, Mathf.Min(painAlpha, 1)));
 			GUI.DrawTexture(new Rect(0, 0, scrW, scrH), OH.darkness);
 
 		}
 		else if(type == 1)
 		{
-			Vector3 tempVec = mainCamera.WorldToScreenPoint(transform.position);
-			if(playerClanId != -1 && clanTex != null) GUI.DrawTexture(new Rect(tempVec.x - 8, scrH - tempVec.y - 0.17f*scrH, 16, 16), clanTex);
+			Vector3 screenPos = mainCamera.WorldToScreenPoint(transform.position);
+			if(playerClanId != -1 && clanTex != null) GUI.DrawTexture(new Rect(screenPos.x - 8, scrH - screenPos.y - 0.17f*scrH, 16, 16), clanTex);
 		}
 	}
 
@@ -1072,11 +1071,11 @@ public class PlayerScript : Photon.MonoBehaviour {
 		                pointsTextGO.SendMessage("SetText", photonView.owner.ToString());
 		            }
 
-					string tempStr = (string)stream.ReceiveNext();
+					string receivedSkin = (string)stream.ReceiveNext();
 					if(type == 1)
 					{
-						skinStr = tempStr;
-						_SetSkin(tempStr, null);
+						skinStr = receivedSkin;
+						_SetSkin(receivedSkin, null);
 					}
 
 					playerClanId = (int)stream.ReceiveNext();
@@ -1093,9 +1092,9 @@ public class PlayerScript : Photon.MonoBehaviour {
 	            playerProps.isMoving = (bool)stream.ReceiveNext();
 	            playerProps.aimAngle = (short)stream.ReceiveNext();
 
-				short tempWeapon = (short)stream.ReceiveNext(); 
-				if(tempWeapon != numWeapon){
-					TakeWeapon(tempWeapon);
+				short receivedWeapon = (short)stream.ReceiveNext(); 
+				if(receivedWeapon != numWeapon){
+					TakeWeapon(receivedWeapon);
 				}
             }
         }
@@ -1108,7 +1107,7 @@ public class PlayerScript : Photon.MonoBehaviour {
 
 	public void GetInvisibility()
 	{
-		Renderer[] renderers = (Renderer[])GetComponentsInChildren<Renderer>();
+		Renderer[] renderers = GetComponentsInChildren<Renderer>();
 		for (int i = 0; i < renderers.Length; ++i){
 			renderers[i].enabled = false;
 		}
@@ -1120,7 +1119,7 @@ public class PlayerScript : Photon.MonoBehaviour {
 
 	public void LostInvisibility()
 	{
-		Renderer[] renderers = (Renderer[])GetComponentsInChildren<Renderer>();
+		Renderer[] renderers = GetComponentsInChildren<Renderer>();
 		for (int i = 0; i < renderers.Length; ++i) renderers[i].enabled = true;
 
 		playerProps.isInvisible = false;
@@ -1170,7 +1169,7 @@ public class PlayerScript : Photon.MonoBehaviour {
 		CopyTransformsRecurse(transform, ragdollGO.transform);
 		ragdollGO.SendMessage("ChangeSkinPlayer", skinStr);
 
-		Renderer[] renderers = (Renderer[])GetComponentsInChildren<Renderer>();
+		Renderer[] renderers = GetComponentsInChildren<Renderer>();
 		for (int i = 0; i < renderers.Length; ++i) renderers[i].enabled = false;
 		
 		controller.enabled = false;
@@ -1232,7 +1231,7 @@ public class PlayerScript : Photon.MonoBehaviour {
 
 		yield return new WaitForSeconds(numSecToRespawn);
 		
-		Renderer[] renderers = (Renderer[])GetComponentsInChildren<Renderer>();
+		Renderer[] renderers = GetComponentsInChildren<Renderer>();
 		for (int i = 0; i < renderers.Length; ++i) renderers[i].enabled = true;
 		
 		controller.enabled = true;
