@@ -14,7 +14,7 @@ public class CubeScript : MonoBehaviour {
 
         // Each run of 21 indices picks a set: 0–20 single, 21–41 2x2, 42–62 4x4, so 45 is
         // cube4x4Mat[3]. Indices outside 0–62 change nothing.
-        int t = Mathf.FloorToInt((float)newMat / 21f);
+        int t = Mathf.FloorToInt(newMat / 21f);
 
         if (t == 0)
         {

@@ -174,8 +174,8 @@ public class GameControllerScript : Photon.MonoBehaviour {
 			}
 			//энергия закончилась
 			if(OH.isLowEnergy){
-				experience=(int)(experience/5);
-				bonusMoney=(int)(bonusMoney/5);
+				experience=experience/5;
+				bonusMoney=bonusMoney/5;
 			}
 				
 			//Отослать опыт на сервер
@@ -200,11 +200,11 @@ public class GameControllerScript : Photon.MonoBehaviour {
 			}
 			//энергия закончилась
 			if(OH.isLowEnergy){
-				experience=(int)(experience/5);
-				bonusMoney=(int)(bonusMoney/5);
+				experience=experience/5;
+				bonusMoney=bonusMoney/5;
 			}
-			experience=(int)(experience/5);
-			bonusMoney=(int)(bonusMoney/5);
+			experience=experience/5;
+			bonusMoney=bonusMoney/5;
 			OH.money+=bonusMoney;
 			OH.experience+=experience;
 		}
@@ -213,15 +213,15 @@ public class GameControllerScript : Photon.MonoBehaviour {
 			endGameShow = 2;
 		}
 		//показываем новый уровень
-		int getLevel = (Mathf.FloorToInt(Mathf.Log(OH.experience*(1.3f-1f)/100f+1f,1.3f)));
-		if(getLevel>OH.level){
+		int newLevel = (Mathf.FloorToInt(Mathf.Log(OH.experience*(1.3f-1f)/100f+1f,1.3f)));
+		if(newLevel>OH.level){
 			Instantiate(salutSound, Vector3.zero, Quaternion.identity);
 			Instantiate(applauseSound, Vector3.zero, Quaternion.identity);
 			endGameShow = 1;
-			OH.SendLevelToVK(getLevel);
+			OH.SendLevelToVK(newLevel);
 			string[] lang0 = {"Поздравляем!", "Так держать!", "Отлично!", "Великолепно!", "Ура! Ура! Ура!"};
 			string[] lang1 = {"Congratulations!", "Keep it up!", "Exelent!", "Perfect!", "Bravo!"};
-			OH.level=getLevel;
+			OH.level=newLevel;
 			
 			OH.money+=OH.levelUpMoney;
 			
@@ -293,11 +293,10 @@ public class GameControllerScript : Photon.MonoBehaviour {
 						GUI.Box(new Rect(sw*0.33f, sh*0.42f, sw*0.345f, sh*0.3f), endGameMessage);
 						
 						//поток бонусной информации
-						float temp = Mathf.Min(((Time.time-timeEndGame)/3),1);
-						string bonusGameStrTemp = bonusStr.Substring(0, (int)(bonusStr.Length*temp));
+						float shownPart = Mathf.Min(((Time.time-timeEndGame)/3),1);
 						GUI.skin=OH.skinSmalerFont; //small skin
-						GUI.Label(new Rect(sw*0.33f+10, sh*0.47f, sw*0.4f-55, sh*0.4f-35), bonusGameStrTemp);
-						if(temp>0.9f) GUI.DrawTexture(new Rect(sw*0.35f, sh*0.66f, 25, 20), OH.moneyTex);
+						GUI.Label(new Rect(sw*0.33f+10, sh*0.47f, sw*0.4f-55, sh*0.4f-35), bonusStr.Substring(0, (int)(bonusStr.Length*shownPart)));
+						if(shownPart>0.9f) GUI.DrawTexture(new Rect(sw*0.35f, sh*0.66f, 25, 20), OH.moneyTex);
 						
 						if(exitType==1 || exitType==3 || exitType==0){
 							if(GUI.Button(new Rect(sw*0.4f, sh*0.75f, sw*0.2f, sh*0.07f), OH.Lang("Дальше!", "Next!"))){

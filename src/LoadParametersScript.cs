@@ -43,9 +43,7 @@ public class LoadParametersScript : MonoBehaviour {
 	} else {
 		if (Application.isWebPlayer) {
 			OH.printLog("Its WebPlayer");
-			string GARBname="LoadParams";
-			string METHODname="GetWebData";
-			Application.ExternalEval("GetUnity().msg('"+GARBname+"', '"+METHODname+"', decodeURIComponent(location.search.substring(1,location.search.length)));");
+			Application.ExternalEval("GetUnity().msg('LoadParams', 'GetWebData', decodeURIComponent(location.search.substring(1,location.search.length)));");
 			OH.printLog("Waiting for WebData");
 	}
 	}
@@ -194,15 +192,15 @@ public class LoadParametersScript : MonoBehaviour {
 	
 	void GetWebData(string ans) {
 		char[] delimiterChars = {'&'};
-		string[] temp3=ans.Split(delimiterChars);
+		string[] pairs=ans.Split(delimiterChars);
 		OH.printLog("Got WebData!");
-		for (int i=0; i<temp3.Length; i++) {
+		for (int i=0; i<pairs.Length; i++) {
 			delimiterChars[0]='=';
-			string[] temp4=temp3[i].Split(delimiterChars);
-			if (temp4[0]=="api_url") {OH.api_url=temp4[1];}
-			if (temp4[0]=="api_id") {OH.api_id=System.Convert.ToInt32(temp4[1]);}
-			if (temp4[0]=="viewer_id") {OH.playerId=System.Convert.ToInt32(temp4[1]);}
-			if (temp4[0]=="access_token") {OH.access_token=temp4[1];}
+			string[] keyValue=pairs[i].Split(delimiterChars);
+			if (keyValue[0]=="api_url") {OH.api_url=keyValue[1];}
+			if (keyValue[0]=="api_id") {OH.api_id=System.Convert.ToInt32(keyValue[1]);}
+			if (keyValue[0]=="viewer_id") {OH.playerId=System.Convert.ToInt32(keyValue[1]);}
+			if (keyValue[0]=="access_token") {OH.access_token=keyValue[1];}
 		}
 		OH.printLog("Current player:"+OH.playerId+" Api_id:"+OH.api_id);
 		GetUserData();

@@ -124,7 +124,7 @@ public class TriggerScript : MonoBehaviour {
 	}
 	
 	void Update () {
-		// 348 - temp door
+		// temp door
 		if (isTempDoor && Time.time-lastTempTime>5) {
 			// Runs the plain toggle under type 4 to close the door again, because the type 5
 			// branch would return while isTempDoor is set.
@@ -198,7 +198,7 @@ public class TriggerScript : MonoBehaviour {
 		}
 	}
 	
-	void SwitchTrigger(int _id) {
+	void SwitchTrigger(int playerId) {
 		// NO can still be null if no NetworkObjects existed when Init ran, so look again.
 		if (NO==null) {
 			GameObject[] tmpNO=GameObject.FindGameObjectsWithTag("NetworkObjects");
@@ -209,7 +209,7 @@ public class TriggerScript : MonoBehaviour {
 		}
 		
 		if (triggerType==0) _SwitchTrigger(null);
-		else NO.TriggerSwitch(id,_id);
+		else NO.TriggerSwitch(id,playerId);
 	}
 		
 	/// <summary>
@@ -219,14 +219,14 @@ public class TriggerScript : MonoBehaviour {
 	public void _SwitchTrigger(GameObject go) {
 		if (triggerType==0) {
 			// In the editor this stops the test. Otherwise it ends the game.
-			GameObject gamecontr=GameObject.FindGameObjectWithTag("Editor");
-			if (gamecontr!=null) {
-				gamecontr.SendMessage("StopGame");
+			GameObject editor=GameObject.FindGameObjectWithTag("Editor");
+			if (editor!=null) {
+				editor.SendMessage("StopGame");
 			}
 			else {
-				GameObject gamecontr1=GameObject.FindGameObjectWithTag("GameController");	
-				if (gamecontr1!=null) {
-					gamecontr1.SendMessage("EndGame",0,SendMessageOptions.DontRequireReceiver);
+				GameObject gameController=GameObject.FindGameObjectWithTag("GameController");	
+				if (gameController!=null) {
+					gameController.SendMessage("EndGame",0,SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
@@ -261,7 +261,7 @@ public class TriggerScript : MonoBehaviour {
 			triggerSwitch=!triggerSwitch;
 		}
 		
-		// 348: Temp Door
+		// Temp Door
 		if (triggerType==5) {
 			// Ignored while the door is already open on its timer. Update closes it after 5
 			// seconds.
