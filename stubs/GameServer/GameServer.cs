@@ -17,7 +17,7 @@ public class GameServer
 {
 	// Profile row fields, as LoadParametersScript.GetUserDataFromDatabase reads them.
 	const int FName = 3, FLevel = 12, FMaps = 24, FBonusTime = 28, FClan = 29, FClanPay = 30, FAndroid = 33, NFields = 34;
-	static readonly string[] Stats = {
+	static readonly string[] StatNames = {
 		"begin0", "end0", "begin1", "end1", "begin2", "end2", "begin3", "end3", "begin4", "end4", "begin5", "end5", "begin6", "end6", "begin7", "end7",
 		"energy10", "energyfull", "fastgame", "vip1", "vip7", "vip30", "begintrain", "endtrain", "begincampain", "begindeathmatch", "startdeathmatch",
 		"votesbefore3", "votesbefore7", "votesafter7", "votesexpress", "votesnormal", "akciavip7", "akciaweaponvip1", "akciaweaponvip2" };
@@ -40,7 +40,7 @@ public class GameServer
 	readonly Dictionary<int, Player> players = new Dictionary<int, Player>();
 	readonly Dictionary<int, Map> maps = new Dictionary<int, Map>();
 	readonly Dictionary<int, Clan> clans = new Dictionary<int, Clan>();
-	readonly int[] stats = new int[Stats.Length];
+	readonly int[] stats = new int[StatNames.Length];
 	int nextClanId = 1;
 	readonly string file;   // the data file, or null
 	string saved;   // its text as last read or written
@@ -188,12 +188,12 @@ public class GameServer
 			case 12: return CreateClan(GetPlayer(id));
 			case 13: return ClanAnswer(Int(q["idclan"]));
 			case 14: return ClanList(Int(q["firstnum"]));
-			case 15: return clans.TryGetValue(Int(q["idclan"]), out var c15) ? "0^" + string.Join(";", c15.Messages) : "1";
+			case 15: return clans.TryGetValue(Int(q["idclan"]), out var clan) ? "0^" + string.Join(";", clan.Messages) : "1";
 			case 16: return "0^" + string.Join("^", stats) + "^" + Now;
 			case 17: return ClanChat(GetPlayer(id), Int(q["idclan"]), q["msg"]);
 			case 18: return ClanUpgrade(GetPlayer(id), Int(q["idclan"]), Int(q["upgrade"]));
 			case 19: GetPlayer(id).F[FClanPay] = Now.ToString(); return "0";
-			case 20: int s = Array.IndexOf(Stats, q["stat"]); if (s < 0) return "1"; stats[s]++; return "0";
+			case 20: int s = Array.IndexOf(StatNames, q["stat"]); if (s < 0) return "1"; stats[s]++; return "0";
 			case 21: return ClanHead(id, q, c => c.Name = Clean(q["name"]));
 			case 22: return ClanHead(id, q, c => Accept(c, Int(q["player"])));
 			case 23: return ClanHead(id, q, c => c.Messages.RemoveAll(m => m.StartsWith("0:" + Int(q["player"]) + ":")));
@@ -401,7 +401,7 @@ public class GameServer
 	// ---- the data file ----
 
 	// One record a line, '^'-separated: "player^new^id^f3^..^f33" (the profile row's places), "map^id^author^size^plays^name^text"
-	// (players' maps), "clan^id^head^exp^kills^name^members(;)^upgrades(;)^message^..", "stats^n^.." (Stats order), "nextclan^id".
+	// (players' maps), "clan^id^head^exp^kills^name^members(;)^upgrades(;)^message^..", "stats^n^.." (StatNames order), "nextclan^id".
 	string Dump()
 	{
 		var sb = new StringBuilder();

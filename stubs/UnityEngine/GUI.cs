@@ -117,7 +117,7 @@ namespace UnityEngine
 
 	public class GUISkin : Object { }
 
-	public enum EventType { KeyDown = 3, Repaint = 7 }
+	public enum EventType { KeyDown = 4, Repaint = 7 }
 
 	public class Event
 	{
