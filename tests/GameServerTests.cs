@@ -102,8 +102,7 @@ public class GameServerTests
 				// The levels under the 14 friend slots, highest first.
 				var levels = GUI.Records.Where(r => r.Kind == "Label" && r.Rect.y == 768 - 92 + 66).Select(r => int.Parse(r.Text)).ToList();
 				Assert.Equal(Enumerable.Range(2, 14).Reverse(), levels);
-				var right = Find("Button", r => r.x > 980 && r.y == 768 - 92);
-				g.Click(right);
+				g.Click(Find("Button", r => r.x > 980 && r.y == 768 - 92));
 				levels = GUI.Records.Where(r => r.Kind == "Label" && r.Rect.y == 768 - 92 + 66).Select(r => int.Parse(r.Text)).ToList();
 				Assert.Equal(Enumerable.Range(1, 14).Reverse(), levels);
 				// The first friend slot after the invite button: the friend's card from the server.

@@ -85,8 +85,7 @@ public class MenuMoreTests
 	[Fact]
 	public void AndroidBankExchangesAndCoinPacksStayUnpaid()
 	{
-		string prefs = Prefs();
-		using var g = AndroidMenu(prefs, oh => { oh.money = 300; oh.specMoney = 1; });
+		using var g = AndroidMenu(Prefs(), oh => { oh.money = 300; oh.specMoney = 1; });
 		Open(g, "Bank");
 		AndroidPurchases.Requests.Clear();
 		ClickAt(g, 0.32f, 0.25f);
@@ -165,8 +164,7 @@ public class MenuMoreTests
 
 	static string AndroidCode(Game g, string id)
 	{
-		int field = Find("TextField");
-		g.Type(field, id);
+		g.Type(Find("TextField"), id);
 		Assert.True(g.Click("OK"));
 		g.Frames(1);
 		var label = GUI.Records.FirstOrDefault(r => r.Text.StartsWith("Your code: "));
@@ -267,10 +265,9 @@ public class MenuMoreTests
 	}
 
 	[Fact]
-	public void AndroidCampaignOpensDoneLevelsAndBonusLevelsInBattle()
+	public void AndroidCampaignListsOpenLevelsAndTheFirstBonusLevelThenPlaysALevel()
 	{
-		string prefs = Prefs();
-		using var g = AndroidMenu(prefs, oh => oh.singleLevelsDone = 4);
+		using var g = AndroidMenu(Prefs(), oh => oh.singleLevelsDone = 4);
 		Open(g, "Start Game");
 		var names = g.OH.MH.campainMapsNames;
 		Assert.Equal(5, names.Count(n => GUI.Records.Any(r => r.Kind == "Button" && r.Text == n)));

@@ -253,8 +253,7 @@ public class MenuTests
 	[Fact]
 	public void WeaponsShopBuysAndUpgradesByLevelAndPriceAndTheSpawnHasThem()
 	{
-		string prefs = NewPrefs();
-		using (var g = AndroidMenu(prefs))
+		using (var g = AndroidMenu(NewPrefs()))
 		{
 			Open(g, "Shop", "Weapons");
 			Slot(g, MonoGame.weapon_pistol);

@@ -81,7 +81,7 @@ public class NetworkObjectsTests
 	[Fact]
 	public void ATriggerSwitchReachesTheTriggerWithThePlayersObject()
 	{
-		using (Battle(out var no, out var ps, out var ms))
+		using (Battle(out var no, out var ps, out _))
 		{
 			Assert.True(ps.transform.position.x < 10);
 			no.TriggerSwitch(5, ps.id);

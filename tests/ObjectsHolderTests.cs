@@ -167,8 +167,7 @@ public class ObjectsHolderTests
 		Assert.DoesNotContain(GUI.Records, r => r.Text == "Not enougth");
 		for (int i = 0; i < 50; i++)
 		{
-			int id = oh.GetBattleRandomMap();
-			Assert.InRange(id, -10009, -10000);
+			Assert.InRange(oh.GetBattleRandomMap(), -10009, -10000);
 		}
 		Assert.Equal(Time.time + 600, oh.timeOfEndRandomBattle, 2);
 	}
