@@ -387,8 +387,8 @@ public class MonsterScript : MonoBehaviour {
 						}
 						
 						
-						// Being in melee range stops any shooting burst right away. Shooting only
-						// starts again after the idle gap ends.
+						// Being in melee range stops any shooting burst right away. No pause is set,
+						// so out of range shooting starts again once the last pause has ended.
 						if(Vector3.Distance(transform.position, target.transform.position)<hitDist){
 							fighting=true;	
 							shooting=false;

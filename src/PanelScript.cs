@@ -96,8 +96,8 @@ public class PanelScript : MonoBehaviour {
 		float startX = Mathf.Floor(point1.x)-0.5f+objectSizeX/2;
 		float startY = Mathf.Ceil(point1.y)+0.5f-objectSizeY/2;
 		// Block count per axis, including the first block. Example: width 5 with size 2 gives 2 +
-		// 1 = 3. When point2 lies left of or below point1 the sign makes this zero or negative,
-		// and creating the array then fails.
+		// 1 = 3. When point2 lies left of or below point1 both factors are negative, so the count
+		// stays positive.
 		float cubesX = Mathf.Sign(point2.x-point1.x)*Mathf.FloorToInt((point2.x-point1.x)/objectSizeX)+1;
 		float cubesY = Mathf.Sign(point2.y-point1.y)*Mathf.FloorToInt((point2.y-point1.y)/objectSizeY)+1;
 
